@@ -1,0 +1,33 @@
+using UnityEngine;
+using Hotfix;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Plugins.Options;
+using UnityEngine.UI;
+public class StartBusinessPanel : MonoBehaviour
+{
+    public Button btn1;
+    public Button btn2;
+    void Start()
+    {
+        btn1 = GameUtil.GetChildComponent<Button>(gameObject, "Btn1");
+        btn2 = GameUtil.GetChildComponent<Button>(gameObject, "Btn2");
+        btn1.onClick.AddListener(OnBtn1);
+        btn2.onClick.AddListener(OnBtn2);
+    }
+
+    void Update()
+    {
+
+    }
+    public void OnBtn1()
+    {
+        IO.panelManager.GetPanelInfo(PanelType.StartPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = true;
+        IO.panelManager.ClearPanel(PanelType.StartBusinessPanel);
+    }
+    public void OnBtn2()
+    {
+        IO.panelManager.GetPanelInfo(PanelType.StartPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = false;
+        IO.panelManager.ClearPanel(PanelType.StartBusinessPanel);
+    }
+}

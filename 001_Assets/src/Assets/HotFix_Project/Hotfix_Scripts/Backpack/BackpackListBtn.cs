@@ -1,0 +1,52 @@
+using Common;
+using Model;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using MELNOTIX.FWW.Tools;
+using Hotfix;
+using Hotfix.BackpackPanel;
+using Hotfix.CharacterPanel;
+
+
+public class BackpackListBtn : MonoBehaviour
+{
+
+    public int type;
+    public GameObject Content;
+    public Dictionary<int,BackpackItemBtn[]> backpackItemBtnDict;
+
+    void Awake()
+    {
+        backpackItemBtnDict = new Dictionary<int, BackpackItemBtn[]>();
+        Content = Hotfix.GameUtil.GetChildGameObject(gameObject, "Scroll View", "Viewport", "Content");
+    }
+    public void InitBtn(int type)
+    {
+        this.type = type;
+        List<BackpackItemBtn> b = new List<BackpackItemBtn>();
+
+        for (int i = 1; i <= UserData.itemDict[UserData.store.BigType][type].Count; i++)
+        {
+            BackpackItemBtn c = Hotfix.GameUtil.AddComponent<BackpackItemBtn>(
+                Model.IO.assetManager.
+                LoadGameObject("BackpackItemBtn", false, Content.transform, true, AssetType.Round, AssetType.Json)
+            );
+
+            c.InitBtn(type, i, this);
+            b.Add(c);
+
+        }
+        backpackItemBtnDict.Add(type, b.ToArray());
+    }
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,191 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.Networking;
+using UnityEngine;
+using Newtonsoft.Json;
+using DG.Tweening;
+public class ProcesserCharacter : CharacterBase
+{
+    public TencentMap.CoordinateSystem.Coordinate coordinate;
+    public TencentMap.CoordinateSystem.Coordinate curcoordinate;
+    public TencentMap.CoordinateSystem.Coordinate target;
+    public bool barrive;
+    public bool bfinish;
+    public float speed;
+    public LineRenderer lineRenderer;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(target==default(TencentMap.CoordinateSystem.Coordinate))
+        {
+            return;
+        }
+        
+        if(!barrive)
+        {
+            transform.position=Vector3.MoveTowards(transform.position,Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(target),speed* Time.deltaTime);
+            curcoordinate= Model.IO.mapcontrollerManager.ConvertScreenToCoordinate(Camera.main.WorldToScreenPoint(transform.position));
+
+            Vector2 screenPoint= Camera.main.WorldToScreenPoint(new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z));
+            Vector2 screenPoint2= Model.IO.mapcontrollerManager.ConvertCoordinateToScreen(target);
+
+            if(lineRenderer!=null)
+            {
+                lineRenderer.SetPosition(0,Camera.main.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 100)));
+                lineRenderer.SetPosition(1,Camera.main.ScreenToWorldPoint(new Vector3(screenPoint2.x, screenPoint2.y, 100)));
+            }
+
+            if(Vector3.Distance(transform.position,Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(target))<=0.1f)
+            {
+                StartCoroutine(ArriveExplore());
+                barrive=true;
+            }
+        }
+        
+    }
+
+    public void InitCharacter(UserCharacter data, TencentMap.CoordinateSystem.Coordinate coordinate,TencentMap.CoordinateSystem.Coordinate target)
+    {
+        Vector3 pos = Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(coordinate);
+        this.userdata = data;
+        this.target=target;
+        this.coordinate=coordinate;
+        this.barrive=false;
+        this.bfinish=false;
+        this.transform.localPosition=pos;
+        this.transform.localRotation=Quaternion.Euler(90,0,0);
+        this.transform.localScale=new Vector3(32,32,32);
+        if(target==default(TencentMap.CoordinateSystem.Coordinate))
+        {
+            curcoordinate=coordinate;
+            foreach(BuildingModel building in (Hotfix.IO.buildingManager.buildings.Values))
+            {
+                if(building.coordinate.latitude==curcoordinate.latitude&&building.coordinate.lontitude==curcoordinate.lontitude)
+                {
+                    building.data.UnLock=true;
+                    building.InitRefresh();
+                }
+            }
+
+            foreach(ProcessingModel pro in (Hotfix.IO.processingManager.processings.Values))
+            {
+                if(pro.coordinate.latitude==curcoordinate.latitude&&pro.coordinate.lontitude==curcoordinate.lontitude)
+                {
+                    pro.data.UnLock=true;
+                    pro.InitRefresh();
+                }
+            }
+        }
+    }
+
+    public void InitScale(int salceValue)
+    {
+        this.transform.localPosition=Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(curcoordinate);
+        this.transform.localScale=new Vector3(salceValue*2,salceValue*2,salceValue*2);
+        Vector2 pos2 = Camera.main.WorldToScreenPoint(gameObject.transform.position);
+        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(Model.IO.gui.transform as RectTransform,pos2, null, out pos2))
+        {
+            pos2.y+=300;
+        }
+    }
+    
+    public void Move(TencentMap.CoordinateSystem.Coordinate target)
+    {
+        this.target=target;
+        speed=((Vector3)Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(target)-transform.position).magnitude/((float)(DateTime.Parse(userdata.EndTime) - DateTime.Parse(userdata.StartTime)).TotalSeconds+1f);
+        this.barrive=false;
+        if(lineRenderer!=null)
+        {
+            Destroy(lineRenderer);
+        }
+        lineRenderer=Model.IO.assetManager.LoadGameObject("LineRenderer", false, true,AssetType.Effect).GetComponent<LineRenderer>();
+        lineRenderer.startColor=Color.red;
+        lineRenderer.endColor=Color.green;
+    }
+
+    public IEnumerator ArriveExplore()
+    {
+        if(userdata.SubType==CharacterSubType.queen)
+        {
+        	string url = Uri.EscapeUriString(Model.Util.game + "/arrive" + "?id=" + userdata.Id);
+	        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+	        yield return webrequest.SendWebRequest();
+	        if(webrequest.isNetworkError||webrequest.isHttpError)
+	        {
+	            Debug.Log(webrequest.error);
+	        }
+	        else
+	        {
+	            JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult> (webrequest.downloadHandler.text);
+	            if(jsonresult.code==1)
+	            {
+	                userdata.State=CharacterState.fly;
+					if(userdata.ToType==ArchitectureType.Processing)
+	                {
+	                    ProcessingModel process=(ProcessingModel)Hotfix.IO.processingManager.GetProcessing(userdata.ToId);
+	                    process.data.UnLock=true;
+	                    process.InitRefresh();
+	                }
+	                if(userdata.ToType==ArchitectureType.Store)
+	                {
+	                    BuildingModel store=(BuildingModel)Hotfix.IO.buildingManager.GetBuilding(userdata.ToId);
+	                    Debug.Log(store.data.SelfBuilding);
+	                    if(!store.data.SelfBuilding)
+	                    {
+	                        store.data.UnLock=true;
+	                        store.InitRefresh();
+	                    }
+	                }
+	            }
+	        }
+        }
+        else
+        {
+	        string url = Uri.EscapeUriString(Model.Util.game + "/arrive2" + "?id=" + userdata.Id);
+	        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+	        yield return webrequest.SendWebRequest();
+	        if(webrequest.isNetworkError||webrequest.isHttpError)
+	        {
+	            Debug.Log(webrequest.error);
+	        }
+	        else
+	        {
+	            JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult> (webrequest.downloadHandler.text);
+	            if(jsonresult.code == 1)
+	            {
+	                UserCharacter getCharacter=JsonConvert.DeserializeObject<UserCharacter>(jsonresult.info.ToString());
+	                
+	                    ProcesserCharacter process=Hotfix.IO.playercharacterManager.GetProcesserCharacter(getCharacter.Id);
+	                    process.userdata.SubType = getCharacter.SubType;
+	                    process.userdata.State = getCharacter.State;
+	                    process.userdata.StartTime = getCharacter.StartTime;
+	                    process.userdata.EndTime = getCharacter.EndTime;
+	                    process.userdata.FromX = getCharacter.FromX;
+	                    process.userdata.FromY = getCharacter.FromY;
+	                    process.userdata.ToX = getCharacter.ToX;
+	                    process.userdata.ToY = getCharacter.ToY;
+	                    process.userdata.FromType=getCharacter.FromType;
+	                    process.userdata.FromId=getCharacter.FromId;
+	                    process.userdata.FromName=getCharacter.FromName;
+	                    process.userdata.ToType=getCharacter.ToType;
+	                    process.userdata.ToId=getCharacter.ToId;
+	                    process.userdata.ToName=getCharacter.ToName;
+	                    process=Hotfix.IO.playercharacterManager.GetProcesserCharacter(getCharacter.Id);
+	                    process.Move(new TencentMap.CoordinateSystem.Coordinate(getCharacter.ToX,getCharacter.ToY));
+	                    
+	            }
+	            else
+	            {
+	                Debug.Log(jsonresult.info.ToString());
+	            }
+	        }
+    	}
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ProcessingBase : MonoBehaviour
+{
+    public FollowProcessingBtn follow;
+}

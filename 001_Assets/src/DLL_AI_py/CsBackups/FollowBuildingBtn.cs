@@ -1,0 +1,69 @@
+using Hotfix;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FollowBuildingBtn : MonoBehaviour
+{
+    public BuildingModel buildingmodel;
+    public Text nametext;
+    public Image followimage;
+    // Use this for initialization
+    void Awake()
+    {
+        InitBtn();
+    }
+
+    void Start()
+    {
+    
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (buildingmodel!=null)
+        {
+            if (buildingmodel.gameObject == null)
+            {
+                Destroy(gameObject);
+                return;
+            }
+
+            Vector2 moveBtn;
+            moveBtn = Camera.main.WorldToScreenPoint(buildingmodel.gameObject.transform.position);
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(
+                Model.IO.gui.transform as RectTransform, moveBtn
+                , null, out moveBtn))
+            {
+                moveBtn.y+=120;
+                (transform as RectTransform).localPosition = moveBtn;
+            }
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+
+        transform.SetAsFirstSibling();
+    }
+
+    public void InitBtn()
+    {
+        nametext=GameUtil.GetChildComponent<Text>(gameObject,"Name");
+        followimage=GameUtil.GetComponent<Image>(gameObject);
+    }
+
+    public void InitBtn(BuildingModel buildingmodel)
+    {
+        this.buildingmodel = buildingmodel;
+        InitRefresh();
+    }
+
+    public void InitRefresh()
+    {
+        if (!string.IsNullOrEmpty(buildingmodel.data.Name))
+        {
+            nametext.text=buildingmodel.data.Name;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using Hotfix;
+using UnityEngine;
+
+public class DialogPanel : MonoBehaviour
+{
+}

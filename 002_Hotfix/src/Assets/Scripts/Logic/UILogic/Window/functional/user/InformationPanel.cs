@@ -1,0 +1,6 @@
+using Model.IO;
+using Model;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using Newtonsoft.Json;

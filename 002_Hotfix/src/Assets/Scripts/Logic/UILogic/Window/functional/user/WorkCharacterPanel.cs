@@ -1,0 +1,45 @@
+using Hotfix;
+using Hotfix.IO;
+using Model.IO;
+using Model;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using Newtonsoft.Json;
+
+public class WorkCharacterPanel : MonoBehaviour
+{
+    public int type, level;
+    public CharacterItemBtn btn;
+    public Text nameText;
+    public Image icon, work;
+    public Button backBtn;
+    private void Awake()
+    {
+        icon = GameUtil.GetChildComponent<Image>(gameObject, "BG", "Icon", "Image");
+        backBtn = GameUtil.GetChildComponent<Button>(gameObject, "Mask");
+        backBtn.onClick.AddListener(OnHidePanel);
+        nameText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Text");
+        work = GameUtil.GetChildComponent<Image>(gameObject, "BG", "Work", "Image");
+    }
+    private void Update()
+    {
+        if (UserData.userCharacterDict.Count == 0) return;
+        if (UserData.userCharacterDict[type].Working)
+        {
+            work.fillAmount = (float)UserData.userCharacterDict[type].WorkTimer / (float) UserData.userCharacterDict[type].Character.WorkTime;
+        }
+    }
+    public void InitPanel(int type,int level,CharacterItemBtn btn)
+    {
+        this.type = type;
+        this.level = level;
+        this.btn = btn;
+        GameUtil.SetBackground(UserData.characterDict[type][level - 1].Img.ToString(), icon, AssetType.PlayerHead);
+        nameText.text = UserData.characterDict[type][level - 1].Name;
+    }
+    public void OnHidePanel()
+    {
+        panelManager.ClearPanel(PanelType.WorkCharacterPanel);
+    }
+}

@@ -1,0 +1,88 @@
+using DG.Tweening;
+using Map;
+using Hotfix;
+using Newtonsoft.Json;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+public class ArrivalTimePanel : MonoBehaviour
+{
+    public Button backbtn;
+    public GameObject Content;
+    void Awake()
+    {
+        InitPanel();
+    }
+    void Start()
+    {
+
+    }
+
+
+    void Update()
+    {
+
+    }
+
+    public void InitPanel()
+    {
+
+        backbtn = GameUtil.GetChildComponent<Button>(gameObject, "BG", "BackBtn");
+        Content = GameUtil.GetChildGameObject(gameObject, "BG", "Scroll View", "Viewport", "Content");
+        backbtn.onClick.AddListener(OnHidePanel);
+        StartCoroutine(DeliveryList());
+    }
+
+    public void InitRefresh()
+    {
+        foreach (Transform item in Content.transform)
+        {
+            GameUtil.SafeDestroy(item.gameObject);
+        }
+        StartCoroutine(DeliveryList());
+    }
+
+    public IEnumerator DeliveryList()
+    {
+        string url = Model.Util.game + "/deliveryList?userId=" + UserData.user.Id;
+        url = System.Uri.EscapeUriString(url);
+        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        yield return webrequest.SendWebRequest();
+        if (webrequest.isNetworkError || webrequest.isHttpError)
+        {
+            Debug.Log(webrequest.error);
+        }
+        else
+        {
+            JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
+            if (result.code == 1)
+            {
+
+                Delivery[] deliveries = JsonConvert.DeserializeObject<Delivery[]>(result.info.ToString());
+                foreach (var item in deliveries)
+                {
+                    item.DeliveryItems = JsonConvert.DeserializeObject<DeliveryItem[]>(item.DeliveryItems.ToString());
+                    foreach (var item1 in item.DeliveryItems)
+                    {
+                        item1.Delivery = JsonConvert.DeserializeObject<Delivery>(item1.Delivery.ToString());
+                        item1.Item = JsonConvert.DeserializeObject<Item>(item1.Item.ToString());
+                    }
+                }
+
+                for (int i = 0; i < deliveries.Length; i++)
+                {
+                    var btn = GameUtil.AddComponent<ArrivalTimeBtn>(Model.IO.assetManager.LoadGameObject("ArrivalTimeBtn", false, Content.transform, true, AssetType.Resources, AssetType.Prefab));
+                    btn.InitBtn(deliveries[i]);
+                }
+                
+            }
+        }
+    }
+
+    public void OnHidePanel()
+    {
+        IO.panelManager.ClearPanel(PanelType.arrivallist);
+    }
+}
