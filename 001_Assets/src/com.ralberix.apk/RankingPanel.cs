@@ -9,25 +9,8 @@ using DG.Tweening;
 /// <summary>
 /// 农场排行界面
 /// </summary>
-public class RankingPanel : MonoBehaviour
+public partial class RankingPanel : MonoBehaviour
 {
-    public Button backbtn;
-    public GameObject Content;
-
-    void Awake()
-    {
-        InitPanel();
-    }
-
-    void Start()
-    {
-        OnRank();
-    }
-	
-    void Update()
-    {
-		
-    }
 
     /// <summary>
     /// 初始化面板

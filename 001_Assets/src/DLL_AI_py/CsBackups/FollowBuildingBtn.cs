@@ -2,20 +2,12 @@ using Hotfix;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FollowBuildingBtn : MonoBehaviour
+public partial class FollowBuildingBtn : MonoBehaviour
 {
-    public BuildingModel buildingmodel;
-    public Text nametext;
-    public Image followimage;
     // Use this for initialization
     void Awake()
     {
         InitBtn();
-    }
-
-    void Start()
-    {
-    
     }
 
     // Update is called once per frame
@@ -45,25 +37,5 @@ public class FollowBuildingBtn : MonoBehaviour
         }
 
         transform.SetAsFirstSibling();
-    }
-
-    public void InitBtn()
-    {
-        nametext=GameUtil.GetChildComponent<Text>(gameObject,"Name");
-        followimage=GameUtil.GetComponent<Image>(gameObject);
-    }
-
-    public void InitBtn(BuildingModel buildingmodel)
-    {
-        this.buildingmodel = buildingmodel;
-        InitRefresh();
-    }
-
-    public void InitRefresh()
-    {
-        if (!string.IsNullOrEmpty(buildingmodel.data.Name))
-        {
-            nametext.text=buildingmodel.data.Name;
-        }
     }
 }

@@ -2,21 +2,13 @@ using Hotfix;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FollowProcessingBtn : MonoBehaviour
+public partial class FollowProcessingBtn : MonoBehaviour
 {
-    public ProcessingModel processingmodel;
-    public Text nametext;
-    public Image followimage;
 
     // Use this for initialization
     void Awake()
     {
         InitBtn();
-    }
-
-    void Start()
-    {
-    
     }
 
     // Update is called once per frame
@@ -46,25 +38,5 @@ public class FollowProcessingBtn : MonoBehaviour
         }
 
         transform.SetAsFirstSibling();
-    }
-
-    public void InitBtn()
-    {
-        nametext=GameUtil.GetChildComponent<Text>(gameObject,"Name");
-        followimage=GameUtil.GetComponent<Image>(gameObject);
-    }
-
-    public void InitBtn(ProcessingModel processingmodel)
-    {
-        this.processingmodel = processingmodel;
-        InitRefresh();
-    }
-
-    public void InitRefresh()
-    {
-        if (!string.IsNullOrEmpty(processingmodel.data.Name))
-        {
-            nametext.text=processingmodel.data.Name;
-        }
     }
 }

@@ -5,13 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
-public class FollowShopBtn : MonoBehaviour
+public partial class FollowShopBtn : MonoBehaviour
 {
-    public CharacterBase character;
-    public Slider workSlider;
-    private Tweener tweener;
-    private CanvasGroup group;
-    public int type;
 
     // Use this for initialization
     void Awake()
@@ -67,30 +62,5 @@ public class FollowShopBtn : MonoBehaviour
         }
 
         transform.SetAsFirstSibling();
-    }
-
-    public void InitBtn()
-    {
-        group = GetComponent<CanvasGroup>();
-        group.alpha = 0;
-
-        workSlider = GameUtil.GetChildComponent<Slider>(gameObject, "Slider");
-    }
-
-    public void InitBtn(CharacterBase character)
-    {
-        this.character = character;
-        type = character.userdata.Character.CharacterType;
-
-        InitRefresh();
-    }
-
-    public void InitRefresh()
-    {
-    }
-
-    void OnDestroy()
-    {
-        tweener.Kill();
     }
 }

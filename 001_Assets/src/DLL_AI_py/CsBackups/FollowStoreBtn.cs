@@ -2,24 +2,13 @@ using Hotfix;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FollowStoreBtn : MonoBehaviour
+public partial class FollowStoreBtn : MonoBehaviour
 {
-    public StoreModel storemodel;
-    public Image iconimage;
-    public Text nametext;
-    public Image followimage;
-    public Transform zhuzi;
-    public Text createText;
 
     // Use this for initialization
     void Awake()
     {
         InitBtn();
-    }
-
-    void Start()
-    {
-    
     }
 
     // Update is called once per frame
@@ -57,25 +46,6 @@ public class FollowStoreBtn : MonoBehaviour
         }
 
         transform.SetAsFirstSibling();
-    }
-
-    public void InitBtn()
-    {
-        iconimage=GameUtil.GetChildComponent<Image>(gameObject,"Icon");
-        nametext=GameUtil.GetChildComponent<Text>(gameObject,"Name");
-        followimage=GameUtil.GetComponent<Image>(gameObject);
-
-        createText=GameUtil.GetChildComponent<Text>(gameObject,"CreateStore");
-        createText.gameObject.SetActive(false);
-    }
-
-    public void InitBtn(StoreModel storemodel)
-    {
-        this.storemodel = storemodel;
-
-        zhuzi=storemodel.gameObject.transform.Find("ZhuziImage");
-
-        InitRefresh();
     }
 
     public void InitRefresh()

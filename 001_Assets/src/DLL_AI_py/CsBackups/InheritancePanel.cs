@@ -2,9 +2,8 @@ using Hotfix;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class InheritancePanel : MonoBehaviour
+public partial class InheritancePanel : MonoBehaviour
 {
-    public Button operatingbtn;				//监听继承按钮
 
     // Use this for initialization
     void Awake()

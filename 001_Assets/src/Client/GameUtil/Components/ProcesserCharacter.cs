@@ -5,20 +5,8 @@ using UnityEngine.Networking;
 using UnityEngine;
 using Newtonsoft.Json;
 using DG.Tweening;
-public class ProcesserCharacter : CharacterBase
+public partial class ProcesserCharacter : CharacterBase
 {
-    public TencentMap.CoordinateSystem.Coordinate coordinate;
-    public TencentMap.CoordinateSystem.Coordinate curcoordinate;
-    public TencentMap.CoordinateSystem.Coordinate target;
-    public bool barrive;
-    public bool bfinish;
-    public float speed;
-    public LineRenderer lineRenderer;
-    // Start is called before the first frame update
-    void Start()
-    {
-        
-    }
 
     // Update is called once per frame
     void Update()
@@ -82,17 +70,6 @@ public class ProcesserCharacter : CharacterBase
                     pro.InitRefresh();
                 }
             }
-        }
-    }
-
-    public void InitScale(int salceValue)
-    {
-        this.transform.localPosition=Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(curcoordinate);
-        this.transform.localScale=new Vector3(salceValue*2,salceValue*2,salceValue*2);
-        Vector2 pos2 = Camera.main.WorldToScreenPoint(gameObject.transform.position);
-        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(Model.IO.gui.transform as RectTransform,pos2, null, out pos2))
-        {
-            pos2.y+=300;
         }
     }
     

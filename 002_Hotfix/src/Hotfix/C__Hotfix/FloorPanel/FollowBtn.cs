@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FollowBtn : MonoBehaviour
+public partial class FollowBtn : MonoBehaviour
 {
     public CharacterBase character;
     public GameObject buy;
@@ -23,46 +23,6 @@ public class FollowBtn : MonoBehaviour
 
     Tweener tweener;
     CanvasGroup group;
-
-    void Awake()
-    {
-        InitBtn();
-    }
-
-    void Start()
-    {
-        float alpha = 0;
-        tweener.Kill();
-        tweener = DOTween.To(() => alpha, x => alpha = x, 1, 1);
-        tweener.onUpdate = delegate
-        {
-            group.alpha = alpha;
-        };
-    }
-
-    void Update()
-    {
-        if (character != null)
-        {
-            if (character.gameObject == null)
-            {
-                Destroy(gameObject);
-                return;
-            }
-            Vector2 screenPos = Camera.main.WorldToScreenPoint(character.gameObject.transform.position);
-            bool b = RectTransformUtility.ScreenPointToLocalPointInRectangle(Model.IO.gui.transform as RectTransform, screenPos, null, out screenPos);
-            if (b)
-            {
-                screenPos.y += 50f + Camera.main.orthographicSize;
-                (transform as RectTransform).localPosition = screenPos;
-            }
-        }
-        else
-        {
-            Destroy(gameObject);
-        }
-        transform.SetAsFirstSibling();
-    }
 
     public void InitBtn()
     {
@@ -99,18 +59,6 @@ public class FollowBtn : MonoBehaviour
             dialog.SetActive(true);
             dialogInfoText.text = "看看买点什么东西";
         }
-    }
-
-    public void SetBuy()
-    {
-        buy.SetActive(false);
-        dialog.SetActive(false);
-        progress.SetActive(false);
-        end.SetActive(false);
-        buy.SetActive(true);
-        progress.SetActive(true);
-        buyInfoText.text = "有人吗？想买这个";
-        Hotfix.GameUtil.SetBackground(UserData.store.BigType.ToString(), buyIconImage, AssetType.SpriteAtlas, AssetType.ProductAtlas);
     }
 
     public void SetEnd(bool isBuy)

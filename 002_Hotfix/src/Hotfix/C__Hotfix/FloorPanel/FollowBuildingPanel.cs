@@ -2,7 +2,7 @@ using Model;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FollowBuildingPanel : MonoBehaviour
+public partial class FollowBuildingPanel : MonoBehaviour
 {
     public BuildingModel building;
     public ProcessingModel ProcessingData;
@@ -11,42 +11,8 @@ public class FollowBuildingPanel : MonoBehaviour
     public Button dispatchBtn;
     public Button closebtn;
 
-    void Awake()
-    {
-        infoText = Hotfix.GameUtil.GetChildComponent<Text>(gameObject, "BG", "Info");
-        enterbtn = Hotfix.GameUtil.GetChildComponent<Button>(gameObject, "BG", "EnterBtn");
-        dispatchBtn = Hotfix.GameUtil.GetChildComponent<Button>(gameObject, "BG", "DispatchBtn");
-        closebtn = Hotfix.GameUtil.GetChildComponent<Button>(gameObject, "BG", "CloseBtn");
-        enterbtn.onClick.AddListener(OnEnterFloor);
-        dispatchBtn.onClick.AddListener(OnDispatchBtn);
-        closebtn.onClick.AddListener(OnHidePanel);
-    }
-
     void Start()
     {
-    }
-
-    void Update()
-    {
-        if (building != null)
-        {
-            if (building.gameObject == null)
-            {
-                Destroy(gameObject);
-                return;
-            }
-            Vector2 screenPos = Camera.main.WorldToScreenPoint(building.gameObject.transform.position);
-            bool b = RectTransformUtility.ScreenPointToLocalPointInRectangle(Model.IO.gui.transform as RectTransform, screenPos, null, out screenPos);
-            if (b)
-            {
-                screenPos.y += 300f;
-                (transform as RectTransform).localPosition = screenPos;
-            }
-        }
-        else
-        {
-            Destroy(gameObject);
-        }
     }
 
     public void InitPanel(BuildingModel buildingData)

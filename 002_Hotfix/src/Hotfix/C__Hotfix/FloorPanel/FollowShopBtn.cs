@@ -3,7 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FollowShopBtn : MonoBehaviour
+public partial class FollowShopBtn : MonoBehaviour
 {
     public CharacterBase character;
     public Slider workSlider;
@@ -11,50 +11,6 @@ public class FollowShopBtn : MonoBehaviour
     Tweener tweener;
     CanvasGroup group;
     public int type;
-
-    void Awake()
-    {
-        InitBtn();
-    }
-
-    void Start()
-    {
-        float alpha = 0;
-        tweener.Kill();
-        tweener = DOTween.To(() => alpha, x => alpha = x, 1, 1);
-        tweener.onUpdate = delegate
-        {
-            group.alpha = alpha;
-        };
-    }
-
-    void Update()
-    {
-        if (character != null)
-        {
-            if (character.gameObject == null)
-            {
-                Destroy(gameObject);
-                return;
-            }
-            Vector2 screenPos = Camera.main.WorldToScreenPoint(character.gameObject.transform.position);
-            bool b = RectTransformUtility.ScreenPointToLocalPointInRectangle(Model.IO.gui.transform as RectTransform, screenPos, null, out screenPos);
-            if (b)
-            {
-                screenPos.y += 50f + Camera.main.orthographicSize;
-                (transform as RectTransform).localPosition = screenPos;
-            }
-            if (UserData.userCharacterDict[type].Working)
-            {
-                workSlider.value = (float)UserData.userCharacterDict[type].WorkTimer / (float)UserData.userCharacterDict[type].Character.WorkTime * 100;
-            }
-        }
-        else
-        {
-            Destroy(gameObject);
-        }
-        transform.SetAsFirstSibling();
-    }
 
     public void InitBtn()
     {

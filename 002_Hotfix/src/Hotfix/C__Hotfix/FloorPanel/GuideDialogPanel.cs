@@ -2,21 +2,12 @@ using Model;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class GuideDialogPanel : MonoBehaviour
+public partial class GuideDialogPanel : MonoBehaviour
 {
     public GuideDialogCommand data;
     public Text information;
 
-    void Awake()
-    {
-        InitPanel();
-    }
-
     void Start()
-    {
-    }
-
-    void Update()
     {
     }
 

@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 /// <summary>
 /// 业务楼模块 单个业务场所
 /// </summary>
-public class BuildingModel : BuildingBase
+public partial class BuildingModel : BuildingBase
 {
     public SpriteRenderer spriterenderer;
     public SpriteRenderer explore;

@@ -10,7 +10,7 @@ using Random = UnityEngine.Random;
 /// <summary>
 /// 生产商角色
 /// </summary>
-public class ProcesserCharacter : CharacterBase
+public partial class ProcesserCharacter : CharacterBase
 {
     public Coordinate coordinate;
     public Coordinate curcoordinate;
@@ -23,35 +23,6 @@ public class ProcesserCharacter : CharacterBase
     void Start()
     {
         
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-        if (target == default(Coordinate)) return;
-        if (!barrive)
-        {
-            transform.position = Vector3.MoveTowards(transform.position, Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(target), speed*Time.deltaTime);
-            
-            curcoordinate = Model.IO.mapcontrollerManager.ConvertScreenToCoordinate(Camera.main.WorldToScreenPoint(transform.position));
-         
-            Vector2 start = Camera.main.WorldToScreenPoint(new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z));         
-            Vector2 end = Model.IO.mapcontrollerManager.ConvertCoordinateToScreen(target);        
-            if (lineRenderer != null)
-            {
-                lineRenderer.SetPosition(0, Camera.main.ScreenToWorldPoint(new Vector3(start.x, start.y, 100)));
-                lineRenderer.SetPosition(1, Camera.main.ScreenToWorldPoint(new Vector3(end.x, end.y, 100)));
-            }
-            if (Vector3.Distance(transform.position, Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(target)) <= 0.1f)
-            {
-                StartCoroutine(ArriveExplore());
-                barrive = true;
-            }
-
-        }
-
-
-
     }
     public void InitCharacter(UserCharacter data,Coordinate coordinate,Coordinate target)
     {
@@ -122,84 +93,5 @@ public class ProcesserCharacter : CharacterBase
         lineRenderer.startColor = Color.red;
         lineRenderer.endColor = Color.green;
 
-    }
-
-    public IEnumerator ArriveExplore()
-    {
-        if (userdata.SubType == CharacterSubType.DoorArrive)
-        {
-            string requesturl = Uri.EscapeUriString(Model.Util.game + "/arrive?id=" + userdata.Id);
-            UnityWebRequest webrequest = UnityWebRequest.Get(requesturl);
-            yield return webrequest.SendWebRequest();
-            if (webrequest.isNetworkError || webrequest.isHttpError)
-                Debug.Log(webrequest.error);
-            else
-            {
-
-                JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
-                {
-                    userdata.State = CharacterState.ToExploration;
-
-                    if (userdata.ToType == ArchitectureType.Processing)
-                    {
-                        ProcessingModel processing = (ProcessingModel)Hotfix.IO.processingManager.GetProcessing(userdata.ToId);
-                        processing.data.UnLock = true;
-                        processing.InitRefresh();
-                    }
-
-                    if (userdata.ToType == ArchitectureType.Building)
-                    {
-                        BuildingModel building = (BuildingModel)Hotfix.IO.buildingManager.GetBuilding(userdata.ToId);
-                        Debug.Log(building.data.SelfBuilding);
-                        if (!building.data.SelfBuilding)
-                        {
-                            building.data.UnLock = true;
-                            building.InitRefresh();
-                        }
-                    }
-                }
-            }
-        }
-        else
-        {
-            string requesturl = Uri.EscapeUriString(Model.Util.game + "/arrive2?id=" + userdata.Id);
-            UnityWebRequest webrequest = UnityWebRequest.Get(requesturl);
-            yield return webrequest.SendWebRequest();
-            if (webrequest.isNetworkError || webrequest.isHttpError)
-                Debug.Log(webrequest.error);
-            else
-            {
-
-                JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
-                {
-                    UserCharacter data = JsonConvert.DeserializeObject<UserCharacter>(result.info.ToString());
-
-                    ProcesserCharacter character = Hotfix.IO.playercharacterManager.GetProcesserCharacter(data.Id);
-                    character.userdata.SubType = data.SubType;
-                    character.userdata.State = data.State;
-                    character.userdata.StartTime = data.StartTime;
-                    character.userdata.EndTime = data.EndTime;
-                    character.userdata.FromX = data.FromX;
-                    character.userdata.FromY = data.FromY;
-                    character.userdata.ToX = data.ToX;
-                    character.userdata.ToY = data.ToY;
-                    character.userdata.FromType = data.FromType;
-                    character.userdata.FromId = data.FromId;
-                    character.userdata.FromName = data.FromName;
-                    character.userdata.ToType = data.ToType;
-                    character.userdata.ToId = data.ToId;
-                    character.userdata.ToName = data.ToName;
-                    Hotfix.IO.playercharacterManager.GetProcesserCharacter(data.Id).Move(new Coordinate(data.ToX,data.ToY));
-                }
-                else
-                {
-                    Debug.Log(result.info.ToString());
-                }
-
-
-            }
-        }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-public class BackpackItemBtn : MonoBehaviour
+public partial class BackpackItemBtn : MonoBehaviour
 {
     public int type;
     public int level;
@@ -25,9 +25,6 @@ public class BackpackItemBtn : MonoBehaviour
     {
         InitBtn();
 
-    }
-    void Start()
-    {
     }
     public void InitBtn()
     {
@@ -104,9 +101,6 @@ public class BackpackItemBtn : MonoBehaviour
         }
         amountText.text = "数量: " + 0 + "个";
 
-    }
-    private void Update()
-    {
     }
     public void OnUnlock()
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-public class BackpackPanel : MonoBehaviour
+public partial class BackpackPanel : MonoBehaviour
 {
     public Button backBtn;
     public GameObject Content;
@@ -21,14 +21,6 @@ public class BackpackPanel : MonoBehaviour
         backBtn = GameUtil.GetChildComponent<Button>(gameObject, "Mask");
         Content = GameUtil.GetChildGameObject(gameObject, "BG", "Scroll View", "Viewport", "Content");
         backBtn.onClick.AddListener(OnHidePanel);
-    }
-    void Start()
-    {
-        for (int i = 0; i < 9; i++)
-        {
-            var type=GameUtil.AddComponent<BackpackListBtn>(Model.IO.assetManager.LoadGameObject("BackpackListBtn", false, Content.transform, true, AssetType.Resources, AssetType.Prefab));
-            type.InitBtn(i);
-        }
     }
 
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-public class BuyPanel : MonoBehaviour
+public partial class BuyPanel : MonoBehaviour
 {
     public Text nameText;
     public Text amountText;
@@ -26,10 +26,6 @@ public class BuyPanel : MonoBehaviour
         goldText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "BuyBtn", "Gold");
         icon = GameUtil.GetChildComponent<Image>(gameObject, "BG", "Image", "Image");
 
-
-    }
-    private void Update()
-    {
 
     }
     public void InitPanel(int type, int level, BackpackListBtn btn)

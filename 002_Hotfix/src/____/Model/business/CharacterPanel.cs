@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-public class CharacterPanel : MonoBehaviour
+public partial class CharacterPanel : MonoBehaviour
 {
     public Button backBtn;
     public GameObject Content;
@@ -14,16 +14,6 @@ public class CharacterPanel : MonoBehaviour
         backBtn = GameUtil.GetChildComponent<Button>(gameObject, "Mask");
         Content = GameUtil.GetChildGameObject(gameObject, "BG", "Scroll View", "Viewport", "Content");
         backBtn.onClick.AddListener(OnHidePanel);
-    }
-    void Start()
-    {
-        if (UserData.store == null) return;
-        string[] Level = UserData.store.UnlockCharacterLevel.Split(',');
-        for (int i = 0; i < 1; i++)
-        {
-            var type = GameUtil.AddComponent<CharacterItemBtn>(Model.IO.assetManager.LoadGameObject("CharacterItemBtn", false, Content.transform, true, AssetType.Resources, AssetType.Prefab));
-            type.InitBtn(i, int.Parse(Level[i]));
-        }
     }
   
     public void OnHidePanel()

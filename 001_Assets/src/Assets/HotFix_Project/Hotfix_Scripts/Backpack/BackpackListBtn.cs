@@ -10,18 +10,8 @@ using Hotfix.BackpackPanel;
 using Hotfix.CharacterPanel;
 
 
-public class BackpackListBtn : MonoBehaviour
+public partial class BackpackListBtn : MonoBehaviour
 {
-
-    public int type;
-    public GameObject Content;
-    public Dictionary<int,BackpackItemBtn[]> backpackItemBtnDict;
-
-    void Awake()
-    {
-        backpackItemBtnDict = new Dictionary<int, BackpackItemBtn[]>();
-        Content = Hotfix.GameUtil.GetChildGameObject(gameObject, "Scroll View", "Viewport", "Content");
-    }
     public void InitBtn(int type)
     {
         this.type = type;
@@ -39,9 +29,6 @@ public class BackpackListBtn : MonoBehaviour
 
         }
         backpackItemBtnDict.Add(type, b.ToArray());
-    }
-    void Start()
-    {
     }
 
     // Update is called once per frame

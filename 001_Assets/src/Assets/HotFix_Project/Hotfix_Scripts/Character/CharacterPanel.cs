@@ -9,17 +9,8 @@ using Hotfix;
 using Hotfix.CharacterPanel;
 using Hotfix.MainPanel;
 
-public class CharacterPanel : MonoBehaviour
+public partial class CharacterPanel : MonoBehaviour
 {
-    public Button backBtn;
-    public GameObject Content;
-
-    void Awake()
-    {
-        backBtn = Hotfix.GameUtil.GetChildComponent<Button>(gameObject, "Mask");
-        Content = Hotfix.GameUtil.GetChildGameObject(gameObject, "BG", "Scroll View", "Viewport", "Content");
-        backBtn.onClick.AddListener(OnHidePanel);
-    }
 
     void Start()
     {
@@ -35,10 +26,5 @@ public class CharacterPanel : MonoBehaviour
             ).
                 InitBtn(i,int.Parse(s[i]));
         }
-    }
-
-    public void OnHidePanel()
-    {
-        Hotfix.IO.panelManager.ClearPanel(PanelType.CharacterPanel);
     }
 }

@@ -7,29 +7,8 @@ using Model;
 using Newtonsoft.Json;
 using Hotfix;
 
-public class UnLockItemPanel : MonoBehaviour
+public partial class UnLockItemPanel : MonoBehaviour
 {
-    public BackpackItemBtn btn;
-    public int type, level;
-    public Text nameText, goldText, infoText;
-    public Image icon;
-    public Button unLockBtn, backBtn;
-
-    private void Awake()
-    {
-        icon = GameUtil.GetChildComponent<Image>(gameObject, "BG", "Image", "Image");
-        unLockBtn = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UnLockBtn");
-        unLockBtn.onClick.AddListener(OnUnlock);
-        infoText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Info");
-        backBtn = GameUtil.GetChildComponent<Button>(gameObject, "Mask");
-        backBtn.onClick.AddListener(OnHidePanel);
-        nameText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Text");
-        goldText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "UnLockBtn", "Text");
-    }
-    void Update()
-    {
-
-    }
     public void InitPanel(int type, int level, BackpackItemBtn btn)
     {
         this.type = type;
@@ -43,36 +22,6 @@ public class UnLockItemPanel : MonoBehaviour
         GameUtil.SetBackground(UserData.itemDict[UserData.store.BigType][type][level - 1].BigType
                 + "/" + UserData.itemDict[UserData.store.BigType][type][level - 1].Img,
                 icon, AssetType.ITEM);
-    }
-    public void OnUnlock()
-    {
-        if (UserData.store.Level < UserData.itemDict[UserData.store.BigType][type][level - 1].OpenLevel)
-        {
-            Model.IO.tips2Manager.CreateTips2("店铺等级太低，无法解锁！");
-            return;
-        }
-
-        if (int.Parse(UserData.store.UnlockItemLevel.Split(',')[type]) != level - 1)
-        {
-            Model.IO.tips2Manager.CreateTips2("解锁失败,请解锁之前的");
-            OnHidePanel();
-            return;
-        }
-
-        if (UserData.user.Gold >= UserData.itemDict[UserData.store.BigType][type][level - 1].UnlockPrice)
-        {
-            StartCoroutine(UnlockItem());
-        }
-        else
-        {
-            Model.IO.tips2Manager.CreateTips2("钱不够了");
-        }
-
-    }
-    
-    public void OnHidePanel()
-    {
-        Hotfix.IO.panelManager.ClearPanel(PanelType.UnLockItemPanel);
     }
 
     public IEnumerator UnlockItem()

@@ -7,29 +7,8 @@ using Hotfix;
 using Model;
 using Newtonsoft.Json;
 
-public class UnLockPanel : MonoBehaviour
+public partial class UnLockPanel : MonoBehaviour
 {
-    public DecorateItemBtn btn;
-    public int type, level;
-    public Image icon;
-    public Text nameText, goldText, infoText;
-    public Button unLockBtn, backBtn;
-
-    private void Awake()
-    {
-        icon = GameUtil.GetChildComponent<Image>(gameObject, "BG", "Icon", "Image");
-        unLockBtn = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UnLockBtn");
-        unLockBtn.onClick.AddListener(OnUnlock);
-        backBtn = GameUtil.GetChildComponent<Button>(gameObject, "Mask");
-        backBtn.onClick.AddListener(OnHidePanel);
-        infoText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Info");
-        nameText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Text");
-        goldText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "UnLockBtn", "Text");
-    }
-    void Update()
-    {
-
-    }
     public void InitPanel(int type, int level, DecorateItemBtn btn)
     {
         this.type = type;
@@ -42,31 +21,6 @@ public class UnLockPanel : MonoBehaviour
         GameUtil.SetBackground(UserData.shelfDict[UserData.store.BigType][type][level - 1].BigType
                 + "/" + UserData.shelfDict[UserData.store.BigType][type][level - 1].Img,
                 icon, AssetType.DECORATE);
-    }
-
-    public void OnUnlock()
-    {
-        if(int.Parse(UserData.store.UnlockLevel.Split(',')[type]) != level - 1)
-        {
-            Model.IO.tips2Manager.CreateTips2("解锁失败,请解锁之前的");
-            OnHidePanel();
-            return;
-        }
-
-        if (UserData.user.Gold >= UserData.shelfDict[UserData.store.BigType][type][level - 1].Price)
-        {
-            StartCoroutine(unlockShelf());
-        }
-        else
-        {
-            Model.IO.tips2Manager.CreateTips2("金币不够了");
-        }
-
-    }
-
-    public void OnHidePanel()
-    {
-        Hotfix.IO.panelManager.ClearPanel(PanelType.UnLockPanel);
     }
 
     public IEnumerator unlockShelf()

@@ -10,83 +10,8 @@ using UnityEngine.Networking;
 using Newtonsoft.Json;
 using Model;
 
-public class RegisteredPanel : MonoBehaviour
+public partial class RegisteredPanel : MonoBehaviour
 {
-    public InputField account;
-    public InputField password;
-    public InputField checkpassword;
-    public Button registeredbtn;
-    public Button loginbtn;
-    public Button backbtn;
-    public Text informationtext;
-
-    void Awake()
-    {
-        InitPanel();
-    }
-
-    public void InitPanel()
-    {
-        account = GameUtil.GetChildComponent<InputField>(this.gameObject, "Account");
-        password = GameUtil.GetChildComponent<InputField>(this.gameObject, "Password");
-        checkpassword = GameUtil.GetChildComponent<InputField>(this.gameObject, "CheckPassword");
-        registeredbtn = GameUtil.GetChildComponent<Button>(this.gameObject, "RegisteredBtn");
-        loginbtn = GameUtil.GetChildComponent<Button>(this.gameObject, "LoginBtn");
-        backbtn = GameUtil.GetChildComponent<Button>(this.gameObject, "BackBtn");
-        informationtext = GameUtil.GetChildComponent<Text>(this.gameObject, "Information");
-
-        registeredbtn.onClick.AddListener(OnRegisteredBtn);
-        loginbtn.onClick.AddListener(OnHidePanel);
-        loginbtn.onClick.AddListener(OnShowLoginPanel);
-        backbtn.onClick.AddListener(OnHidePanel);
-        backbtn.onClick.AddListener(OnShowLoginPanel);
-    }
-
-    public void OnRegisteredBtn()
-    {
-        StartCoroutine(Registered(account.text, password.text, checkpassword.text));
-    }
-
-    public void OnShowLoginPanel()
-    {
-        Hotfix.IO.panelManager.OpenPanel(PanelType.Login);
-    }
-
-    public void OnShowRegisteredSuccessPanel()
-    {
-        Hotfix.IO.panelManager.OpenPanel(PanelType.RegisteredSuccess);
-    }
-
-    public IEnumerator Registered(string username, string password, string password2)
-    {
-        WWWForm form = new WWWForm();
-        form.AddField("username", username);
-        form.AddField("password", password);
-        form.AddField("password2", password2);
-        string url = Uri.EscapeUriString(Util.game + "/register");
-        UnityWebRequest webrequest = UnityWebRequest.Post(url, form);
-
-        yield return webrequest.SendWebRequest();
-        if (webrequest.isNetworkError || webrequest.isHttpError)
-        {
-            Debug.Log(webrequest.error);
-        }
-        else
-        {
-            JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
-            {
-                UserData.account = username;
-                UserData.password = password;
-                Hotfix.IO.gamedataManager.SaveUserData("user");
-                StartCoroutine(Login(UserData.account, UserData.password));
-            }
-            else
-            {
-                informationtext.text = json.info.ToString();
-            }   
-        }       
-    }
 
     #region 登录
     /// <summary>

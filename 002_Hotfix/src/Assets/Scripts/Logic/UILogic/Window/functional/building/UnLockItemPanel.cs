@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-public class UnLockItemPanel : MonoBehaviour
+public partial class UnLockItemPanel : MonoBehaviour
 {
     public BackpackItemBtn btn;
     public int type;
@@ -30,16 +30,6 @@ public class UnLockItemPanel : MonoBehaviour
     }
     private void Update()
     {
-    }
-    public void InitPanel(int type,int level,BackpackItemBtn btn)
-    {
-        this.type = type;
-        this.level = level;
-        this.btn = btn;
-        nameText.text = UserData.itemDict[UserData.store.BigType][type][level-1].Name;
-        goldText.text = "解锁 "+ UserData.itemDict[UserData.store.BigType][type][level-1].UnlockPrice.ToString();
-        infoText.text="解锁价格 "+UserData.itemDict[UserData.store.BigType][type][level-1].UnlockPrice.ToString()+"\n"+ (UserData.store.Level < UserData.itemDict[UserData.store.BigType][type][level - 1].OpenLevel ? "<color=red>(需要店铺达到 " + UserData.itemDict[UserData.store.BigType][type][level - 1].OpenLevel+ "级)</color>" : "");
-        GameUtil.SetBackground(UserData.itemDict[UserData.store.BigType][type][level-1].BigType+"/"+UserData.itemDict[UserData.store.BigType][type][level-1].Img.ToString(), icon, AssetType.Item);
     }
     public void OnUnlock()
     {
@@ -69,33 +59,5 @@ public class UnLockItemPanel : MonoBehaviour
     public void OnHidePanel()
     {
         panelManager.ClearPanel(PanelType.UnLockItemPanel);
-    }
-    public IEnumerator UnlockItem()
-    {
-        string uri = System.Uri.EscapeUriString(Util.game + "/unlockItem?storeId=" + UserData.store.Id + "&unlockIndex=" + type+ "&bigType=" + UserData.store.BigType);
-        UnityWebRequest webrequest = UnityWebRequest.Get(uri);
-        yield return webrequest.SendWebRequest();
-        if (webrequest.isNetworkError || webrequest.isHttpError)
-        {
-            Debug.Log(webrequest.error);
-        }
-        else
-        {
-            JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
-            {
-                UserData.user.Gold -= UserData.itemDict[UserData.store.BigType][type][level - 1].UnlockPrice;
-                panelManager.GetPanelInfo(PanelType.DecoratePanel).container.GetComponent<MainPanel>().InitRefresh();
-                UserData.store.UnlockItemLevel = result.info.ToString();
-                btn.InitRefresh();
-                tips2Manager.CreateTips2("解锁成功");
-                panelManager.OpenPanel(PanelType.SellingPanel).container.GetComponent<SellingPanel>().InitPanel(type, level, btn.btn);
-            }
-            else
-            {
-                tips2Manager.CreateTips2("钱不够了");
-            }
-            OnHidePanel();
-        }
     }
 }

@@ -10,23 +10,14 @@ using UnityEngine.UI;
 using Newtonsoft.Json;
 using Model.UI;
 
-public class UserPanel : MonoBehaviour
+public partial class UserPanel : MonoBehaviour
 {
-    public Button informationbtn, backpackbtn,bookbtn, setbtn,backbtn,logoutbtn,quitbtn;
-    public Text nametext,infotext;
     public Button changebtn;
     public Image genderimage;
-    public GameObject panel1, panel2,panel3,panel4;
     public GameObject Content3;
     private void Awake()
     {
         InitPanel();
-    }
-    private void Start()
-    {
-    }
-    private void Update()
-    {
     }
     public void InitPanel()
     {

@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 
-public class WorkCharacterPanel : MonoBehaviour
+public partial class WorkCharacterPanel : MonoBehaviour
 {
     public int type, level;
     public CharacterItemBtn btn;
@@ -21,14 +21,6 @@ public class WorkCharacterPanel : MonoBehaviour
         backBtn.onClick.AddListener(OnHidePanel);
         nameText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Text");
         work = GameUtil.GetChildComponent<Image>(gameObject, "BG", "Work", "Image");
-    }
-    private void Update()
-    {
-        if (UserData.userCharacterDict.Count == 0) return;
-        if (UserData.userCharacterDict[type].Working)
-        {
-            work.fillAmount = (float)UserData.userCharacterDict[type].WorkTimer / (float) UserData.userCharacterDict[type].Character.WorkTime;
-        }
     }
     public void InitPanel(int type,int level,CharacterItemBtn btn)
     {

@@ -12,7 +12,7 @@ using Hotfix;
 using static Hotfix.IO;
 using static Model.IO;
 
-public class MainPanel : MonoBehaviour
+public partial class MainPanel : MonoBehaviour
 {
     public bool isInit = false;
 
@@ -38,7 +38,6 @@ public class MainPanel : MonoBehaviour
     public Vector2 pos;
     public Coroutine coroutine1;
     public Coroutine coroutine2;
-    public Image goldimage;
     public Text nameText;
     public Text levelText;
     public Text goldText;
@@ -50,23 +49,19 @@ public class MainPanel : MonoBehaviour
     public Image reportBigBG;
     public GameObject reportContent;
     public Button moneyBtn;
-    public Slider actionSlider;
     public Text actionSliderText;
     public Image actionSliderTimer;
     public Image actionSliderTimerBg;
     public Text actionSliderTimerText;
     public Text actionSliderPlusText;
     public Button ActionBtn;
-    public Button f1Btn;
     public Button f2Btn;
     public Button f3Btn;
     public Button f4Btn;
-    public Text leafletsText;
     public Text leafletsTimerText;
     public Image leafletsTimerImageBg;
     public Image leafletsTimerImage;
     public Button leafletsButton;
-    public Button backBtn;
     public Button decorateBtn;
     public Button backpackBtn;
     public Button characterBtn;
@@ -744,139 +739,6 @@ public class MainPanel : MonoBehaviour
         report.gameObject.SetActive(false);
 
     }
-    public IEnumerator WorkTimer()
-    {
-        yield return new WaitForSeconds(1);
-        foreach (UserCharacter item in UserData.userCharacterDict.Values)
-        {
-            if (item.Working)
-            {
-                item.WorkTimer++;
-            }
-        }
-        yield return StartCoroutine(WorkTimer());
-    }
-    public IEnumerator LeafletsTimer()
-    {
-        if (!isLeaflet)
-        {
-            if (UserData.user.Leaflets >= leafletsMax)
-            {
-                isLeaflet = true;
-                coroutine = null;
-                yield break;
-            }
-            leafletsTimerImage.fillAmount = 1;
-            leafletsTimerImage.gameObject.SetActive(true);
-            float temp = 0;
-            while (temp < 10)
-            {
-                yield return new WaitForSeconds(Time.deltaTime);
-                temp += Time.deltaTime;
-                leafletsTimerImage.fillAmount = 1-(temp / 10);
-                leafletsTimerText.text = (10 - temp).ToString("0.0");
-            }
-            temp = 0;
-            leafletsTimerImage.gameObject.SetActive(false);
-            leafletsTimerImageBg.gameObject.SetActive(false);
-            leafletsTimerText.gameObject.SetActive(false);
-            UserData.user.Leaflets++;
-            leafletsText.text = UserData.user.Leaflets + " / " + leafletsMax;
-            Umeng.Analytics.Event("GainLeaflets");
-        }
-        else
-        {
-            coroutine = null;
-            yield break;
-        }
-        coroutine = StartCoroutine(LeafletsTimer());
-    }
-    public IEnumerator StartActionValue()
-    {
-        if (!isActionValue)
-        {
-            if (actionValue >= actionMaxValue)
-            {
-                yield return new WaitForSeconds(1);
-            }
-            else
-            {
-                actionSliderTimer.fillAmount = 0;
-                float temp = 0;
-                while (temp < 8f)
-                {
-                    yield return new WaitForSeconds(Time.deltaTime);
-                    temp += Time.deltaTime;
-                    actionSliderTimer.fillAmount = temp / 8f;
-                    actionSliderTimerText.text = (8f - temp).ToString("0.0");
-                }
-                temp = 0;
-                actionSliderTimer.gameObject.SetActive(false);
-                actionSliderTimerBg.gameObject.SetActive(false);
-                actionSliderTimerText.gameObject.SetActive(false);
-                actionValue++;
-                actionSlider.value = ((float)actionValue / actionMaxValue) * 100;
-                actionSliderText.text = "体力值: " + actionValue + "/" + actionMaxValue;
-                actionSliderPlusText.color = new Color(0.5f, 0.8f, 0.5f, 1);
-                actionSliderPlusText.DOColor(new Color(0.5f, 0.8f, 0.5f, 0), 5f).SetEase(Ease.OutQuart);
-            }
-        }
-        else
-        {
-            yield return new WaitForSeconds(1);
-        }
-        yield return StartCoroutine(StartActionValue());
-    }
-    public void InitPanel(Building data)
-    {
-        actionValue = 15;
-        actionMaxValue = 15;
-        leafletsMax = 10;
-        storePosList = new List<GameObject>();
-        this.data = data;
-        storePosList.Add(GameObject.Find("Pos1"));
-        storePosList.Add(GameObject.Find("Pos2"));
-        storePosList.Add(GameObject.Find("Pos3"));
-        storePosList.Add(GameObject.Find("Pos4"));
-        storePosList.Add(GameObject.Find("Pos5"));
-        storePosList.Add(GameObject.Find("Pos6"));
-        OnEnter1Floor();
-        leafletsText.text = UserData.user.Leaflets + " / " + leafletsMax;
-        if (coroutine != null) StopCoroutine(coroutine);
-        coroutine = StartCoroutine(LeafletsTimer());
-    }
-    public void InitPanel(int buildingId, int layer, List<StoreModel> storeModelList)
-    {
-        this.buildingId = buildingId;
-        this.layer = layer;
-        this.storeModelList = storeModelList;
-        if (UserData.store == null) return;
-        Down.gameObject.SetActive(true);
-        actionSlider.gameObject.SetActive(true);
-        leafletsText.transform.parent.parent.gameObject.SetActive(true);
-        report.gameObject.SetActive(true);
-        astarManager.InitManager(0.25f, LayerMask.GetMask("Wall"), true, true, map);
-        if (coroutine1 != null)
-        {
-            StopCoroutine(coroutine1);
-        }
-        if (coroutine2 != null)
-        {
-            StopCoroutine(coroutine2);
-        }
-        coroutine1 = StartCoroutine(StartGenerateReport());
-        coroutine2 = StartCoroutine(GenerateReport());
-        isInit = true;
-        InitRefresh();
-        foreach (var item in UserData.userCharacterDict.Values)
-        {
-            if (item.Working)
-            {
-                playercharacterManager.CreateShopEmployeeCharacter(item, storeManager.GetStore(UserData.store.Slot).transform.position);
-            }
-        }
-        StartCoroutine(offlineEarn());
-    }
     public void InitRefresh()
     {
         levelText.text = "Lv." + UserData.user.Level;
@@ -887,23 +749,6 @@ public class MainPanel : MonoBehaviour
         actionSlider.value = ((float)actionValue / actionMaxValue) * 100;
         actionSliderText.text = "体力值: " + actionValue + "/" + actionMaxValue;
         leafletsText.text = UserData.user.Leaflets + " / " + leafletsMax;
-    }
-    public void OnBackBtn()
-    {
-        playercharacterManager.ClearAllCustomerCharacter();
-        playercharacterManager.ClearAllProcesserCharacter();
-        playercharacterManager.ClearAllShopEmployeeCharacter();
-        playercharacterManager.ClearAllSpecialCharacter();
-        playercharacterManager.ClearAllStoreManagerCharacter();
-        playercharacterManager.ClearAllDoorKeeperCharacter();
-        storeManager.ClearAllStore();
-        shelfcontainerManager.ClearAllShelfContainer();
-        gamedataManager.SaveUserData("user");
-        LoadData.loadid = 2;
-        LoadData.open.Add(PanelType.RedPackPanel);
-        LoadData.clear.Add(PanelType.MainPanel);
-        LoadData.bloadpanel = true;
-        panelManager.OpenPanel(PanelType.LoadPanel);
     }
     public void OnMoneyBtn()
     {
@@ -920,17 +765,6 @@ public class MainPanel : MonoBehaviour
                 });
             }
         });
-    }
-    public bool IsPointerOverGameObject()
-    {
-        if (Application.platform == RuntimePlatform.Android)
-        {
-            return Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
-        }
-        else
-        {
-            return EventSystem.current.IsPointerOverGameObject();
-        }
     }
     /// <summary>
     /// 获取订单
@@ -959,30 +793,6 @@ public class MainPanel : MonoBehaviour
             }
         }
     }
-    public IEnumerator StartGenerateReport()
-    {
-        StartCoroutine(Report());
-        yield return new WaitForSeconds(61f);
-        StartCoroutine(StartGenerateReport());
-    }
-    //处理订单到订单队列中
-    public IEnumerator GenerateReport()
-    {
-        if (reportList.Count > 0)
-        {
-            characterId++;
-            Customer data = JsonConvert.DeserializeObject<Customer>(((object)reportList[0].Guest).ToString());
-            data.Id = characterId;
-            data.Rubbish = new Rubbish(data.Id, 1);
-            if (reportList[0].SlotIndex != -1)
-            {
-                playercharacterManager.CreateCustomerCharacter(data, startPos, reportList[0]);
-            }
-            reportList.RemoveAt(0);
-        }
-        yield return new WaitForSeconds(1);
-        StartCoroutine(GenerateReport());
-    }
     public void OnReportBtn()
     {
         if (reportBigBG.gameObject.activeSelf)
@@ -1010,79 +820,6 @@ public class MainPanel : MonoBehaviour
         }
         GameObject report2 = assetManager.LoadGameObject("ReportBtn", default, reportContent.transform, true, AssetType.Prefab, AssetType.Cafe);
         report2.GetComponent<Text>().text = text;
-    }
-    public void OnEnter1Floor()
-    {
-        GameUtil.SetBackground("当前楼层",f1Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f2Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f3Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f4Btn.image, AssetType.Sprite);
-        reportList.Clear();
-        playercharacterManager.ClearAllCustomerCharacter();
-        playercharacterManager.ClearAllProcesserCharacter();
-        playercharacterManager.ClearAllShopEmployeeCharacter();
-        playercharacterManager.ClearAllSpecialCharacter();
-        playercharacterManager.ClearAllStoreManagerCharacter();
-        playercharacterManager.ClearAllDoorKeeperCharacter();
-        storeManager.ClearAllStore();
-        shelfcontainerManager.ClearAllShelfContainer();
-        layer = 0;
-        StartCoroutine(GetStoresByBuilding(data.Id, layer));
-    }
-    public void OnEnter2Floor()
-    {
-        GameUtil.SetBackground("楼层", f1Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("当前楼层", f2Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f3Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f4Btn.image, AssetType.Sprite);
-        reportList.Clear();
-        playercharacterManager.ClearAllCustomerCharacter();
-        playercharacterManager.ClearAllProcesserCharacter();
-        playercharacterManager.ClearAllShopEmployeeCharacter();
-        playercharacterManager.ClearAllSpecialCharacter();
-        playercharacterManager.ClearAllStoreManagerCharacter();
-        playercharacterManager.ClearAllDoorKeeperCharacter();
-        storeManager.ClearAllStore();
-        shelfcontainerManager.ClearAllShelfContainer();
-        layer = 1;
-        StartCoroutine(GetStoresByBuilding(data.Id, layer));
-    }
-    public void OnEnter3Floor()
-    {
-        GameUtil.SetBackground("楼层", f1Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f2Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("当前楼层", f3Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f4Btn.image, AssetType.Sprite);
-        reportList.Clear();
-        playercharacterManager.ClearAllCustomerCharacter();
-        playercharacterManager.ClearAllProcesserCharacter();
-        playercharacterManager.ClearAllShopEmployeeCharacter();
-        playercharacterManager.ClearAllSpecialCharacter();
-        playercharacterManager.ClearAllStoreManagerCharacter();
-        playercharacterManager.ClearAllDoorKeeperCharacter();
-        storeManager.ClearAllStore();
-        shelfcontainerManager.ClearAllShelfContainer();
-        layer = 2;
-        StartCoroutine(GetStoresByBuilding(data.Id, layer));
-    }
-    public void OnEnter4Floor()
-    {
-        GameUtil.SetBackground("楼层", f1Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f2Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("楼层", f3Btn.image, AssetType.Sprite);
-        GameUtil.SetBackground("当前楼层", f4Btn.image, AssetType.Sprite);
-        reportList.Clear();
-        playercharacterManager.ClearAllCustomerCharacter();
-        playercharacterManager.ClearAllProcesserCharacter();
-        playercharacterManager.ClearAllShopEmployeeCharacter();
-        playercharacterManager.ClearAllSpecialCharacter();
-        playercharacterManager.ClearAllStoreManagerCharacter();
-        playercharacterManager.ClearAllDoorKeeperCharacter();
-        storeManager.ClearAllStore();
-        shelfcontainerManager.ClearAllShelfContainer();
-        layer = 3;
-        StartCoroutine(GetStoresByBuilding(data.Id, layer));
-
     }
     public void OnLeafletsButton()
     {
@@ -1156,140 +893,6 @@ public class MainPanel : MonoBehaviour
     {
         panelManager.OpenPanel(PanelType.StaffPanel);
     }
-    /// <summary>
-    /// 获取楼层里面的所有商铺
-    /// </summary>
-    /// <param name="buildingId"></param>
-    /// <param name="layer"></param>
-    /// <returns></returns>
-    public IEnumerator GetStoresByBuilding(int buildingId,int layer)
-    {
-        for (int i = 0; i < storePosList.Count; i++)
-        {
-            storeManager.CreateStore(new Store(i, i), storePosList[i].transform.position);
-        }
-        string url = System.Uri.EscapeUriString(Util.game + "/storesByBuilding?buildingId="+buildingId +"&layer="+layer);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
-        yield return webrequest.SendWebRequest();
-        if (webrequest.isNetworkError || webrequest.isHttpError)
-        {
-            Debug.Log(webrequest.error);
-        }
-        else
-        {
-            JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
-            {
-                List<StoreModel> storeModelList = new List<StoreModel>();
-                Store[] stores = JsonConvert.DeserializeObject<Store[]>(((object)result.info).ToString());
-                for (int i = 0; i < stores.Length; i++)
-                {
-                    stores[i].User = JsonConvert.DeserializeObject<User>(((object)stores[i].User).ToString());
-                    if (stores[i].Containers!=null)
-                    {
-                        Container[] containers = JsonConvert.DeserializeObject<Container[]>(((object)stores[i].Containers).ToString());
-                        foreach (Container item in containers)
-                        {
-                            if (item.UserItems!=null)
-                            {
-                                item.UserItems = JsonConvert.DeserializeObject<UserItem[]>(((object)item.UserItems).ToString());
-                                if (((UserItem[])item.UserItems).Length!=0)
-                                {
-                                    foreach (UserItem item1 in (UserItem[])item.UserItems)
-                                    {
-                                        item1.Item = JsonConvert.DeserializeObject<Item>(((object)item1.Item).ToString());
-                                    }
-                                }
-                            }
-                            if (item.UserCharacter!=null)
-                            {
-                                UserCharacter usercharacter = JsonConvert.DeserializeObject<UserCharacter>(((object)item.UserCharacter).ToString());
-                                usercharacter.Character = JsonConvert.DeserializeObject<Character>(((object)usercharacter.Character).ToString());
-                                item.UserCharacter = usercharacter;
-                            }
-                        }
-                        stores[i].Containers = containers;
-                    }
-                    if (stores[i].Manager!=null)
-                    {
-                        UserCharacter usercharacter = JsonConvert.DeserializeObject<UserCharacter>(((object)stores[i].Manager).ToString());
-                        usercharacter.Character = JsonConvert.DeserializeObject<Character>(((object)usercharacter.Character).ToString());
-                        stores[i].Manager = usercharacter;
-                    }
-                    if (stores[i].DoorKeeper != null)
-                    {
-                        UserCharacter usercharacter = JsonConvert.DeserializeObject<UserCharacter>(((object)stores[i].DoorKeeper).ToString());
-                        usercharacter.Character = JsonConvert.DeserializeObject<Character>(((object)usercharacter.Character).ToString());
-                        stores[i].DoorKeeper = usercharacter;
-                    }
-                    storeManager.DestroyStore(stores[i].Slot);
-                    StoreModel model=storeManager.CreateStore(stores[i], storePosList[stores[i].Slot].transform.position);
-                    storeModelList.Add(model);
-                    if (((User)stores[i].User).Id == UserData.user.Id)
-                    {
-                        storeManager.curmodel = model;
-                        yield return StartCoroutine(Util.GetStoreById<MainPanel>(this, stores[i].Id));
-                    }
-                }
-                InitPanel(buildingId, layer, storeModelList);
-                InitStoreRefresh();
-            }
-            else
-            {
-                Debug.Log(((object)result.info).ToString());
-            }
-        }
-    }
-    /// <summary>
-    /// 使用中的商店数据同步
-    /// </summary>
-    /// <returns></returns>
-    public IEnumerator StoreSync()
-    {
-        if (UserData.store!=null)
-        {
-            bool isLow = true;
-            if (UserData.userItemDict.Values.Count <= 5)
-            {
-                foreach (UserItem item in UserData.userItemDict.Values)
-                {
-                    if (item.Amount >= 5)
-                    {
-                        isLow = false;
-                    }
-                }
-            }
-            if (isLow)
-            {
-                if (UserData.user.Gold <= 1000)
-                {
-                    UserData.user.Gold += 3000;
-                    InitRefresh();
-                }
-            }
-            string url = System.Uri.EscapeUriString(Util.game + "/storeSync?storeId=" + UserData.store.Id +
-                "&userItems=" + JsonConvert.SerializeObject(UserData.userItemDict.Values) +
-                "&userCharacters=" + JsonConvert.SerializeObject(UserData.userCharacterDict.Values) +
-                "&gold=" + UserData.user.Gold + "&leaflets=" + UserData.user.Leaflets + "&userLevel=" + UserData.user.Level +
-                "&userExp=" + UserData.user.Exp+"&money="+ UserData.user.Money);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
-            yield return webrequest.SendWebRequest();
-            if (webrequest.isNetworkError || webrequest.isHttpError)
-            {
-                Debug.Log(webrequest.error);
-            }
-            else
-            {
-                JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code != 1)
-                {
-                    tipswindowManager.CreateTipsWindow("提示", ((object)result.info).ToString(), "确认", "取消");
-                }
-            }
-        }
-        yield return new WaitForSeconds(3);
-        yield return StartCoroutine(StoreSync());
-    }
     public void InitStoreRefresh()
     {
         if (UserData.store == null) return;
@@ -1310,52 +913,6 @@ public class MainPanel : MonoBehaviour
             if (int.Parse(useItemLevel[j]) != 0)
             {
                 storeManager.GetStore(UserData.store.Slot).ShelfItem[j].SetActive(true);
-            }
-        }
-    }
-    public IEnumerator offlineEarn()
-    {
-        if (UserData.store!=null)
-        {
-            string url = System.Uri.EscapeUriString(Util.game + "/offlineEarn");
-            Debug.LogWarning(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
-            yield return webrequest.SendWebRequest();
-            if (webrequest.isNetworkError || webrequest.isHttpError)
-            {
-                Debug.Log(webrequest.error);
-            }
-            else
-            {
-                JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
-                {
-                    int earn = int.Parse(((object)result.info).ToString());
-                    if (earn > 0)
-                    {
-                        UserData.user.Gold += earn;
-                        InitRefresh();
-                        tipswindowManager.CreateTipsWindow("", "获得离线收益:" + earn + "金币~", "看广告双倍领取", "取消").OnComplete((b) =>
-                        {
-                            if (b)
-                            {
-                                adManager.LoadRewardAd();
-                                timerManager.TimerStart(0.1f,() => {
-                                    adManager.ShowRewardAd(() =>
-                                    {
-                                        UserData.user.Gold += earn;
-                                        InitRefresh();
-                                    });
-                                });
-                            }
-                        });
-                    }
-                    StartCoroutine(Heart());
-                }
-                else
-                {
-                    Debug.Log(((object)result.info).ToString());
-                }
             }
         }
     }

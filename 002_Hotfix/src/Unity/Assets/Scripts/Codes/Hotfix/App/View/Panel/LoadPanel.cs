@@ -7,7 +7,7 @@ using UnityEngine.UI;
 ///<summary>
 ///读取框
 ///</summary>
-public class LoadPanel : MonoBehaviour
+public partial class LoadPanel : MonoBehaviour
 {
     /// <summary>
     /// 读取球
@@ -35,10 +35,5 @@ public class LoadPanel : MonoBehaviour
         }
         SceneManager.LoadScene(1);
         IO.loadsceneManager.StartLoadScene();
-    }
-
-    private void Update()
-    {
-        transform.SetAsLastSibling();
     }
 }

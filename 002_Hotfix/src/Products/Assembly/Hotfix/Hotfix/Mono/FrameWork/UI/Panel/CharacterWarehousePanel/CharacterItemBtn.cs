@@ -12,7 +12,7 @@ using static Hotfix.IO;
 /// <summary>
 /// 店员仓库里的按钮
 /// </summary>
-public class CharacterItemBtn : MonoBehaviour
+public partial class CharacterItemBtn : MonoBehaviour
 {
     public int type;//第几种店员
     public int level;//店员等级
@@ -128,24 +128,6 @@ public class CharacterItemBtn : MonoBehaviour
         if (UserData.userCharacterDict[type].Working)
         {
             work.fillAmount = (float)UserData.userCharacterDict[type].WorkTimer / UserData.userCharacterDict[type].Character.WorkTime;
-        }
-    }
-
-    //解锁按钮
-    public void OnUnlock()
-    {
-        string[] characterArr = UserData.store.UseCharacterLevel.Split(',');
-        if (int.Parse(characterArr[type]) == level && level > 0)
-        {
-            panelManager.OpenPanel(PanelType.上岗界面).container.GetComponent<WorkCharacterPanel>().InitPanel(type, level, this);
-        }
-        else if (level > 0)
-        {
-            panelManager.OpenPanel(PanelType.升级界面).container.GetComponent<PayCharacterPanel>().InitPanel(type, level, this);
-        }
-        else
-        {
-            panelManager.OpenPanel(PanelType.解锁界面).container.GetComponent<UnLockCharacterPanel>().InitPanel(type, level, this);
         }
     }
 }

@@ -1,6 +1,0 @@
-using UnityEngine;
-
-public class ProcessingBase : MonoBehaviour
-{
-    public FollowProcessingBtn follow;
-}
