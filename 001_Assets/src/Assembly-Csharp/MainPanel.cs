@@ -1,7 +1,6 @@
 using Assets.Hotfix.Fly;
 using DG.Tweening;
 using Hotfix;
-using Http;
 using Model;
 using Newtonsoft.Json;
 using System;

@@ -3,13 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Linq;
-using Unity.Model;
-using Unity.UI;
+using Model;
+using Hotfix;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using SQLite4Unity3d;
-using Unity.Plugin;
 using DG.Tweening;
 using Newtonsoft.Json;
 

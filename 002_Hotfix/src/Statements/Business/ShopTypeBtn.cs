@@ -1,6 +1,6 @@
 using System;
-using Unity.Model;
-using Unity.UI;
+using Model;
+using Hotfix;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
-using Unity.Model;
-using Unity.UI;
+using Model;
+using Hotfix;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Unity.Model;
-using Unity.UI;
+using Model;
+using Hotfix;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Map;
 using Hotfix;
 using Newtonsoft.Json;
 using System.Collections;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Map;
 using Hotfix;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,14 +1,9 @@
-using Common;
 using Model;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using MELNOTIX.FWW.Tools;
 using Hotfix;
-using Hotfix.BackpackPanel;
-using Hotfix.PanelBuying;
-using Hotfix.PopupPanel;
 
 
 

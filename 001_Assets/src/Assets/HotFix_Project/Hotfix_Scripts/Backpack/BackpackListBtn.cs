@@ -1,13 +1,9 @@
-using Common;
 using Model;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using MELNOTIX.FWW.Tools;
 using Hotfix;
-using Hotfix.BackpackPanel;
-using Hotfix.CharacterPanel;
 
 
 public partial class BackpackListBtn : MonoBehaviour

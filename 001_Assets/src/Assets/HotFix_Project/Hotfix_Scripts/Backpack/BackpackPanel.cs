@@ -1,19 +1,10 @@
-using MELNOTIX.FWW.Tools;
 using Model;
-using Common;
 using UnityEngine.Networking;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using Newtonsoft.Json;
 using Hotfix;
-using Hotfix.BackpackPanel;
-using Hotfix.BuildingPanel;
-using Hotfix.CharacterPanel;
-using Hotfix.FloorPanel;
-using Hotfix.GuidePanel;
-using Hotfix.MainPanel;
 
 public partial class BackpackPanel : MonoBehaviour
 {

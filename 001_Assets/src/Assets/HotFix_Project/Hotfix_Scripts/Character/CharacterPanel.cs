@@ -1,13 +1,9 @@
-using MELNOTIX.FWW.Tools;
 using Model;
 using System;
-using Common;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using Hotfix;
-using Hotfix.CharacterPanel;
-using Hotfix.MainPanel;
 
 public partial class CharacterPanel : MonoBehaviour
 {

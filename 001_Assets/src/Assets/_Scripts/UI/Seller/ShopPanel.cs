@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Events;
 using Hotfix;
 using System;
 using System.Collections;

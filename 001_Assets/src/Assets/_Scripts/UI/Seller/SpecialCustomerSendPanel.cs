@@ -1,4 +1,3 @@
-using Events;
 using Hotfix;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityData;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

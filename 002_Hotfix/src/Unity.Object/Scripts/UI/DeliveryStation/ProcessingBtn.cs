@@ -1,7 +1,6 @@
 using Hotfix;
 using Model;
 using Newtonsoft.Json;
-using UnityData;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

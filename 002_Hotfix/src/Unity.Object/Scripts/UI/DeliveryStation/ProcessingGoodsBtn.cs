@@ -2,7 +2,6 @@ using Hotfix;
 using Model;
 using Newtonsoft.Json;
 using System;
-using UnityData;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

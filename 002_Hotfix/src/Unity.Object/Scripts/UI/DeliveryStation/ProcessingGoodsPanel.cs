@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TencentMap.CoordinateSystem;
-using UnityData;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using Hotfix;
-using Fantasy;
-using Fantasy.Map;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using static Hotfix.IO;

@@ -1,7 +1,7 @@
 using Hotfix;
-using Hotfix.IO;
+using static Hotfix.IO;
 using Model;
-using Model.IO;
+using static Model.IO;
 using Newtonsoft.Json;
 using System.Collections;
 using System.Collections.Generic;

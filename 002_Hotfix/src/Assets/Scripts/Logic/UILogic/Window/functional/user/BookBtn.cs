@@ -1,5 +1,5 @@
 using Hotfix;
-using Model.IO;
+using static Model.IO;
 using UnityEngine;
 
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-using Model.IO;
+using static Model.IO;
 using Model;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,6 +1,6 @@
 using Hotfix;
-using Hotfix.IO;
-using Model.IO;
+using static Hotfix.IO;
+using static Model.IO;
 using Model;
 using UnityEngine;
 using UnityEngine.Networking;

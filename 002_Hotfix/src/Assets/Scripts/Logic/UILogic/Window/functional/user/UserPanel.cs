@@ -1,6 +1,6 @@
 using Hotfix;
-using Hotfix.IO;
-using Model.IO;
+using static Hotfix.IO;
+using static Model.IO;
 using Model;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using Model.UI;
 
 public partial class UserPanel : MonoBehaviour
 {

@@ -1,0 +1,54 @@
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace Hotfix
+{
+    /// <summary>
+    /// 本地存档：保存登录过的账号
+    /// </summary>
+    public class GameDataManager
+    {
+        private class SavedUser
+        {
+            public string account;
+            public string password;
+            public string nick;
+        }
+
+        private static string FilePath(string key)
+        {
+            return Path.Combine(Application.persistentDataPath, key + ".json");
+        }
+
+        /// <summary>
+        /// 读取存档到 UserData
+        /// </summary>
+        public void GetUserData(string key)
+        {
+            if (!File.Exists(FilePath(key)))
+            {
+                return;
+            }
+            SavedUser saved = JsonConvert.DeserializeObject<SavedUser>(File.ReadAllText(FilePath(key)));
+            UserData.account = saved.account;
+            UserData.password = saved.password;
+            UserData.nick = saved.nick;
+        }
+
+        /// <summary>
+        /// 把 UserData 的账号存档
+        /// </summary>
+        public void SaveUserData(string key)
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            SavedUser saved = new SavedUser
+            {
+                account = UserData.account,
+                password = UserData.password,
+                nick = string.IsNullOrEmpty(UserData.nick) && UserData.user != null ? UserData.user.Nick : UserData.nick
+            };
+            File.WriteAllText(FilePath(key), JsonConvert.SerializeObject(saved));
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Hotfix
+{
+    /// <summary>
+    /// 热更工程的管理器入口，由 GManager 填好；主工程的管理器经由基类也可在这里取到
+    /// </summary>
+    public class IO : Model.IO
+    {
+        public static PanelManager panelManager;
+
+        public static GameDataManager gamedataManager;
+    }
+}
