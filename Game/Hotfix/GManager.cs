@@ -9,8 +9,20 @@ namespace Hotfix
     {
         private void Awake()
         {
-            IO.panelManager = new PanelManager();
-            IO.gamedataManager = new GameDataManager();
+            IO.panelManager = gameObject.AddComponent<PanelManager>();
+            IO.gamedataManager = gameObject.AddComponent<GameDataManager>();
+            IO.audioManager = gameObject.AddComponent<AudioManager>();
+            IO.commandManager = gameObject.AddComponent<CommandManager>();
+            IO.loadsceneManager = gameObject.AddComponent<LoadSceneManager>();
+            IO.timerManager = gameObject.AddComponent<TimerManager>();
+            IO.storeManager = gameObject.AddComponent<StoreManager>();
+            IO.playercharacterManager = gameObject.AddComponent<PlayerCharacterManager>();
+            IO.shelfcontainerManager = gameObject.AddComponent<ShelfContainerManager>();
+            IO.tradetableManager = gameObject.AddComponent<TradeTableManager>();
+            IO.rubbishManager = gameObject.AddComponent<RubbishManager>();
+            IO.astarManager = gameObject.AddComponent<AStarManager>();
+            IO.buildingManager = gameObject.AddComponent<BuildingManager>();
+            IO.processingManager = gameObject.AddComponent<ProcessingManager>();
             IO.panelManager.OpenPanel(PanelType.LoginPanel);
         }
     }

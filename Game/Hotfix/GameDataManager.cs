@@ -7,7 +7,7 @@ namespace Hotfix
     /// <summary>
     /// 本地存档：保存登录过的账号
     /// </summary>
-    public class GameDataManager
+    public class GameDataManager : MonoBehaviour
     {
         private class SavedUser
         {

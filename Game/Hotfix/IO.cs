@@ -8,5 +8,29 @@ namespace Hotfix
         public static PanelManager panelManager;
 
         public static GameDataManager gamedataManager;
+
+        public static StoreManager storeManager;
+
+        public static PlayerCharacterManager playercharacterManager;
+
+        public static ShelfContainerManager shelfcontainerManager;
+
+        public static TradeTableManager tradetableManager;
+
+        public static RubbishManager rubbishManager;
+
+        public static AStarManager astarManager;
+
+        public static BuildingManager buildingManager;
+
+        public static ProcessingManager processingManager;
+
+        public static AudioManager audioManager;
+
+        public static CommandManager commandManager;
+
+        public static LoadSceneManager loadsceneManager;
+
+        public static TimerManager timerManager;
     }
 }

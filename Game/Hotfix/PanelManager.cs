@@ -9,7 +9,7 @@ namespace Hotfix
     /// <summary>
     /// 界面管理器：每个界面类型同时只开一个，界面挂在 GUI 下，物体名即界面类名
     /// </summary>
-    public class PanelManager
+    public class PanelManager : MonoBehaviour
     {
         private readonly Dictionary<PanelType, Info> panels = new Dictionary<PanelType, Info>();
 

@@ -5,7 +5,7 @@ namespace Model
     /// <summary>
     /// 资源管理器：从 Resources 加载预制体并实例化
     /// </summary>
-    public class AssetManager
+    public class AssetManager : MonoBehaviour
     {
         /// <summary>
         /// 加载预制体，实例化到 parent 下，物体名与预制体同名

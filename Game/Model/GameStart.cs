@@ -13,8 +13,15 @@ namespace Model
             DontDestroyOnLoad(IO.gui);
             IO.audioSource = gameObject.AddComponent<AudioSource>();
             DontDestroyOnLoad(gameObject);
-            IO.assetManager = new AssetManager();
-            IO.tipswindowManager = new TipsWindowManager();
+            IO.assetManager = gameObject.AddComponent<AssetManager>();
+            IO.tipswindowManager = gameObject.AddComponent<TipsWindowManager>();
+            IO.tipsManager = gameObject.AddComponent<TipsManager>();
+            IO.tips2Manager = gameObject.AddComponent<Tips2Manager>();
+            IO.tips3Manager = gameObject.AddComponent<Tips3Manager>();
+            IO.guideManager = gameObject.AddComponent<GuideManager>();
+            IO.adManager = gameObject.AddComponent<AdManager>();
+            Camera.main.gameObject.AddComponent<CameraMove>();
+            IO.mapcontrollerManager = gameObject.AddComponent<MapControllerManager>();
             Hotfix.Hotfix.InitHotfix();
         }
     }

@@ -19,5 +19,17 @@ namespace Model
         public static AssetManager assetManager;
 
         public static TipsWindowManager tipswindowManager;
+
+        public static MapControllerManager mapcontrollerManager;
+
+        public static TipsManager tipsManager;
+
+        public static Tips2Manager tips2Manager;
+
+        public static Tips3Manager tips3Manager;
+
+        public static GuideManager guideManager;
+
+        public static AdManager adManager;
     }
 }

@@ -1,9 +1,10 @@
+using UnityEngine;
 namespace Model
 {
     /// <summary>
     /// 提示框管理器
     /// </summary>
-    public class TipsWindowManager
+    public class TipsWindowManager : MonoBehaviour
     {
         /// <summary>
         /// 在 GUI 最上层弹出提示框；cancel 为空时只有确认按钮

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application, SceneManager, Resources and AudioSource.
+// Stand-in for UnityEngine.Application, SceneManager, Resources (prefab files: see PrefabFile) and AudioSource.
 using System;
 using System.Collections.Generic;
 
@@ -24,21 +24,40 @@ namespace UnityEngine
             EngineLoop.Resetting += () => loaded.Clear();
         }
 
-        /// <summary>A blank placeholder named after the asset (a prefab, a sprite, an audio clip).</summary>
+        /// <summary>A prefab from its file under Resources (see PrefabFile), else a blank placeholder named after the asset
+        /// (a prefab, a sprite, an audio clip).</summary>
         public static T Load<T>(string path) where T : Object
         {
             if (!loaded.TryGetValue(typeof(T).Name + ":" + path, out var asset))
             {
                 string name = path.Substring(path.LastIndexOf('/') + 1);
-                asset = typeof(T) == typeof(GameObject) ? EngineLoop.MakePrefab(name) : (Object)Activator.CreateInstance(typeof(T), true);
+                asset = typeof(T) == typeof(GameObject) ? PrefabFile.Load(path, name) ?? EngineLoop.MakePrefab(name) : (Object)Activator.CreateInstance(typeof(T), true);
                 asset.name = name;
                 loaded[typeof(T).Name + ":" + path] = asset;
             }
             return (T)asset;
         }
+
+        /// <summary>One of the engine's own assets (the Arial font): blank, named.</summary>
+        public static T GetBuiltinResource<T>(string path) where T : Object
+        {
+            var asset = (T)Activator.CreateInstance(typeof(T), true);
+            asset.name = path;
+            return asset;
+        }
     }
 
-    public class AudioSource : Behaviour { }
+    /// <summary>Nothing is heard: a source records the clips it was asked to play.</summary>
+    public class AudioSource : Behaviour
+    {
+        internal readonly List<string> played = new List<string>();
+
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public void Play() => played.Add(clip?.name);
+    }
+
+    public class AudioClip : Object { }
 }
 
 namespace UnityEngine.SceneManagement

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Camera (orthographic, for the world <-> screen conversions) and Screen.
+// Stand-in for UnityEngine.Camera (orthographic, for the world <-> screen conversions), Screen and
+// RectTransformUtility (a screen-space overlay canvas: its world units are screen pixels).
 using System.Linq;
 
 namespace UnityEngine
@@ -24,6 +25,32 @@ namespace UnityEngine
         {
             var c = transform.position;
             return new Vector3((s.x - Screen.width / 2f) * UnitsPerPixel + c.x, (s.y - Screen.height / 2f) * UnitsPerPixel + c.y, s.z + c.z);
+        }
+    }
+
+    /// <summary>The game always passes a null camera: the UI is an overlay canvas whose world space is the screen's pixels,
+    /// and a RectTransform's rectangle is sizeDelta around its position (pivot in the middle, no rotation).</summary>
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+            return true;
+        }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out var world);
+            Vector3 p = rect.position, s = rect.lossyScale;
+            localPoint = new Vector2(s.x == 0 ? 0 : (world.x - p.x) / s.x, s.y == 0 ? 0 : (world.y - p.y) / s.y);
+            return true;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
+        {
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, null, out var local);
+            Vector2 half = rect.sizeDelta * 0.5f;
+            return local.x >= -half.x && local.x <= half.x && local.y >= -half.y && local.y <= half.y;
         }
     }
 

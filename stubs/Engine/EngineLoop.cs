@@ -246,6 +246,14 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>True for an object of the world (under a root), false for a prefab that Resources holds.</summary>
+        internal static bool InWorld(GameObject go)
+        {
+            var t = go.transform;
+            while (t.parent != null) t = t.parent;
+            return roots.Contains(t.gameObject);
+        }
+
         internal static void AddRoot(GameObject go) => roots.Add(go);
         internal static void RemoveRoot(GameObject go) => roots.Remove(go);
 

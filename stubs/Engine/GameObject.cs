@@ -97,5 +97,9 @@ namespace UnityEngine
 
         /// <summary>The first active object with this name, or a path of names.</summary>
         public static GameObject Find(string name) => EngineLoop.FindActive(name);
+
+        /// <summary>The first active object with this tag, or null.</summary>
+        public static GameObject FindWithTag(string tag) =>
+            EngineLoop.Walk(true).Select(e => e.go).FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: the mouse state that the Player's `tap` sets for one frame; no touches.
+// Stand-in for UnityEngine.Input: the mouse state that the Player's `tap` sets for one frame; no touches (a desktop).
 namespace UnityEngine
 {
     public static class Input
@@ -17,6 +17,12 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetMouseButton(int button) => button == 0 && held;
 
+        /// <summary>Never a finger on the screen: the Player uses the mouse.</summary>
+        public static int touchCount => 0;
+        public static Touch[] touches => new Touch[0];
+
+        public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
+
         /// <summary>The host presses (true) or releases (false) the mouse at a screen point for the next frame.</summary>
         public static void SetMouse(Vector3 screenPoint, bool pressed)
         {
@@ -26,4 +32,13 @@ namespace UnityEngine
             held = pressed;
         }
     }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public TouchPhase phase;
+    }
+
+    public enum TouchPhase { Began, Ended }
 }

@@ -8,6 +8,11 @@ namespace UnityEngine
     public class Font : Object { }
 
     public enum TextAnchor { MiddleCenter, MiddleRight }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1;
+    }
 }
 
 namespace UnityEngine.UI
@@ -48,4 +53,51 @@ namespace UnityEngine.UI
     {
         public string text { get; set; } = "";
     }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+
+        float min, max = 1, current;
+
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
+
+        /// <summary>Kept within minValue..maxValue; a change calls onValueChanged.</summary>
+        public float value { get => current; set => Set(value); }
+        public float minValue { get => min; set { if (min != value) { min = value; Set(current); } } }
+        public float maxValue { get => max; set { if (max != value) { max = value; Set(current); } } }
+
+        void Set(float input)
+        {
+            float clamped = Mathf.Clamp(input, min, max);
+            if (clamped == current) return;
+            current = clamped;
+            onValueChanged.Invoke(current);
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        bool on;
+
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
+
+        /// <summary>A change calls onValueChanged.</summary>
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                if (on == value) return;
+                on = value;
+                onValueChanged.Invoke(on);
+            }
+        }
+    }
+
+    public class ScrollRect : Behaviour { }
+
+    public class Outline : Behaviour { }
 }

@@ -73,7 +73,7 @@ namespace GameHost
             return sb.ToString();
         }
 
-        /// <summary>What one object shows: text, input text, button, sprite, values.</summary>
+        /// <summary>What one object shows: text, input text, button, sprite, slider value, toggle state.</summary>
         public static string Describe(GameObject go)
         {
             var parts = new List<string>();
@@ -85,10 +85,14 @@ namespace GameHost
                     case InputField f: parts.Add("[input: " + f.text + "]"); break;
                     case Button b: parts.Add(b.interactable ? "[button]" : "[button, disabled]"); break;
                     case Image i when i.sprite != null: parts.Add("sprite=" + i.sprite.name + (i.fillAmount < 1 ? " fill=" + i.fillAmount.ToString("0.##") : "")); break;
+                    case Slider sl: parts.Add("[slider: " + Number(sl.value) + "/" + Number(sl.maxValue) + (sl.minValue != 0 ? " from " + Number(sl.minValue) : "") + "]"); break;
+                    case Toggle tg: parts.Add("[toggle: " + (tg.isOn ? "on" : "off") + (tg.interactable ? "" : ", disabled") + "]"); break;
                 }
             }
             return parts.Count == 0 ? "" : "  " + string.Join(" ", parts);
         }
+
+        static string Number(float f) => f.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 
         void Type(string rest)
         {
@@ -109,10 +113,16 @@ namespace GameHost
         {
             var go = Find(path);
             if (go == null) return;
-            var button = go.components.OfType<Button>().FirstOrDefault();
-            if (button == null) { output.WriteLine("not a button: " + path); return; }
-            if (!button.interactable) { output.WriteLine("button is disabled: " + path); return; }
-            try { button.onClick.Invoke(); } catch (Exception e) { EngineLoop.LogException(e); }
+            var button = go.components.OfType<Button>().FirstOrDefault(b => !b.destroyed);
+            var toggle = go.components.OfType<Toggle>().FirstOrDefault(t => !t.destroyed);
+            if (button == null && toggle == null) { output.WriteLine("not a button or toggle: " + path); return; }
+            if (!(button?.interactable ?? toggle.interactable)) { output.WriteLine((button != null ? "button" : "toggle") + " is disabled: " + path); return; }
+            try
+            {
+                if (button != null) button.onClick.Invoke();
+                else toggle.isOn = !toggle.isOn;
+            }
+            catch (Exception e) { EngineLoop.LogException(e); }
             Settle();
         }
 
@@ -120,7 +130,15 @@ namespace GameHost
         {
             var go = Find(path);
             if (go == null) return;
-            var point = Camera.main.WorldToScreenPoint(go.transform.position);
+            // Aim at the middle of the object's collider (the point the game's Physics2D.OverlapPointAll must find).
+            var collider = go.components.OfType<Collider2D>().FirstOrDefault(c => !c.destroyed && c.enabled);
+            var world = go.transform.position;
+            if (collider != null)
+            {
+                var (min, max) = collider.Bounds;
+                world = new Vector3((min.x + max.x) / 2, (min.y + max.y) / 2, world.z);
+            }
+            var point = Camera.main.WorldToScreenPoint(world);
             Input.SetMouse(point, true);
             EngineLoop.Frame();
             Input.SetMouse(point, false);

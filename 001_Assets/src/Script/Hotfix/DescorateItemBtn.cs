@@ -9,7 +9,7 @@ namespace Hotfix
 {
 
 
-    public class DecorateItemBtn : MonoBehaviour
+    public class DecorateItemBtn : global::DecorateItemBtn
     {
 
         public int type;

@@ -5,6 +5,7 @@ using System.ComponentModel.Design;
 using System.Linq;
 using Model;
 using Hotfix;
+using IO = Hotfix.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Model;
 using Hotfix;
+using IO = Hotfix.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

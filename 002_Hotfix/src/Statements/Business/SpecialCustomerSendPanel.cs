@@ -1,5 +1,6 @@
 using Model;
 using Hotfix;
+using IO = Hotfix.IO;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,7 @@
 using System;
 using Model;
 using Hotfix;
+using IO = Hotfix.IO;
 using UnityEngine;
 using UnityEngine.UI;
 

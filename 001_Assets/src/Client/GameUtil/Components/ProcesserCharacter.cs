@@ -39,53 +39,7 @@ public partial class ProcesserCharacter : CharacterBase
         
     }
 
-    public void InitCharacter(UserCharacter data, TencentMap.CoordinateSystem.Coordinate coordinate,TencentMap.CoordinateSystem.Coordinate target)
-    {
-        Vector3 pos = Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(coordinate);
-        this.userdata = data;
-        this.target=target;
-        this.coordinate=coordinate;
-        this.barrive=false;
-        this.bfinish=false;
-        this.transform.localPosition=pos;
-        this.transform.localRotation=Quaternion.Euler(90,0,0);
-        this.transform.localScale=new Vector3(32,32,32);
-        if(target==default(TencentMap.CoordinateSystem.Coordinate))
-        {
-            curcoordinate=coordinate;
-            foreach(BuildingModel building in (Hotfix.IO.buildingManager.buildings.Values))
-            {
-                if(building.coordinate.latitude==curcoordinate.latitude&&building.coordinate.lontitude==curcoordinate.lontitude)
-                {
-                    building.data.UnLock=true;
-                    building.InitRefresh();
-                }
-            }
-
-            foreach(ProcessingModel pro in (Hotfix.IO.processingManager.processings.Values))
-            {
-                if(pro.coordinate.latitude==curcoordinate.latitude&&pro.coordinate.lontitude==curcoordinate.lontitude)
-                {
-                    pro.data.UnLock=true;
-                    pro.InitRefresh();
-                }
-            }
-        }
-    }
     
-    public void Move(TencentMap.CoordinateSystem.Coordinate target)
-    {
-        this.target=target;
-        speed=((Vector3)Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(target)-transform.position).magnitude/((float)(DateTime.Parse(userdata.EndTime) - DateTime.Parse(userdata.StartTime)).TotalSeconds+1f);
-        this.barrive=false;
-        if(lineRenderer!=null)
-        {
-            Destroy(lineRenderer);
-        }
-        lineRenderer=Model.IO.assetManager.LoadGameObject("LineRenderer", false, true,AssetType.Effect).GetComponent<LineRenderer>();
-        lineRenderer.startColor=Color.red;
-        lineRenderer.endColor=Color.green;
-    }
 
     public IEnumerator ArriveExplore()
     {

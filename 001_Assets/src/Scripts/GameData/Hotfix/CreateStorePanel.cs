@@ -45,7 +45,7 @@ namespace Hotfix
 
             createBtn.onClick.AddListener(OnCreateBtn);
             backBtn.onClick.AddListener(OnHidePanel);
-            Model.GameUtil.GetComponent<CameraMove>(Camera.main.gameObject).isMove = false;
+            GameUtil.GetComponent<CameraMove>(Camera.main.gameObject).isMove = false;
 
         }
         private void Start()
@@ -211,7 +211,7 @@ namespace Hotfix
         }
         void OnHidePanel()
         {
-            Model.GameUtil.GetComponent<CameraMove>(Camera.main.gameObject).isMove = true;
+            GameUtil.GetComponent<CameraMove>(Camera.main.gameObject).isMove = true;
             IO.panelManager.ClearPanel(PanelType.CreateStorePanel);
         }
     }

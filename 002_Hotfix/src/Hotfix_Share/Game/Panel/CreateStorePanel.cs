@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Model;
+using GameUtil = Hotfix.GameUtil;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;

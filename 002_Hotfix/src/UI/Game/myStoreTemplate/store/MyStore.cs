@@ -8,7 +8,7 @@ using TencentMap;
 using UnityEngine.EventSystems;
 using Hotfix;
 
-public class StoreModel : StoreBase
+public partial class StoreModel : StoreBase, IStore
 {
     public FollowStoreBtn follow;
     public Store data;

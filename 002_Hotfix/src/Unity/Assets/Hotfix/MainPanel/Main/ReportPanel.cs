@@ -31,7 +31,7 @@ namespace Hotfix
         }
         public void OnBackBtn()
         {
-            Hotfix.IO.panelManager.ClearPanel(PanelType.ReportPanel);
+            IO.panelManager.ClearPanel(PanelType.ReportPanel);
         }
     }
 }

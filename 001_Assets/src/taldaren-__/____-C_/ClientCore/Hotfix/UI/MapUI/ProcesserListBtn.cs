@@ -51,13 +51,13 @@ public partial class ProcesserListBtn : MonoBehaviour
                 data = usercharacter;
                 if(data.FromType == ArchitectureType.Processing)
                 {
-                    ProcessingModel pm = IO.processingManager.GetProcessing(data.FromId);
+                    ProcessingModel pm = (ProcessingModel)IO.processingManager.GetProcessing(data.FromId);
                     pm.data.UnLock = false;
                     pm.InitRefresh();
                 }
                 if(data.FromType == ArchitectureType.Building)
                 {
-                    BuildingModel bm = IO.buildingManager.GetBuilding(data.FromId);
+                    BuildingModel bm = (BuildingModel)IO.buildingManager.GetBuilding(data.FromId);
                     if (!bm.data.SelfBuilding)
                     {
                         bm.data.UnLock = false;

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Hotfix
+{
+    /// <summary>
+    /// 命令管理器：按顺序执行命令；引导模式下等玩家点一下再继续
+    /// </summary>
+    public class CommandManager : MonoBehaviour
+    {
+        private readonly Queue<Command> commands = new Queue<Command>();
+        private CommandType type = CommandType.Normal;
+        private float guideSince;
+
+        public void AddCommands(Command[] list)
+        {
+            foreach (Command command in list)
+            {
+                commands.Enqueue(command);
+            }
+            Run();
+        }
+
+        public void SetCommandType(CommandType type)
+        {
+            this.type = type;
+            guideSince = Time.time;
+        }
+
+        private void Update()
+        {
+            if (type == CommandType.Guide && Time.time > guideSince && Input.GetMouseButtonDown(0))
+            {
+                type = CommandType.Normal;
+                Run();
+            }
+        }
+
+        private void Run()
+        {
+            while (type == CommandType.Normal && commands.Count > 0)
+            {
+                Command command = commands.Dequeue();
+                command.Execute();
+                command.bexcute = true;
+            }
+        }
+    }
+}

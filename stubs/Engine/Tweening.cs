@@ -1,0 +1,183 @@
+// Stand-in for DOTween (DG.Tweening): tweens step at the end of every frame by the fixed 1/60 s, with DOTween's
+// ease curves; a tween reads its start value on its first step, calls onUpdate each step and OnComplete at the end,
+// and stops without completing once its target is destroyed or it is killed.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Only named by using lines; a namespace holds a type to be seen from another assembly.
+namespace DG.Tweening.Core { internal static class Namespace { } }
+namespace DG.Tweening.Plugins.Options { internal static class Namespace { } }
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+
+    public enum Ease { Linear, OutQuart, OutElastic, InOutBack }
+
+    public abstract class Tween
+    {
+        public TweenCallback onUpdate;
+        internal TweenCallback onComplete;
+        /// <summary>Null until SetEase: DOTween's default ease, OutQuad.</summary>
+        internal Ease? ease;
+        internal bool killed;
+
+        /// <summary>Advances by one frame; false once the tween is over.</summary>
+        internal abstract bool Step();
+    }
+
+    public abstract class Tweener : Tween { }
+
+    sealed class Tweener<T> : Tweener
+    {
+        readonly DOGetter<T> getter;
+        readonly DOSetter<T> setter;
+        readonly T end;
+        readonly float duration;
+        readonly Func<T, T, float, T> lerp;
+        readonly UnityEngine.Object target;
+        T start;
+        bool begun;
+        float elapsed;
+
+        internal Tweener(DOGetter<T> getter, DOSetter<T> setter, T end, float duration, Func<T, T, float, T> lerp, UnityEngine.Object target)
+        {
+            this.getter = getter; this.setter = setter; this.end = end; this.duration = duration; this.lerp = lerp; this.target = target;
+            Tweens.Add(this);
+        }
+
+        internal override bool Step()
+        {
+            if (killed || (!ReferenceEquals(target, null) && !target)) return false;
+            try
+            {
+                if (!begun) { start = getter(); begun = true; }
+                elapsed += Time.deltaTime;
+                float t = duration <= 0 || elapsed >= duration ? 1 : elapsed / duration;
+                setter(t >= 1 ? end : lerp(start, end, Tweens.Evaluate(ease, t)));
+                onUpdate?.Invoke();
+                if (t < 1) return true;
+                onComplete?.Invoke();
+            }
+            catch (Exception e) { EngineLoop.LogException(e); }
+            return false;
+        }
+    }
+
+    /// <summary>The running tweens, stepped at the end of each frame in the order they were made.</summary>
+    static class Tweens
+    {
+        static readonly List<Tween> running = new List<Tween>();
+
+        static Tweens()
+        {
+            EngineLoop.EndOfFrame += () =>
+            {
+                foreach (var t in running.ToList())
+                    if (!t.Step()) running.Remove(t);
+            };
+            EngineLoop.Resetting += running.Clear;
+        }
+
+        internal static void Add(Tween t) => running.Add(t);
+
+        const float Overshoot = 1.70158f;
+
+        /// <summary>DOTween's EaseManager curves for t in 0..1 (elastic: amplitude 1.70158, period 0.3).</summary>
+        internal static float Evaluate(Ease? ease, float t)
+        {
+            switch (ease)
+            {
+                case Ease.Linear: return t;
+                case Ease.OutQuart: return 1 - (float)Math.Pow(1 - t, 4);
+                case Ease.OutElastic:
+                    if (t <= 0) return 0;
+                    if (t >= 1) return 1;
+                    const float period = 0.3f;
+                    float s = period / (2 * (float)Math.PI) * (float)Math.Asin(1 / Overshoot);
+                    return (float)(Overshoot * Math.Pow(2, -10 * t) * Math.Sin((t - s) * 2 * Math.PI / period) + 1);
+                case Ease.InOutBack:
+                    const float o = Overshoot * 1.525f;
+                    t *= 2;
+                    if (t < 1) return 0.5f * (t * t * ((o + 1) * t - o));
+                    t -= 2;
+                    return 0.5f * (t * t * ((o + 1) * t + o) + 2);
+                default: return -t * (t - 2);
+            }
+        }
+
+        internal static float Lerp(float a, float b, float k) => a + (b - a) * k;
+        internal static Vector3 Lerp(Vector3 a, Vector3 b, float k) => a + (b - a) * k;
+        internal static Vector2 Lerp(Vector2 a, Vector2 b, float k) => new Vector2(Lerp(a.x, b.x, k), Lerp(a.y, b.y, k));
+        internal static Color Lerp(Color a, Color b, float k) => new Color(Lerp(a.r, b.r, k), Lerp(a.g, b.g, k), Lerp(a.b, b.b, k), Lerp(a.a, b.a, k));
+        internal static int Lerp(int a, int b, float k) => (int)Math.Round(a + (b - a) * k, MidpointRounding.ToEven);
+    }
+
+    public static class DOTween
+    {
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
+            new Tweener<float>(getter, setter, endValue, duration, Tweens.Lerp, null);
+        public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
+            new Tweener<int>(getter, setter, endValue, duration, Tweens.Lerp, null);
+        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
+            new Tweener<Vector2>(getter, setter, endValue, duration, Tweens.Lerp, null);
+        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
+            new Tweener<Vector3>(getter, setter, endValue, duration, Tweens.Lerp, null);
+        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
+            new Tweener<Color>(getter, setter, endValue, duration, Tweens.Lerp, null);
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOScale(this Transform target, float endValue, float duration) =>
+            new Tweener<Vector3>(() => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, Tweens.Lerp, target);
+
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) =>
+            new Tweener<Vector3>(() => target.position, v => target.position = v, endValue, duration, Tweens.Lerp, target);
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
+            new Tweener<Vector3>(() => target.localPosition, v => target.localPosition = v, endValue, duration, Tweens.Lerp, target);
+
+        /// <summary>Turns the Euler angles (the stand-in keeps rotations as angles).</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration) =>
+            new Tweener<Vector3>(() => target.localRotation.eulerAngles, v => target.localRotation = Quaternion.Euler(v.x, v.y, v.z), endValue, duration, Tweens.Lerp, target);
+    }
+
+    public static class DOTweenModuleUI
+    {
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration) =>
+            new Tweener<Color>(() => target.color, c => target.color = c, endValue, duration, Tweens.Lerp, target);
+
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
+            new Tweener<Vector2>(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, Tweens.Lerp, target);
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            if (t != null) t.ease = ease;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            if (t != null) t.onComplete = action;
+            return t;
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween without completing it; a null tween is let be, as DOTween does.</summary>
+        public static void Kill(this Tween t)
+        {
+            if (t != null) t.killed = true;
+        }
+    }
+}
