@@ -31,8 +31,8 @@ namespace UnityEngine
         public static int ActiveScene { get; private set; }
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>True while a coroutine waits for a web answer it has not yet read.</summary>
-        public static bool Busy => coroutines.Any(c => !c.done && !c.stopped && c.waiting is AsyncOperation);
+        /// <summary>True while a scene is to load or a coroutine waits for a web answer or for the next frame (not for seconds).</summary>
+        public static bool Busy => sceneToLoad != null || coroutines.Any(c => !c.done && !c.stopped && c.owner && (c.waiting == null || c.waiting is AsyncOperation));
 
         public static IReadOnlyList<GameObject> Roots => roots;
 

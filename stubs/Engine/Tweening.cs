@@ -43,7 +43,7 @@ namespace DG.Tweening
         readonly UnityEngine.Object target;
         T start;
         bool begun;
-        float elapsed;
+        int frames;
 
         internal Tweener(DOGetter<T> getter, DOSetter<T> setter, T end, float duration, Func<T, T, float, T> lerp, UnityEngine.Object target)
         {
@@ -57,8 +57,9 @@ namespace DG.Tweening
             try
             {
                 if (!begun) { start = getter(); begun = true; }
-                elapsed += Time.deltaTime;
-                float t = duration <= 0 || elapsed >= duration ? 1 : elapsed / duration;
+                frames++;
+                float elapsed = frames * Time.deltaTime;
+                float t = duration <= 0 || elapsed >= duration - 1e-4f ? 1 : elapsed / duration;
                 setter(t >= 1 ? end : lerp(start, end, Tweens.Evaluate(ease, t)));
                 onUpdate?.Invoke();
                 if (t < 1) return true;

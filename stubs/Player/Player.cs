@@ -156,10 +156,14 @@ namespace GameHost
             Settle();
         }
 
-        /// <summary>Runs frames until no web answer is waited for (at least two, so new objects start).</summary>
+        /// <summary>Runs frames until nothing waits for a web answer, a scene or the next frame, and two frames passed quietly (new objects start).</summary>
         void Settle()
         {
-            for (int i = 0; i < MaxFrames && !Quit && (i < 2 || EngineLoop.Busy); i++) EngineLoop.Frame();
+            for (int i = 0, quiet = 0; i < MaxFrames && !Quit && quiet < 2; i++)
+            {
+                EngineLoop.Frame();
+                quiet = EngineLoop.Busy ? 0 : quiet + 1;
+            }
         }
 
         /// <summary>An active object by its slash path from a root, or by a unique tail of it.</summary>

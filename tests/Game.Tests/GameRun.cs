@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using GameHost;
+using GameServer;
+using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,17 +12,26 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// One run of the game as a new process would find it: the game's static holders reset, the Player booted.
+    /// One run of the game as a new process would find it, against a fresh game server started in-process on a free
+    /// loopback port: the game's static holders reset, the Player booted.
     /// </summary>
     public sealed class GameRun : IDisposable
     {
         public readonly StringWriter Output = new StringWriter();
-        public readonly Player Player;
+        public Player Player { get; private set; }
+        readonly WebApplication server = GameServerHost.Start();
         readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
         public GameRun()
         {
+            Environment.SetEnvironmentVariable("GAME_SERVER", GameServerHost.Address(server));
             Environment.SetEnvironmentVariable("GAME_DATA", dataFolder);
+            Boot();
+        }
+
+        /// <summary>Starts the game (again, as a new process would, keeping the server and the saved data).</summary>
+        public void Boot()
+        {
             ResetStatics(typeof(Model.GameStart).Assembly);
             Player = new Player(Output);
             Player.Boot();
@@ -40,12 +51,15 @@ namespace Game.Tests
             {
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
+                // Reflection runs a type initializer only once a process; calling its code again runs it anew.
+                if (type.TypeInitializer != null)
+                    unsafe { ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
             }
         }
 
         public void Dispose()
         {
+            server.StopAsync().GetAwaiter().GetResult();
             if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
         }
     }
