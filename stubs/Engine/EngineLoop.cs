@@ -264,16 +264,28 @@ namespace UnityEngine
             && !typeof(INotMadeOnLookup).IsAssignableFrom(type);
 
         /// <summary>Every object of the world in hierarchy order, with its slash path from its root.</summary>
+        /// <summary>Siblings that share a name are told apart by their place among them: Store[1], Store[2] ….</summary>
         public static IEnumerable<(GameObject go, string path)> Walk(bool activeOnly)
         {
             var stack = new Stack<(Transform, string)>();
-            foreach (var r in roots.AsEnumerable().Reverse()) stack.Push((r.transform, r.name));
+            foreach (var e in Named(roots.Select(r => r.transform).ToList(), "").Reverse()) stack.Push(e);
             while (stack.Count > 0)
             {
                 var (t, path) = stack.Pop();
                 if (activeOnly && !t.gameObject.activeSelf) continue;
                 yield return (t.gameObject, path);
-                for (int i = t.children.Count - 1; i >= 0; i--) stack.Push((t.children[i], path + "/" + t.children[i].name));
+                foreach (var e in Named(t.children, path + "/").Reverse()) stack.Push(e);
+            }
+        }
+
+        static IEnumerable<(Transform, string)> Named(List<Transform> siblings, string prefix)
+        {
+            var seen = new Dictionary<string, int>();
+            foreach (var t in siblings.ToList())
+            {
+                seen[t.name] = seen.TryGetValue(t.name, out int n) ? n + 1 : 1;
+                bool shared = siblings.Count(s => s.name == t.name) > 1;
+                yield return (t, prefix + t.name + (shared ? "[" + seen[t.name] + "]" : ""));
             }
         }
 
