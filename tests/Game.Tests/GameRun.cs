@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using System.Linq;
 using System.Reflection;
 using GameHost;
 using GameServer;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +40,35 @@ namespace Game.Tests
             Player = new Player(Output);
             Player.Boot();
         }
+
+        public string ServerAddress => GameServerHost.Address(server);
+
+        /// <summary>
+        /// Test setup, not a job's steps: an account made straight on the server (register, log in, nickname), and an
+        /// HTTP client logged in as it, for preparing more state the same way.
+        /// </summary>
+        public HttpClient MakeAccount(string account, string password, string nick)
+        {
+            var http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(ServerAddress) };
+            var form = new Dictionary<string, string> { ["username"] = account, ["password"] = password, ["password2"] = password };
+            Ask(http, "/register", new FormUrlEncodedContent(form));
+            Ask(http, "/login", new FormUrlEncodedContent(form));
+            Ask(http, "/setNick?nick=" + Uri.EscapeDataString(nick) + "&gender=true");
+            return http;
+        }
+
+        /// <summary>A server call that must succeed; its info.</summary>
+        public static JToken Ask(HttpClient http, string pathAndQuery, HttpContent form = null)
+        {
+            var response = form == null ? http.GetAsync(pathAndQuery).Result : http.PostAsync(pathAndQuery, form).Result;
+            var result = JObject.Parse(response.Content.ReadAsStringAsync().Result);
+            Assert.True((int)result["code"] == 1, pathAndQuery + " refused: " + result["info"]);
+            return result["info"];
+        }
+
+        /// <summary>Logs in on the login screen; returns what the Player printed.</summary>
+        public string LogIn(string account, string password) =>
+            Do("type Account " + account) + Do("type Password " + password) + Do("click LoginPanel/LoginBtn");
 
         /// <summary>Runs one command and returns what it printed.</summary>
         public string Do(string command)
