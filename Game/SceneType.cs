@@ -2,5 +2,5 @@
 public enum SceneType
 {
     /// <summary>商场</summary>
-    Main = 3
+    Main = 4
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>登录后的玩家数据和目录数据</summary>
 public static class UserData
@@ -30,6 +31,6 @@ public static class UserData
     public static Dictionary<int, Container> containers = new Dictionary<int, Container>();
     /// <summary>批发商店的限购，键为目录商品 Id</summary>
     public static Dictionary<int, StoreRule> storerules = new Dictionary<int, StoreRule>();
-    /// <summary>批发商店的分类页签，键为大类</summary>
-    public static Dictionary<int, ShopType> shoptypes = new Dictionary<int, ShopType>();
+    /// <summary>批发商店的分类页签：键 0..5，Index 为大类 "1".."6"（ShopPanel 读前 6 个）</summary>
+    public static Dictionary<int, ShopType> shoptypes = Enumerable.Range(0, 6).ToDictionary(i => i, i => new ShopType { Index = (i + 1).ToString() });
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Hotfix
 {
     /// <summary>
-    /// 命令管理器：按顺序执行命令；引导模式下等玩家点一下再继续
+    /// 命令管理器：按顺序执行命令；引导模式下玩家每点一下执行一条，直到有命令切回依次执行
     /// </summary>
     public class CommandManager : MonoBehaviour
     {
@@ -29,9 +29,11 @@ namespace Hotfix
 
         private void Update()
         {
-            if (type == CommandType.Guide && Time.time > guideSince && Input.GetMouseButtonDown(0))
+            if (type == CommandType.Guide && Time.time > guideSince && Input.GetMouseButtonDown(0) && commands.Count > 0)
             {
-                type = CommandType.Normal;
+                Command command = commands.Dequeue();
+                command.Execute();
+                command.bexcute = true;
                 Run();
             }
         }

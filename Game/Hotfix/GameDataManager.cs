@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Hotfix
 {
     /// <summary>
-    /// 本地存档：保存登录过的账号
+    /// 本地存档：保存登录过的账号和它的新手引导进度
     /// </summary>
     public class GameDataManager : MonoBehaviour
     {
@@ -14,6 +14,7 @@ namespace Hotfix
             public string account;
             public string password;
             public string nick;
+            public int guideId;
         }
 
         private static string FilePath(string key)
@@ -34,6 +35,7 @@ namespace Hotfix
             UserData.account = saved.account;
             UserData.password = saved.password;
             UserData.nick = saved.nick;
+            UserData.guideId = saved.guideId;
         }
 
         /// <summary>
@@ -46,7 +48,8 @@ namespace Hotfix
             {
                 account = UserData.account,
                 password = UserData.password,
-                nick = string.IsNullOrEmpty(UserData.nick) && UserData.user != null ? UserData.user.Nick : UserData.nick
+                nick = string.IsNullOrEmpty(UserData.nick) && UserData.user != null ? UserData.user.Nick : UserData.nick,
+                guideId = UserData.guideId
             };
             File.WriteAllText(FilePath(key), JsonConvert.SerializeObject(saved));
         }

@@ -20,6 +20,7 @@ namespace Hotfix
             SceneManager.LoadScene(LoadData.loadid);
             yield return null;
             Camera.main.gameObject.AddComponent<CameraMove>();
+            Camera.main.gameObject.AddComponent<TouchTest>();
             foreach (PanelType type in LoadData.open)
             {
                 IO.panelManager.OpenPanel(type);

@@ -69,13 +69,14 @@ namespace Hotfix
         }
 
         /// <summary>
-        /// 界面类型对应的界面类：同值的各个拼写里与界面类同名的那个（优先全局命名空间的类）
+        /// 界面类型对应的界面类：同值的各个拼写里与界面类同名的那个（优先全局命名空间的类，再优先名字以 Panel 结尾的：别名 ProcesserListBtn 也是一个按钮类的名字）
         /// </summary>
         private static Type PanelClass(PanelType type)
         {
             IEnumerable<Type> classes = typeof(PanelManager).Assembly.GetTypes()
                 .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract)
-                .OrderBy(t => t.Namespace == null ? 0 : 1);
+                .OrderBy(t => t.Namespace == null ? 0 : 1)
+                .ThenBy(t => t.Name.EndsWith("Panel") ? 0 : 1);
             foreach (Type t in classes)
             {
                 if (Enum.TryParse(t.Name, out PanelType value) && value == type && Enum.IsDefined(typeof(PanelType), t.Name))

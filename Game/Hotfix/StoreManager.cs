@@ -71,11 +71,16 @@ namespace Hotfix
         }
 
         /// <summary>
-        /// 店铺关闭后，把它从楼层上去掉
+        /// 店铺关闭后，把它从楼层上去掉：这个位置变回空位（顾客照样能走到，也能再租）
         /// </summary>
         public void RemoveStore(int slot)
         {
-            DestroyStore(slot);
+            StoreModel storeModel = GetStore(slot);
+            if (storeModel == null)
+            {
+                return;
+            }
+            CreateStore(new Store(slot, slot), storeModel.transform.position);
         }
 
         /// <summary>

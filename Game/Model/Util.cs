@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -17,7 +18,8 @@ namespace Model
         public static string game => (Environment.GetEnvironmentVariable("GAME_SERVER") is string url && url != "" ? url : "http://127.0.0.1:5080").TrimEnd('/');
 
         /// <summary>
-        /// 读取一个店铺（连同店主、货架和货架上的商品、店长、迎宾）到 UserData.store，货架按 Id 放进 UserData.containers
+        /// 读取一个店铺（连同店主、货架和货架上的商品、店长、迎宾）到 UserData.store，货架按 Id 放进 UserData.containers；
+        /// 自己的店铺另把仓库按 UserItem.Id 放进 UserData.userItemDict、店员按 CharacterType 放进 UserData.userCharacterDict
         /// </summary>
         public static IEnumerator GetStoreById<T>(T owner, int storeId)
         {
@@ -41,6 +43,21 @@ namespace Model
                 foreach (Container container in UserData.store.Containers)
                 {
                     UserData.containers[container.Id] = container;
+                }
+            }
+            if (UserData.user != null && UserData.store.User != null && UserData.store.User.Id == UserData.user.Id)
+            {
+                // 自己的店铺：回复里另带店铺的仓库（UserItems）和店员（UserCharacters）
+                JObject info = JObject.Parse(result.info.ToString());
+                UserData.userItemDict.Clear();
+                foreach (UserItem userItem in info["UserItems"]?.ToObject<UserItem[]>() ?? new UserItem[0])
+                {
+                    UserData.userItemDict[userItem.Id] = userItem;
+                }
+                UserData.userCharacterDict.Clear();
+                foreach (UserCharacter userCharacter in info["UserCharacters"]?.ToObject<UserCharacter[]>() ?? new UserCharacter[0])
+                {
+                    UserData.userCharacterDict[userCharacter.Character.CharacterType] = userCharacter;
                 }
             }
         }

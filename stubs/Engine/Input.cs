@@ -1,14 +1,15 @@
-// Stand-in for UnityEngine.Input: the mouse state that the Player's `tap` sets for one frame; no touches (a desktop).
+// Stand-in for UnityEngine.Input: the mouse state that the Player's `tap` sets for one frame; the fingers a host sets (none on a desktop).
 namespace UnityEngine
 {
     public static class Input
     {
         static bool down, up, held;
+        static Touch[] fingers = new Touch[0];
 
         static Input()
         {
             EngineLoop.EndOfFrame += () => { down = false; up = false; };
-            EngineLoop.Resetting += () => { down = up = held = false; mousePosition = Vector3.zero; };
+            EngineLoop.Resetting += () => { down = up = held = false; mousePosition = Vector3.zero; fingers = new Touch[0]; };
         }
 
         public static Vector3 mousePosition { get; private set; }
@@ -17,11 +18,14 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetMouseButton(int button) => button == 0 && held;
 
-        /// <summary>Never a finger on the screen: the Player uses the mouse.</summary>
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
+        /// <summary>The fingers on the screen: none unless the host sets some (the Player uses the mouse).</summary>
+        public static int touchCount => fingers.Length;
+        public static Touch[] touches => (Touch[])fingers.Clone();
 
-        public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
+        public static Touch GetTouch(int index) => index >= 0 && index < fingers.Length ? fingers[index] : throw new System.ArgumentException("Index out of bounds.");
+
+        /// <summary>The host puts these fingers on the screen (none: all lifted) until it sets others.</summary>
+        public static void SetTouches(params Touch[] touches) => fingers = (Touch[])touches.Clone();
 
         /// <summary>The host presses (true) or releases (false) the mouse at a screen point for the next frame.</summary>
         public static void SetMouse(Vector3 screenPoint, bool pressed)
@@ -40,5 +44,5 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum TouchPhase { Began, Ended }
+    public enum TouchPhase { Began, Moved, Ended }
 }

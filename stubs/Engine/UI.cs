@@ -25,7 +25,9 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public string text { get; set; } = "";
+        string content = "";
+        /// <summary>As in Unity, null is kept as "".</summary>
+        public string text { get => content; set => content = value ?? ""; }
         public TextAnchor alignment { get; set; }
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;

@@ -170,6 +170,7 @@ namespace GameHost
         public GameObject Find(string path, bool quiet = false)
         {
             var matches = EngineLoop.Walk(true).Where(e => e.go.activeInHierarchy && (e.path == path || e.path.EndsWith("/" + path))).ToList();
+            if (matches.Count(e => e.path == path) == 1) matches = matches.Where(e => e.path == path).ToList();   // a whole path wins over tails
             if (matches.Count == 1) return matches[0].go;
             if (!quiet) output.WriteLine(matches.Count == 0 ? "not found: " + path : "ambiguous: " + path + " (" + string.Join(", ", matches.Select(m => m.path)) + ")");
             return null;

@@ -1,5 +1,6 @@
 using System.Linq;
 using Hotfix;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +9,24 @@ namespace Game.Tests
     /// <summary>The framework rules the jobs rest on, driven through the game's own managers and data.</summary>
     public class FrameworkTests
     {
+        [Fact]
+        public void LoginAnswerFillsUserDataAndAStoresNestedFieldsReparse()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("carol", "pw", "Carol");
+            int storeId = (int)GameRun.Ask(http, "/createStore?name=Shop&buildingId=1&layer=0&slot=2&bigType=3");
+            run.LogIn("carol", "pw");
+
+            Assert.Equal("Carol", UserData.user.Nick);
+            Assert.Equal(3000, UserData.user.Gold);
+            Assert.Equal(storeId, UserData.store.Id);
+            Assert.Equal("Carol", JsonConvert.DeserializeObject<User>(UserData.store.User.ToString()).Nick);
+            var containers = JsonConvert.DeserializeObject<Container[]>(UserData.store.Containers.ToString());
+            Assert.NotEmpty(containers);
+            Assert.Equal(containers.Length, UserData.containers.Count);
+            Assert.Empty(JsonConvert.DeserializeObject<UserItem[]>(containers[0].UserItems.ToString()));
+        }
+
         [Fact]
         public void AStarPathGoesAroundAWall()
         {

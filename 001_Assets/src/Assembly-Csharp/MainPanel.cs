@@ -189,6 +189,10 @@ public partial class MainPanel:MonoBehaviour
         coroutine2 = StartCoroutine(GenerateReport());
         isInit = true;
         InitRefresh();
+        foreach (var item in UserData.containers.Values)
+        {
+            if (Hotfix.IO.storeManager.curmodel != null) Hotfix.IO.shelfcontainerManager.CreateShelfContainer(item, Hotfix.IO.storeManager.curmodel.Shelf[item.Position].transform.position);
+        }
         foreach (var item in UserData.userCharacterDict.Values)
         {
             if (item.Working)

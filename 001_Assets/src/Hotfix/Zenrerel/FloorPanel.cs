@@ -60,6 +60,7 @@ public class FloorPanel : MonoBehaviour
     public void InitPanel(Building data)
     {
         gos=new List<GameObject>();
+        GameUtil.GetGameObjectConvertedToTag("Map");
         this.data = data;
         gos.Add(GameObject.Find("Pos1"));
         gos.Add(GameObject.Find("Pos2"));
@@ -112,7 +113,7 @@ public class FloorPanel : MonoBehaviour
         LoadData.open.Add(PanelType.MapPanel);
         LoadData.clear.Add(PanelType.FloorPanel);
         LoadData.bloadpanel = true;
-        IO.panelManager.OpenPanel(PanelType.WaitPanel);
+        IO.panelManager.OpenPanel(PanelType.LoadPanel);
     }
 
     public IEnumerator GetStoresByBuilding(int buildingId, int layer)
@@ -174,6 +175,9 @@ public class FloorPanel : MonoBehaviour
                         yield return StartCoroutine(Util.GetStoreById<FloorPanel>(this, stores[i].Id));
                     }
                 }
+                MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(((Info)IO.panelManager.OpenPanel(PanelType.MainPanel)).container);
+                mainPanel.data = data;
+                mainPanel.storePosList = gos;
                 GameUtil.GetComponent<MainPanel>(((Info)IO.panelManager.OpenPanel(PanelType.MainPanel)).container).InitPanel(buildingId, layer,storeModelList);
                 IO.panelManager.ClearPanel(PanelType.FloorPanel);
                

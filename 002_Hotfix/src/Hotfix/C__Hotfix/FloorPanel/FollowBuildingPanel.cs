@@ -33,7 +33,7 @@ public partial class FollowBuildingPanel : MonoBehaviour
         Hotfix.IO.playercharacterManager.ClearAllProcesserCharacter();
         Hotfix.IO.processingManager.ClearAllProcessing();
         Hotfix.IO.buildingManager.ClearAllBuilding();
-        LoadData.loadid = 3;
+        LoadData.loadid = 4;
         LoadData.open.Add(PanelType.MainPanel);
         LoadData.clear.Add(PanelType.MyItemPanel);
         LoadData.bloadpanel = true;

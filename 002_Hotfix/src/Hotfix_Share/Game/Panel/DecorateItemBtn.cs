@@ -118,7 +118,7 @@ using IO = Model.IO;
         public void OnReplaceBtn()
         {
             var unLockLevel = UserData.store.UnlockLevel.Split(',');
-            if (int.Parse(unLockLevel[type]) >= level)
+            if (int.Parse(UserData.store.UseLevel.Split(',')[type]) > level)
             {
                 IO.tips2Manager.CreateTips2("已使用更高级架子，无法使用低级架子。");
                 return;

@@ -90,7 +90,7 @@ public class MapPanel : MonoBehaviour
                     Hotfix.IO.playercharacterManager.ClearAllProcesserCharacter();
                     Hotfix.IO.processingManager.ClearAllProcessing();
                     Hotfix.IO.buildingManager.ClearAllBuilding();
-                    LoadData.loadid = 3;
+                    LoadData.loadid = 4;
                     LoadData.open.Add(PanelType.MainPanel);
                     LoadData.clear.Add(PanelType.MapPanel);
                     LoadData.bloadpanel = true;

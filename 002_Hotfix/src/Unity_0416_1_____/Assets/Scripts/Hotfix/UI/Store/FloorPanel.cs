@@ -104,7 +104,7 @@ namespace Hotfix
             IO.storeManager.ClearAllStore();
             LoadData.loadid = 2;
             LoadData.open.Add(PanelType.MapPanel);
-            LoadData.clear.Add(PanelType.BuildingPanel);
+            LoadData.clear.Add(PanelType.FloorPanel);
             LoadData.bloadpanel = true;
             IO.panelManager.OpenPanel(PanelType.LoadPanel);
         }
@@ -164,7 +164,7 @@ namespace Hotfix
                     }
                     MainPanel panel = GameUtil.GetComponent<MainPanel>(IO.panelManager.OpenPanel(PanelType.MainPanel, false, null).container);
                     panel.InitPanel(buildingId, layer, storeModelList);
-                    IO.panelManager.ClearPanel(PanelType.BuildingPanel);
+                    IO.panelManager.ClearPanel(PanelType.FloorPanel);
                 }
                 else
                 {

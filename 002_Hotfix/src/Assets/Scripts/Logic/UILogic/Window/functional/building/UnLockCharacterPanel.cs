@@ -67,7 +67,7 @@ public class UnLockCharacterPanel : MonoBehaviour
             if (result.code == 1)
             {
                 UserData.user.Gold -= UserData.characterDict[type][0].Price;
-                panelManager.GetPanelInfo(PanelType.DecoratePanel).container.GetComponent<MainPanel>().InitRefresh();
+                panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
                 UserCharacter userCharacter= JsonConvert.DeserializeObject<UserCharacter>(result.info.ToString());
                 userCharacter.Character = JsonConvert.DeserializeObject<Character>(userCharacter.Character.ToString());
                 UserData.userCharacterDict.Add(type, userCharacter);

@@ -171,6 +171,10 @@ public partial class UserPanel : MonoBehaviour
                 UserData.shoptypes.Clear();
                 UserData.userItemDict.Clear();
                 UserData.characterDict.Clear();
+                UserData.itemDict.Clear();
+                UserData.shelfDict.Clear();
+                UserData.customerDict.Clear();
+                UserData.explistList.Clear();
                 UserData.storerules.Clear();
                 UserData.containers.Clear();
                 playercharacterManager.ClearAllCustomerCharacter();

@@ -57,6 +57,8 @@ public class StoreListBtn : MonoBehaviour
         nameText = GameUtil.GetChildComponent<Text>(gameObject, "Name");
         stateText = GameUtil.GetChildComponent<Text>(gameObject, "State");
         CloseBtn = GameUtil.GetChildComponent<Button>(gameObject, "CloseBtn");
+        CloseBtn.onClick.AddListener(OnClose);
+        GameUtil.GetComponent<Button>(gameObject).onClick.AddListener(OnEnterMain);
 		ReportBtn = GameUtil.GetChildComponent<Button>(gameObject, "ReportBtn");
 		ReportBtn.onClick.AddListener(OnReport);
     }

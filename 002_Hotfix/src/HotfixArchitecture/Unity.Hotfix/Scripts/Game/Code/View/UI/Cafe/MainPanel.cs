@@ -467,6 +467,7 @@ public partial class MainPanel : MonoBehaviour
                                 actionValue -= 3;
                                 actionSlider.value = ((float)actionValue / actionMaxValue) * 100;
                                 actionSliderText.text = "体力值: " + actionValue + "/" + actionMaxValue;
+                                UserData.user.Exp += 1;
                                 
                             }
                             if (item.tag == "Customer")
@@ -820,6 +821,7 @@ public partial class MainPanel : MonoBehaviour
         }
         GameObject report2 = assetManager.LoadGameObject("ReportBtn", default, reportContent.transform, true, AssetType.Prefab, AssetType.Cafe);
         report2.GetComponent<Text>().text = text;
+        GameUtil.AddComponent<ReportBtn>(report2).InitBtn(text, text);
     }
     public void OnLeafletsButton()
     {
