@@ -10,7 +10,7 @@ namespace UnityEngine
 
         /// <summary>The active camera tagged MainCamera.</summary>
         public static Camera main =>
-            EngineLoop.Walk(true).Select(e => e.go).Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+            EngineLoop.Active().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
                 .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
         float UnitsPerPixel => 2 * orthographicSize / Screen.height;

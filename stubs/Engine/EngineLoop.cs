@@ -278,6 +278,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The active objects of the world in hierarchy order, without Walk's paths (for Camera.main and FindWithTag, called every frame).</summary>
+        internal static IEnumerable<GameObject> Active()
+        {
+            var stack = new Stack<Transform>(roots.Select(r => r.transform).Reverse());
+            while (stack.Count > 0)
+            {
+                var t = stack.Pop();
+                if (!t.gameObject.activeSelf) continue;
+                yield return t.gameObject;
+                for (int i = t.children.Count - 1; i >= 0; i--) stack.Push(t.children[i]);
+            }
+        }
+
         static IEnumerable<(Transform, string)> Named(List<Transform> siblings, string prefix)
         {
             var seen = new Dictionary<string, int>();

@@ -100,6 +100,6 @@ namespace UnityEngine
 
         /// <summary>The first active object with this tag, or null.</summary>
         public static GameObject FindWithTag(string tag) =>
-            EngineLoop.Walk(true).Select(e => e.go).FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+            EngineLoop.Active().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 }

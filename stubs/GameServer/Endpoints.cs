@@ -101,7 +101,7 @@ namespace GameServer
                 if (q.User != null && st.User == q.User) q.User.CurrentStoreId = st.Id;
                 var o = JObject.FromObject(st);
                 o["UserItems"] = JToken.FromObject(st.Bag);               // extras beyond Store's fields: the store's bag,
-                o["UserCharacters"] = JToken.FromObject(st.Characters);   // its staff,
+                o["UserCharacters"] = JToken.FromObject(st.Characters.Where(c => st.TypeCharacter.ContainsValue(c.Id)));   // its staff of the unlocked types (UserData.userCharacterDict),
                 o["TradeTables"] = JToken.FromObject(st.TradeTable == null ? new TradeTable[0] : new[] { st.TradeTable }); // its trade table
                 return Reply.Ok(o);
             });
@@ -584,11 +584,15 @@ namespace GameServer
                 if (uc.DeliveryId != 0) return Reply.No("该店员正在派送");
                 int toType = q.Int(ArchPublic, "ToType"), toId = q.Int(-1, "ToId");
                 if (!GoTo(s, uc, toType, toId)) Route(uc, toType, toId, "", q.Dbl(uc.ToX, "x"), q.Dbl(uc.ToY, "y"));
+                // to a building or centre not yet unlocked the character goes exploring (DoorArrive): its arrival calls /arrive
+                if (toType == ArchProcessing && s.Cat.ProcessingById(toId) is Processing lp && !lp.UnLock
+                    || toType == ArchBuilding && s.Cat.BuildingById(toId) is Building lb && !lb.UnLock && !lb.SelfBuilding) uc.SubType = SubQueen;
                 return Reply.Ok(uc);
             }));
             r.On("/arrive", true, q => WithMine(q, "id", uc =>
             {
                 uc.State = Fly;
+                if (uc.SubType == SubQueen) uc.SubType = SubProcesser;   // explored: a processer again
                 if (uc.ToType == ArchProcessing && s.Cat.ProcessingById(uc.ToId) is Processing p) p.UnLock = true;
                 if (uc.ToType == ArchBuilding && s.Cat.BuildingById(uc.ToId) is Building b && !b.SelfBuilding) b.UnLock = true;
                 return Reply.Ok(uc);
@@ -608,7 +612,7 @@ namespace GameServer
                     d.Done = true; uc.DeliveryId = 0;
                     Route(uc, uc.ToType, uc.ToId, uc.ToName, uc.ToX, uc.ToY, 0);
                 }
-                else Route(uc, uc.ToType, uc.ToId, uc.ToName, uc.ToX, uc.ToY, 0);   // nothing carried: stays where it arrived
+                else return Reply.No("没有配送任务");   // nothing carried: stays where it arrived (an answer the client moves on would bring it back here at once)
                 return Reply.Ok(uc);
             }));
             r.On("/dispatch2", true, q => WithMine(q, "id", uc =>

@@ -16,12 +16,14 @@ namespace Game.Tests
         const string Carols1F = "2号<color=green>Carol</color>店铺\\n<color=black>Lv. 1</color>";
         const string Carols2F = "4号<color=green>Carol</color>店铺\\n<color=black>Lv. 1</color>";
 
-        /// <summary>Test setup: Carol rents slot 2 of floor 1 and slot 4 of floor 2 of the one building.</summary>
+        /// <summary>Test setup: Carol rents slot 2 of floor 1 and slot 4 of floor 2 of the one building, a shelf in use in the second.</summary>
         static void CarolsStores(GameRun run)
         {
             var carol = run.MakeAccount("carol", "pw", "Carol");
             GameRun.Ask(carol, "/createStore?name=C1&buildingId=1&layer=0&slot=2&bigType=1");
-            GameRun.Ask(carol, "/createStore?name=C2&buildingId=1&layer=1&slot=4&bigType=1");
+            int c2 = (int)GameRun.Ask(carol, "/createStore?name=C2&buildingId=1&layer=1&slot=4&bigType=1");
+            GameRun.Ask(carol, "/unlockShelf?storeId=" + c2 + "&unlockIndex=0&bigType=1");
+            GameRun.Ask(carol, "/useShelf?storeId=" + c2 + "&index=0&level=1");
         }
 
         /// <summary>Clicks a button and runs frames only until the condition holds (the test-mode map leaves at once).</summary>

@@ -23,18 +23,70 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void X1_Customers()
+        public void X2_Leaflets()
+        {
+            using var run = new GameRun();
+            var ann = run.MakeAccount("ann", "pw", "Ann");
+            Shop(ann, 3, 1);
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int st = Shop(http, 1, 8);
+            run.LogIn("bob", "pw");
+            run.Do("wait 3");
+            run.Output.WriteLine("CUSTOMERS " + string.Join(",", IO.playercharacterManager.customercharacters.Values.Select(c => c.reportData.SlotIndex + "@" + c.transform.position)));
+            foreach (var c in IO.playercharacterManager.customercharacters.Values.ToList())
+            {
+                run.Output.WriteLine("TAP " + c.reportData.SlotIndex + " " + c.name);
+            }
+            run.Do("tap Customer[1]");
+            run.Do("tap Customer[2]");
+            run.Do("wait 12");
+            run.Output.WriteLine("AT ZERO");
+            GameRun.Ask(http, "/storeSync?storeId=" + st + "&leaflets=0");
+            UserData.user.Leaflets = 0;
+            run.Do("click MainPanel/Leaflets");
+            run.Do("click OkBtn");
+            run.Do("wait 1");
+            run.Output.WriteLine(run.Player.Show("GUI"));
+            Dump(run, "l2");
+        }
+
+        [Fact]
+        public void X3_Stamina()
         {
             using var run = new GameRun();
             var http = run.MakeAccount("bob", "pw", "Bob");
             int st = Shop(http, 1, 8);
-            GameRun.Ask(http, "/unlockCharacter?storeId=" + st + "&characterType=0");
-            GameRun.Ask(http, "/useCharacter?storeId=" + st + "&index=0&level=1");
             run.LogIn("bob", "pw");
-            var sw = System.Diagnostics.Stopwatch.StartNew(); for (int i = 0; i < 30; i++) { run.Do("wait 1"); run.Output.WriteLine("T " + i + " " + sw.ElapsedMilliseconds); }
-            run.Output.WriteLine(run.Player.Show("GUI/MainPanel/UP"));
-            run.Output.WriteLine(GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
-            Dump(run, "l1");
+            run.Do("click ActionSlider/ActionBtn");
+            run.Do("wait 8");
+            for (int i = 0; i < 8; i++) run.Do("tap Customer[1]");
+            run.Do("click ActionSlider/ActionBtn");
+            run.Do("click OkBtn");
+            run.Do("click UP/Money/MoneyBtn");
+            run.Do("click OkBtn");
+            run.Do("wait 1");
+            run.Output.WriteLine(run.Player.Show("GUI"));
+            Dump(run, "l3");
+        }
+            [Fact]
+        public void X4_Sync()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int st = Shop(http, 1, 8);
+            run.LogIn("bob", "pw");
+            run.Do("wait 2.5");
+            run.Do("tap Customer[1]");
+            run.Output.WriteLine("CLIENT " + UserData.user.Gold + " " + UserData.user.Leaflets + " " + UserData.user.Exp + " " + string.Join(",", UserData.userItemDict.Values.Select(u => u.Id + ":" + u.Amount)));
+            run.Output.WriteLine("SERVER " + GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
+            run.Do("wait 9");
+            run.Do("tap Customer[1]");
+            run.Do("tap Gold");
+            run.Do("wait 3");
+            run.Output.WriteLine("CLIENT " + UserData.user.Gold + " " + UserData.user.Leaflets + " " + UserData.user.Exp + " " + string.Join(",", UserData.userItemDict.Values.Select(u => u.Id + ":" + u.Amount)));
+            run.Output.WriteLine("SERVER " + GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
+            run.Output.WriteLine("PROFIT " + GameRun.Ask(http, "/profit?storeId=" + st).ToString(Newtonsoft.Json.Formatting.None));
+            Dump(run, "l4");
         }
     }
 }

@@ -71,19 +71,23 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             var http = run.MakeAccount("ann", "pw", "Ann");
-            int id = (int)GameRun.Ask(http, "/createStore?name=Shop&buildingId=1&layer=0&slot=1&bigType=1");
             run.LogIn("ann", "pw");
+            run.Do("tap " + StorePath(run, 1));
+            run.Do("click CreateStorePanel/CreateBtn");
 
             run.Do("tap " + StorePath(run, 1) + "/UP");
             Assert.Contains("升级 200", run.Player.Show("UPStorePanel"));
             string printed = run.Do("click UPStorePanel/BG/UPBtn");
+            run.Do("tap " + StorePath(run, 1) + "/UP");
+            Assert.Contains("升级 300", run.Player.Show("UPStorePanel"));
+            run.Do("click UPStorePanel/BG/UPBtn");
 
-            Assert.Equal(2, (int)ServerStore(http, id)["Level"]);
-            Assert.Equal(2, UserData.store.Level);
-            Assert.Equal(2800, UserData.user.Gold);
+            Assert.Equal(3, (int)ServerStore(http, UserData.store.Id)["Level"]);
+            Assert.Equal(3, UserData.store.Level);
+            Assert.Equal(2500, UserData.user.Gold);
             Assert.Contains("恭喜解锁新顾客上班族", printed);
             Assert.Contains("升级成功", printed);
-            Assert.Contains("Lv. 2", printed);
+            Assert.Contains("Lv. 3", run.Player.Show("GUI"));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.UPStorePanel));
         }
 

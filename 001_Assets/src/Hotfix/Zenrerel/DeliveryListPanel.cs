@@ -71,7 +71,7 @@ public class DeliveryListPanel : MonoBehaviour
                 IO.playercharacterManager.GetProcesserCharacter(userCharacterobj.Id).userdata.ToX = userCharacterobj.ToX;
                 IO.playercharacterManager.GetProcesserCharacter(userCharacterobj.Id).userdata.ToY = userCharacterobj.ToY;
                 IO.playercharacterManager.GetProcesserCharacter(userCharacterobj.Id).Move(new Coordinate(userCharacterobj.ToX, userCharacterobj.ToY));//更新位置
-                HidePanel();
+                StartCoroutine(DeliveryList());
             }
         }
     }

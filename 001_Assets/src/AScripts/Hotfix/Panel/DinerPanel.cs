@@ -598,7 +598,7 @@ public class UPStorePanel : MonoBehaviour
                     Model.IO.tips3Manager.CreateTips3("恭喜解锁新顾客" + customer.Name,null);
                 }
                 IStore info = Hotfix.IO.storeManager.GetStore(UserData.store.Slot);
-                info.data.Level += 1;
+                info.data.Level = UserData.store.Level;
                 Model.IO.tips2Manager.CreateTips2("升级成功",null);
                 UserData.user.Gold -= int.Parse(json.info.ToString());
                 info.InitRefresh();

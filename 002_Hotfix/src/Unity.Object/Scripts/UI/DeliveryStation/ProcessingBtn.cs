@@ -36,6 +36,7 @@ public class ProcessingBtn : MonoBehaviour
     {
         ProcessingGoodsPanel processingGoodsPanel = GameUtil.GetComponent<ProcessingGoodsPanel>(Hotfix.IO.panelManager.OpenPanel(PanelType.ProcessingGoodsPanel).container);
         processingGoodsPanel.data = data;
+        processingGoodsPanel.store = UserData.store;
     }
 
 }

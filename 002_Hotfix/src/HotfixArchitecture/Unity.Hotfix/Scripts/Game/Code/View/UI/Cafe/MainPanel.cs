@@ -898,6 +898,7 @@ public partial class MainPanel : MonoBehaviour
     public void InitStoreRefresh()
     {
         if (UserData.store == null) return;
+        if (storeManager.curmodel == null) return;
 
         string[] useLevel = UserData.store.UseLevel.Split(',');
         for (int i = 0; i < 9; i++)

@@ -61,6 +61,10 @@ public class CharacterSendPanel : MonoBehaviour
     {
         this.data = data;
         InitRefresh();
+        foreach (UserCharacter userCharacter in UserData.userCharacterDict.Values)
+        {
+            GameUtil.AddComponent<CharacterSendBtn>(Model.IO.assetManager.LoadGameObject("CharacterSendBtn", true, Content.transform, true, AssetType.Prefab, AssetType.UI)).InitBtn(userCharacter, 1);
+        }
     }
 
     //组件重置
