@@ -259,7 +259,7 @@ namespace GameServer
                 u.Gold = q.Int(u.Gold, "gold"); u.Leaflets = q.Int(u.Leaflets, "leaflets"); u.Level = q.Int(u.Level, "userLevel");
                 u.Exp = q.Int(u.Exp, "userExp"); u.Money = q.Int(u.Money, "money"); u.LastHeart = DateTime.Now;
                 return Reply.Ok("");
-            }));
+            }, closedToo: true));
             r.On("/profit", true, q => WithStore(q, st => Reply.Ok(new
             {
                 ToalEarn = st.ToalEarn, TotalBuyTimes = st.TotalBuyTimes, TotalGuest = Math.Max(st.TotalGuest, st.TotalBuyTimes),
@@ -382,7 +382,7 @@ namespace GameServer
                     var mine = s.StoreById(q.Int(0, "storeId2"));
                     if (mine == null || mine.User != q.User || mine.State != 0) return Reply.No(NoStore);
                     if (!Trade(q.User, sellerStore, mine, cost)) return Reply.No(NoGold);
-                    foreach (var c in sellerStore.Containers) TakeOut(c.UserItems, lines);
+                    TakeOut(sellerStore.Containers.Select(c => c.UserItems), lines);
                     var b = s.Cat.BuildingById(sellerStore.BuildingId);
                     return Reply.Ok(NewDelivery(s, mine, lines, ArchBuilding, sellerStore.BuildingId, sellerStore.Name, b?.X ?? 0, b?.Y ?? 0).Id);
                 }
@@ -401,7 +401,7 @@ namespace GameServer
                     target = uc.Bag; payer = s.StoreOf(uc);
                 }
                 if (!Trade(q.User, sellerStore, payer, cost)) return Reply.No(NoGold);
-                foreach (var c in sellerStore.Containers) TakeOut(c.UserItems, lines);
+                TakeOut(sellerStore.Containers.Select(c => c.UserItems), lines);
                 UserItem last = null;
                 foreach (var l in lines) last = Add(s, target, l.Item, l.Amount, l.Item.SalePrice);
                 return Reply.Ok(last.Id);
@@ -636,10 +636,11 @@ namespace GameServer
         }
 
         // ---------- helpers ----------
-        static Reply WithStore(Req q, Func<Store, Reply> f)
+        /// <summary>The player's own open store named by storeId (closedToo: also a store the player has closed).</summary>
+        static Reply WithStore(Req q, Func<Store, Reply> f, bool closedToo = false)
         {
             var st = q.S.StoreById(q.Int(0, "storeId"));
-            if (st == null || st.User != q.User || st.State != 0) return Reply.No(NoStore);
+            if (st == null || st.User != q.User || (st.State != 0 && !closedToo)) return Reply.No(NoStore);
             q.User.CurrentStoreId = st.Id;
             return f(st);
         }
@@ -708,11 +709,14 @@ namespace GameServer
             to.Add(part);
             return part.Id;
         }
-        static void TakeOut(List<UserItem> list, List<DeliveryLine> lines)
+        static void TakeOut(List<UserItem> list, List<DeliveryLine> lines) => TakeOut(new[] { list }, lines);
+        /// <summary>Takes each line's amount out of the lists in turn: what one list lacks comes out of the next.</summary>
+        static void TakeOut(IEnumerable<List<UserItem>> lists, List<DeliveryLine> lines)
         {
             foreach (var l in lines)
             {
                 int left = l.Amount;
+                foreach (var list in lists)
                 foreach (var ui in list.Where(v => v.Item.Id == l.Item.Id).ToList())
                 {
                     int n = Math.Min(left, ui.Amount); ui.Amount -= n; left -= n;

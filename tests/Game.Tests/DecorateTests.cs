@@ -28,6 +28,7 @@ namespace Game.Tests
             using var run = new GameRun();
             int id = Store(run, out HttpClient http);
             run.LogIn("ann", "pw");
+            UserData.guideId = 2;   // the guide's step that points at the decorate button
 
             run.Do("click Down/DecorateBtn");
             run.Do("click " + Shelf(2, 1));
@@ -40,8 +41,9 @@ namespace Game.Tests
             Assert.Equal(2900, UserData.user.Gold);
             Assert.Contains("\"2900\"", run.Player.Show("MainPanel/UP/Gold"));
             Assert.True(IO.storeManager.GetStore(1).Shelf[2].gameObject.activeSelf);
-            Assert.Contains("panel1", run.Player.Show(Shelf(2, 1)));
+            Assert.Equal(3, UserData.guideId);
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.UnLockPanel));
+            Assert.False(IO.panelManager.IsOpenPanel(PanelType.DecoratePanel));
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace Game.Tests
             run.Do("click ShopItemBtn[2]/AddBtn");
             run.Do("click Panel1/BuyBtn");
 
-            Assert.Equal(10000 - 100 - 3000, UserData.user.Gold);
+            Assert.Equal(10000 - 110 - 3000, UserData.user.Gold);
             Assert.Equal(400, UserData.storerules[201].ResidueBuy);
             Assert.Equal(300, UserData.storerules[211].ResidueBuy);
             var delivery = (JObject)Deliveries(http).Single();
@@ -61,11 +61,11 @@ namespace Game.Tests
             var rules = GameRun.Ask(http, "/shop?storeId=" + id + "&itemType=2")["StoreRules"];
             Assert.Equal(300, (int)rules["211"]["ResidueBuy"]);
 
-            string refreshed = run.Do("click Panel1/RefreshCharacterShopBtn");
-            Assert.Contains("可采购物品 500", refreshed);
+            run.Do("click Panel1/RefreshCharacterShopBtn");
+            Assert.Contains("商品1-0-1", run.Player.Show("ShopItemBtn[1]"));
             Assert.Equal(500, (int)GameRun.Ask(http, "/shop?storeId=" + id + "&itemType=2")["StoreRules"]["211"]["ResidueBuy"]);
             run.Do("click BG/GoodsBtn");
-            Assert.Contains("商品1-0-1\n拥有：1", run.Player.Show("Panel2/ScrollView2"));
+            Assert.Contains("商品1-0-1\\n拥有：1", run.Player.Show("Panel2/ScrollView2"));
             run.Do("click BG/BackBtn");
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.ShopPanel));
         }
@@ -123,11 +123,9 @@ namespace Game.Tests
             run.Do("wait 0.5");
 
             Assert.Contains("DeliverBtn  [button]", run.Player.Show("DeliveryListPanel"));
-            run.Do("click DeliveryListBtn/DeliverBtn");
-            Assert.Equal(1, (int)Deliveries(http).Single()["State"]);
-            Assert.False(IO.panelManager.IsOpenPanel(PanelType.DeliveryListPanel));
-            run.Do("wait 40");
+            run.Do("click DeliveryListBtn/DeliverBtn");   // the shop is in the store's own mall: there and back at once
 
+            Assert.False(IO.panelManager.IsOpenPanel(PanelType.DeliveryListPanel));
             Assert.Empty(Deliveries(http));
             Assert.Equal("商品1-0-1 20, 商品1-1-1 30", string.Join(", ",
                 ((JArray)GameRun.Ask(http, "/viewBag?storeId=" + id + "&buildingId=1"))

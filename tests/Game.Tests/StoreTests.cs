@@ -156,26 +156,38 @@ namespace Game.Tests
             Assert.DoesNotContain("CloseBtn", run.Player.Show("StoreListBtn[1]"));
             run.Do("tap " + StorePath(run, 1));
             Assert.True(IO.panelManager.IsOpenPanel(PanelType.CreateStorePanel));
+            run.Do("wait 4");
+            Assert.DoesNotContain("店铺不存在", run.Output.ToString());
         }
 
         [Fact]
-        public void EnteringAListedStoreLoadsItAndReopensTheMall()
+        public void EnteringAListedStoreFromTheFloorPanelLoadsItAndOpensTheMallOnIt()
         {
             using var run = new GameRun();
             var http = run.MakeAccount("ann", "pw", "Ann");
-            GameRun.Ask(http, "/createStore?name=Near&buildingId=1&layer=0&slot=1&bigType=1");
-            int far = (int)GameRun.Ask(http, "/createStore?name=Far&buildingId=1&layer=1&slot=3&bigType=2");
+            int near = (int)GameRun.Ask(http, "/createStore?name=Near&buildingId=1&layer=0&slot=1&bigType=1");
+            GameRun.Ask(http, "/createStore?name=Far&buildingId=1&layer=1&slot=3&bigType=2");
             run.LogIn("ann", "pw");
-            IO.panelManager.OpenPanel(PanelType.FloorPanel);
+            // To the map and the building's FloorPanel, as MainPanel's BackBtn and the map's FollowBuildingBtn do.
+            LoadData.loadid = 2;
+            LoadData.clear.Add(PanelType.MainPanel);
+            LoadData.bloadpanel = true;
+            IO.panelManager.OpenPanel(PanelType.LoadPanel);
+            run.Do("wait 0.1");
+            IO.buildingManager.CreateBuilding(GameRun.Ask(http, "/viwe?x=39.898193&y=116.586023").ToObject<Building>(), new TencentMap.CoordinateSystem.Coordinate(39.898193, 116.586023));
+            run.Do("click FollowBuildingBtn");
+            run.Do("click BuildingPanel/BG/EnterBtn");
             run.Do("click FloorPanel/ShopListBtn");
 
-            run.Do("click Content/StoreListBtn[2]");
+            run.Do("click Content/StoreListBtn[1]");
 
-            Assert.Equal(far, UserData.store.Id);
+            Assert.Equal(near, UserData.store.Id);
             Assert.Equal(4, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-            Assert.True(IO.panelManager.IsOpenPanel(PanelType.MainPanel));
+            Assert.Equal("Ann", IO.storeManager.GetStore(1).data.User.Nick);
+            Assert.Contains("DecorateBtn", run.Player.Show("MainPanel/Down"));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.StoreListPanel));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.FloorPanel));
+            Assert.DoesNotContain("Exception", run.Output.ToString());
         }
 
         [Fact]

@@ -1,123 +1,210 @@
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Hotfix;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>[J10] trade tables and other players' shelves: browse and visit, put up and take down, buy from a table or a shelf.</summary>
     public class TradeTableTests
     {
-        static void Dump(GameRun run, string name) => File.WriteAllText("/tmp/hG/explore/" + name + ".txt", run.Output.ToString());
-
-        static int Shop(HttpClient http, int slot, int items)
+        /// <summary>Test setup: a store at this slot of floor 1 with shelf type 0 in use and n of 商品1-0-1 (item 101) in its stock; its id.</summary>
+        internal static int Shop(HttpClient http, int slot, int n)
         {
-            int st = (int)GameRun.Ask(http, "/createStore?name=Shop&buildingId=1&layer=0&slot=" + slot + "&bigType=1");
-            GameRun.Ask(http, "/unlockShelf?storeId=" + st + "&unlockIndex=0");
-            GameRun.Ask(http, "/useShelf?storeId=" + st + "&index=0&level=1");
-            GameRun.Ask(http, "/unlockItem?storeId=" + st + "&unlockIndex=0");
-            for (int i = 0; i < items; i++) GameRun.Ask(http, "/buyItem?storeId=" + st + "&mainType=0&level=1");
-            return st;
+            int id = (int)GameRun.Ask(http, "/createStore?name=Shop&buildingId=1&layer=0&slot=" + slot + "&bigType=1");
+            GameRun.Ask(http, "/unlockShelf?storeId=" + id + "&unlockIndex=0");
+            GameRun.Ask(http, "/useShelf?storeId=" + id + "&index=0&level=1");
+            GameRun.Ask(http, "/unlockItem?storeId=" + id + "&unlockIndex=0");
+            for (int i = 0; i < n; i++) GameRun.Ask(http, "/buyItem?storeId=" + id + "&mainType=0&level=1");
+            return id;
+        }
+
+        static JToken Store(HttpClient http, int id) => GameRun.Ask(http, "/store?id=" + id);
+
+        /// <summary>Test setup: amount of the store's first stock item put on its trade table at price.</summary>
+        static void List(HttpClient http, int id, int amount, int price)
+        {
+            var store = Store(http, id);
+            GameRun.Ask(http, "/onTradeTable?storeId=" + id + "&userItemId=" + store["UserItems"][0]["Id"] + "&tradeTableId=" + store["TradeTables"][0]["Id"] + "&amount=" + amount + "&price=" + price);
+        }
+
+        /// <summary>
+        /// What nothing in the game does, made by the program's own calls: the store's trade table (from /store) put in the
+        /// world at the store by TradeTableManager.CreateTradeTable, and TradeTablePanel opened on that table.
+        /// </summary>
+        static void OpenTable(GameRun run, HttpClient http, int id, int slot)
+        {
+            var model = IO.tradetableManager.CreateTradeTable(Store(http, id)["TradeTables"][0].ToObject<TradeTable>(), IO.storeManager.GetStore(slot).transform.position);
+            IO.panelManager.OpenPanel(PanelType.TradeTablePanel).container.GetComponent<TradeTablePanel>().InitPanel(model.data);
+            run.Do("wait 0.1");
+        }
+
+        const string Listed = "ScrollView1/Viewport/Content/TradeTableItemBtn", Stock = "ScrollView2/Viewport/Content/TradeTableItemBtn";
+
+        [Fact]
+        public void TheTradeTableListShowsWhatIsListedAndItsButtonEntersTheSellersMall()
+        {
+            using var run = new GameRun();
+            var ann = run.MakeAccount("ann", "pw", "Ann");
+            int annStore = Shop(ann, 3, 5);
+            List(ann, annStore, 3, 20);
+            Shop(run.MakeAccount("bob", "pw", "Bob"), 1, 2);
+            run.LogIn("bob", "pw");
+
+            IO.panelManager.OpenPanel(PanelType.TradeTableListPanel);
+            Assert.Contains("TradeTableListBtn/Name  \"店铺id " + annStore + "物品商品1-0-1\"", run.Do("wait 0.1"));
+            run.Do("click TradeTableListBtn/Button");
+
+            Assert.False(IO.panelManager.IsOpenPanel(PanelType.TradeTableListPanel));
+            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+            Assert.Contains("3号<color=green>Ann</color>店铺", run.Player.Show("GUI"));
+            Assert.Equal(6, EngineLoop.Roots.Count(r => r && r.name == "Store"));
+            Assert.NotNull(run.Player.Find("Map/StartPos"));
         }
 
         [Fact]
-        public void X1_Table()
+        public void GoodsPutOnTheTradeTableLeaveTheStockAndTakingThemDownBringsThemBack()
         {
             using var run = new GameRun();
             var http = run.MakeAccount("bob", "pw", "Bob");
-            int st = Shop(http, 1, 6);
+            int id = Shop(http, 1, 6);
             run.LogIn("bob", "pw");
-            var table = GameRun.Ask(http, "/store?id=" + st)["TradeTables"][0].ToObject<TradeTable>();
-            run.Output.WriteLine("OPEN TABLE");
-            var model = IO.tradetableManager.CreateTradeTable(table, IO.storeManager.curmodel.transform.position);
-            IO.panelManager.OpenPanel(PanelType.TradeTablePanel).container.GetComponent<TradeTablePanel>().InitPanel(model.data);
-            run.Do("wait 0.1");
-            run.Output.WriteLine(run.Player.Show("GUI/TradeTablePanel"));
-            run.Do("click ScrollView2/Viewport/Content/TradeTableItemBtn/Btn");
-            run.Output.WriteLine(run.Player.Show("GUI/PutTradeTablePanel"));
+            OpenTable(run, http, id, 1);
+            Assert.Contains("\"进价: 10元\\n剩余: 6件\"", run.Player.Show(Stock));
+
+            run.Do("click " + Stock + "/Btn");
             run.Do("click AmountAddBtn");
             run.Do("click AmountAddBtn");
             run.Do("click PriceAddBtn");
-            run.Do("click PutShelfBtn");
-            run.Output.WriteLine(GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
-            run.Output.WriteLine(run.Player.Show("GUI/TradeTablePanel"));
-            run.Do("click ScrollView1/Viewport/Content/TradeTableItemBtn/Btn");
-            run.Output.WriteLine(GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
-            run.Output.WriteLine(run.Player.Show("GUI/TradeTablePanel"));
-            Dump(run, "x1");
+            run.Do("click PutTradeTablePanel/BG/PutShelfBtn");
+
+            var table = Store(http, id)["TradeTables"][0]["UserItems"][0];
+            Assert.Equal(3, (int)table["Amount"]);
+            Assert.Equal(16, (int)table["Price"]);
+            Assert.Equal(3, (int)Store(http, id)["UserItems"][0]["Amount"]);
+            Assert.False(IO.panelManager.IsOpenPanel(PanelType.PutTradeTablePanel));
+            Assert.Contains("\"售价: 16元\\n剩余: 3件\"", run.Player.Show(Listed));
+            Assert.Contains("\"进价: 10元\\n剩余: 3件\"", run.Player.Show(Stock));
+
+            run.Do("click " + Listed + "/Btn");
+
+            Assert.Empty(Store(http, id)["TradeTables"][0]["UserItems"]);
+            Assert.Equal(6, (int)Store(http, id)["UserItems"][0]["Amount"]);
+            Assert.Null(run.Player.Find(Listed, quiet: true));
+            Assert.Contains("\"进价: 10元\\n剩余: 6件\"", run.Player.Show(Stock));
         }
 
         [Fact]
-        public void X2_ListAndBuy()
+        public void PuttingTheWholeStockUpRemovesItsStockRowAndTheTableMergesTheSameGoods()
         {
             using var run = new GameRun();
-            var ann = run.MakeAccount("ann", "pw", "Ann");
-            int sa = Shop(ann, 3, 5);
-            var ui = GameRun.Ask(ann, "/store?id=" + sa)["UserItems"][0];
-            int ta = (int)GameRun.Ask(ann, "/store?id=" + sa)["TradeTables"][0]["Id"];
-            GameRun.Ask(ann, "/onTradeTable?storeId=" + sa + "&userItemId=" + ui["Id"] + "&tradeTableId=" + ta + "&amount=3&price=20");
             var http = run.MakeAccount("bob", "pw", "Bob");
-            int st = Shop(http, 1, 2);
+            int id = Shop(http, 1, 4);
+            List(http, id, 1, 15);
             run.LogIn("bob", "pw");
-            run.Output.WriteLine("OPEN LIST");
-            IO.panelManager.OpenPanel(PanelType.TradeTableListPanel);
-            run.Do("wait 0.1");
-            run.Output.WriteLine(run.Player.Show("GUI/TradeTableListPanel"));
-            run.Output.WriteLine("OPEN ANN TABLE");
-            var table = GameRun.Ask(http, "/store?id=" + sa)["TradeTables"][0].ToObject<TradeTable>();
-            var model = IO.tradetableManager.CreateTradeTable(table, IO.storeManager.GetStore(3).transform.position);
-            IO.panelManager.OpenPanel(PanelType.TradeTablePanel).container.GetComponent<TradeTablePanel>().InitPanel(model.data);
-            run.Do("wait 0.1");
-            run.Output.WriteLine(run.Player.Show("GUI/TradeTablePanel"));
-            run.Do("click ScrollView1/Viewport/Content/TradeTableItemBtn/BuyBtn");
-            run.Output.WriteLine(run.Player.Show("GUI/TradeTablePanel"));
-            run.Output.WriteLine(GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
-            run.Output.WriteLine(GameRun.Ask(http, "/store?id=" + sa).ToString(Newtonsoft.Json.Formatting.None));
-            run.Do("click BG/BackBtn");
-            run.Output.WriteLine("VISIT");
-            IO.panelManager.OpenPanel(PanelType.TradeTableListPanel);
-            run.Do("wait 0.1");
-            GameRun.Ask(ann, "/onTradeTable?storeId=" + sa + "&userItemId=" + ui["Id"] + "&tradeTableId=" + ta + "&amount=1&price=20");
-            IO.panelManager.ClearPanel(PanelType.TradeTableListPanel);
-            IO.panelManager.OpenPanel(PanelType.TradeTableListPanel);
-            run.Do("wait 0.1");
-            run.Output.WriteLine(run.Player.Show("GUI/TradeTableListPanel"));
-            run.Do("click TradeTableListBtn/Button");
-            run.Do("wait 1");
-            run.Output.WriteLine(run.Player.Show("GUI"));
-            run.Output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + " store " + UserData.store.Id);
-            Dump(run, "x2");
+            OpenTable(run, http, id, 1);
+
+            run.Do("click " + Stock + "/Btn");
+            for (int i = 0; i < 5; i++) run.Do("click AmountAddBtn");
+            run.Do("click PutTradeTablePanel/BG/PutShelfBtn");
+
+            Assert.Equal(4, (int)Store(http, id)["TradeTables"][0]["UserItems"][0]["Amount"]);
+            Assert.Empty(Store(http, id)["UserItems"]);
+            Assert.Empty(UserData.userItemDict);
+            Assert.Contains("\"售价: 15元\\n剩余: 4件\"", run.Player.Show(Listed));
+            Assert.Null(run.Player.Find(Stock, quiet: true));
         }
-            [Fact]
-        public void X3_Shelf()
+
+        [Fact]
+        public void BuyingFromAnotherPlayersTradeTableMovesTheGoodsIntoYourStockAndPaysTheSeller()
         {
             using var run = new GameRun();
             var ann = run.MakeAccount("ann", "pw", "Ann");
-            int sa = Shop(ann, 3, 5);
-            var sj = GameRun.Ask(ann, "/store?id=" + sa);
-            GameRun.Ask(ann, "/onSale?storeId=" + sa + "&userItemId=" + sj["UserItems"][0]["Id"] + "&containerId=" + sj["Containers"][0]["Id"] + "&amount=4&price=18");
-            var http = run.MakeAccount("bob", "pw", "Bob");
-            int st = Shop(http, 1, 2);
-            var uc = GameRun.Ask(http, "/unlockCharacter?storeId=" + st + "&characterType=0");
-            GameRun.Ask(http, "/processer?storeId=" + st + "&userCharacterId=" + uc["Id"]);
+            int annStore = Shop(ann, 3, 5);
+            List(ann, annStore, 3, 20);
+            var bob = run.MakeAccount("bob", "pw", "Bob");
+            int bobStore = Shop(bob, 1, 2);
             run.LogIn("bob", "pw");
-            run.Output.WriteLine("OPEN SHELF");
-            var store = IO.storeManager.GetStore(3).data;
-            var panel = IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>();
-            panel.InitPanel(store, store.Containers.First());
+            int annGold = (int)Store(ann, annStore)["User"]["Gold"], bobGold = (int)Store(bob, bobStore)["User"]["Gold"];
+            OpenTable(run, ann, annStore, 3);
+
+            run.Do("click " + Listed + "/BuyBtn");
+
+            Assert.Empty(Store(ann, annStore)["TradeTables"][0]["UserItems"]);
+            Assert.Equal(5, (int)Store(bob, bobStore)["UserItems"][0]["Amount"]);
+            Assert.Equal(5, UserData.userItemDict.Values.Single().Amount);
+            Assert.Equal(annGold + 60, (int)Store(ann, annStore)["User"]["Gold"]);
+            Assert.Equal(bobGold - 60, (int)Store(bob, bobStore)["User"]["Gold"]);
+            Assert.Null(run.Player.Find(Listed, quiet: true));
+            Assert.Contains("\"进价: 10元\\n剩余: 5件\"", run.Player.Show(Stock));
+        }
+
+        [Fact]
+        public void GoodsTakenOffTheTableMeanwhileCannotBeBoughtAndNothingChanges()
+        {
+            using var run = new GameRun();
+            var ann = run.MakeAccount("ann", "pw", "Ann");
+            int annStore = Shop(ann, 3, 5);
+            List(ann, annStore, 3, 20);
+            var bob = run.MakeAccount("bob", "pw", "Bob");
+            int bobStore = Shop(bob, 1, 2);
+            run.LogIn("bob", "pw");
+            OpenTable(run, ann, annStore, 3);
+            var listed = Store(ann, annStore)["TradeTables"][0]["UserItems"][0];
+            GameRun.Ask(ann, "/outTradeTable?storeId=" + annStore + "&userItemId=" + listed["Id"] + "&amount=3");
+
+            run.Do("click " + Listed + "/BuyBtn");
+
+            Assert.Equal(2, (int)Store(bob, bobStore)["UserItems"][0]["Amount"]);
+            Assert.Equal(2, UserData.userItemDict.Values.Single().Amount);
+            Assert.Contains("\"售价: 20元\\n剩余: 3件\"", run.Player.Show(Listed));
+        }
+
+        [Fact]
+        public void FromAnotherPlayersShelfAddBtnBuysIntoTheChosenCarriersBagAndBuyBtnOrdersTheGoodsDelivered()
+        {
+            using var run = new GameRun();
+            var ann = run.MakeAccount("ann", "pw", "Ann");
+            int annStore = Shop(ann, 3, 6);
+            var store = Store(ann, annStore);
+            foreach (int c in new[] { 0, 1 })
+                GameRun.Ask(ann, "/onSale?storeId=" + annStore + "&userItemId=" + store["UserItems"][0]["Id"] + "&containerId=" + store["Containers"][c]["Id"] + "&amount=3&price=18");
+            var bob = run.MakeAccount("bob", "pw", "Bob");
+            int bobStore = Shop(bob, 1, 0);
+            var carrier = GameRun.Ask(bob, "/unlockCharacter?storeId=" + bobStore + "&characterType=0");
+            GameRun.Ask(bob, "/processer?storeId=" + bobStore + "&userCharacterId=" + carrier["Id"]);
+            run.LogIn("bob", "pw");
+            var annModel = IO.storeManager.GetStore(3).data;
+
+            IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers[0]);
             run.Do("wait 0.1");
-            run.Output.WriteLine(run.Player.Show("GUI/StoreShelfItemPanel"));
-            run.Output.WriteLine(run.Player.Show("GUI/StoreCharacterBagPanel"));
+            Assert.True(IO.panelManager.IsOpenPanel(PanelType.StoreCharacterBagPanel));
             run.Do("click StoreCharacterBagTitleBtn[2]");
             run.Do("click StoreShelfItemBtn/AddBtn");
-            run.Output.WriteLine(run.Player.Show("GUI/StoreCharacterBagPanel"));
-            run.Output.WriteLine(GameRun.Ask(http, "/viewBag?buildingId=1&storeId=-1").ToString(Newtonsoft.Json.Formatting.None));
-            run.Output.WriteLine(GameRun.Ask(http, "/store?id=" + sa).ToString(Newtonsoft.Json.Formatting.None));
-            run.Do("click BG/BuyBtn");
-            run.Output.WriteLine(GameRun.Ask(http, "/deliveryList").ToString(Newtonsoft.Json.Formatting.None));
-            Dump(run, "x3");
+
+            var bags = GameRun.Ask(bob, "/viewBag?buildingId=1&storeId=-1");
+            Assert.Equal(3, (int)bags[1]["UserItems"][0]["Amount"]);
+            Assert.Empty(bags[0]["UserItems"]);
+            Assert.Empty(Store(ann, annStore)["Containers"][0]["UserItems"]);
+            Assert.Equal(3, (int)Store(ann, annStore)["Containers"][1]["UserItems"][0]["Amount"]);
+            Assert.Contains("Amount  \"3\"", run.Player.Show("StoreCharacterBagItemBtn"));
+            run.Do("click StoreShelfItemPanel/BG/BuyBtn");
+
+            Assert.False(IO.panelManager.IsOpenPanel(PanelType.StoreShelfItemPanel));
+            Assert.False(IO.panelManager.IsOpenPanel(PanelType.StoreCharacterBagPanel));
+            Assert.Empty(Store(ann, annStore)["Containers"][1]["UserItems"]);
+            var delivery = GameRun.Ask(bob, "/deliveryList").Single();
+            Assert.Equal(bobStore, (int)delivery["StoreId"]);
+            Assert.Equal(3, (int)delivery["DeliveryItems"][0]["Amount"]);
+
+            IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers[0]);
+            run.Do("wait 0.1");
+            run.Do("click StoreShelfItemPanel/BG/BuyBtn");
+            Assert.True(IO.panelManager.IsOpenPanel(PanelType.StoreShelfItemPanel));
+            Assert.Single(GameRun.Ask(bob, "/deliveryList"));
         }
     }
 }

@@ -312,6 +312,9 @@ public class TradeTableListBtn : MonoBehaviour
         LoadData.clear.Add(PanelType.TradeTableListPanel);
         LoadData.clear.Add(PanelType.LoomSubpackagePanel);
         LoadData.bloadpanel = true;
+        Building building = Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container).data;
+        Hotfix.IO.panelManager.ClearPanel(PanelType.MainPanel);
+        LoadData.action = () => Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container).InitPanel(building);
         Hotfix.IO.panelManager.OpenPanel(PanelType.LoadingPanel);
     }
     public void OnEnterMain()

@@ -107,6 +107,7 @@ public class StoreListBtn : MonoBehaviour
         LoadData.open.Add(PanelType.MainPanel);
         LoadData.clear.Add(PanelType.StoreListPanel);
         LoadData.clear.Add(PanelType.homepanel);
+        LoadData.action = () => GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container).InitPanel(GameUtil.GetComponent<FloorPanel>(IO.panelManager.GetPanelInfo(PanelType.homepanel).container).data);
         LoadData.bloadpanel = true;
         IO.panelManager.OpenPanel(PanelType.load);
 

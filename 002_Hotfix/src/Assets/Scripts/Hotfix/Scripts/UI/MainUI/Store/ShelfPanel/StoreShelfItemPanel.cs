@@ -62,6 +62,7 @@ public class StoreShelfItemPanel : MonoBehaviour
         {
             var btn = Model.IO.assetManager.LoadGameObject("StoreShelfItemBtn",false,Content.transform,true,AssetType.Prefab,AssetType.GameObject).AddComponent<StoreShelfItemBtn>();
             btn.InitBtn(i);
+            deliveryItemList.Add(btn.deliveryItem);
         }
     }
 
