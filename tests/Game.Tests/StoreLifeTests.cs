@@ -1,4 +1,4 @@
-using System.IO;
+using System;
 using System.Linq;
 using System.Net.Http;
 using Hotfix;
@@ -8,85 +8,262 @@ using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>[J11] the store's life: customers and staff, leaflets, gold and rubbish, stamina and diamonds, the background sync.</summary>
     public class StoreLifeTests
     {
-        static void Dump(GameRun run, string name) => File.WriteAllText("/tmp/hG/explore/" + name + ".txt", run.Output.ToString());
+        static int Shop(HttpClient http, int slot, int n) => TradeTableTests.Shop(http, slot, n);
 
-        static int Shop(HttpClient http, int slot, int items)
+        static JToken Store(HttpClient http, int id) => GameRun.Ask(http, "/store?id=" + id);
+
+        /// <summary>Runs frames until the condition holds (at most the given game seconds).</summary>
+        static void Until(Func<bool> condition, float seconds)
         {
-            int st = (int)GameRun.Ask(http, "/createStore?name=Shop&buildingId=1&layer=0&slot=" + slot + "&bigType=1");
-            GameRun.Ask(http, "/unlockShelf?storeId=" + st + "&unlockIndex=0");
-            GameRun.Ask(http, "/useShelf?storeId=" + st + "&index=0&level=1");
-            GameRun.Ask(http, "/unlockItem?storeId=" + st + "&unlockIndex=0");
-            for (int i = 0; i < items; i++) GameRun.Ask(http, "/buyItem?storeId=" + st + "&mainType=0&level=1");
-            return st;
+            for (int i = 0; i < seconds * 60 && !condition(); i++) EngineLoop.Frame();
+            Assert.True(condition());
+        }
+
+        /// <summary>The first customer (in the order they came) that the condition picks, once there is one.</summary>
+        static CustomerCharacter Customer(Func<CustomerCharacter, bool> which, float seconds = 70)
+        {
+            Until(() => IO.playercharacterManager.customercharacters.Values.Any(which), seconds);
+            return IO.playercharacterManager.customercharacters.Values.First(which);
+        }
+
+        /// <summary>The Player's path of a world object (customers share a name: Customer[2] …).</summary>
+        static string PathOf(Component c) => EngineLoop.Walk(true).First(e => e.go == c.gameObject).path;
+
+        static MainPanel Main => IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>();
+
+        static bool InMyStore(CustomerCharacter c) => c.isEnterStore && c.isMyStore && !c.isBuy;
+
+        [Fact]
+        public void CustomersComeIntoYourStoreAndYourEmployeeSellsToThemDroppingGold()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 8);
+            GameRun.Ask(http, "/unlockCharacter?storeId=" + id + "&characterType=0");
+            GameRun.Ask(http, "/useCharacter?storeId=" + id + "&index=0&level=1");
+            run.LogIn("bob", "pw");
+            Assert.Single(IO.playercharacterManager.shopemployeecharacters);
+
+            string seen = run.Do("wait 20");
+
+            Assert.Contains("\"来了一位顾客想买东西\"", seen);
+            Assert.Contains("\"顾客很开心\"", seen);
+            Assert.True(UserData.userItemDict.Values.Single().Amount <= 6);
+            Assert.True(UserData.user.Exp >= 10);
+            var golds = EngineLoop.Roots.Where(r => r && r.name == "Gold").Select(r => r.GetComponent<Gold>()).ToList();
+            Assert.True(golds.Count >= 2);
+            Assert.All(golds, g => Assert.Equal(15, g.gold));
         }
 
         [Fact]
-        public void X2_Leaflets()
+        public void TappingACustomerInYourStoreSellsByHandForOneStaminaAndALevelUpStartsGuideSeven()
         {
             using var run = new GameRun();
-            var ann = run.MakeAccount("ann", "pw", "Ann");
-            Shop(ann, 3, 1);
             var http = run.MakeAccount("bob", "pw", "Bob");
-            int st = Shop(http, 1, 8);
+            int id = Shop(http, 1, 8);
+            GameRun.Ask(http, "/storeSync?storeId=" + id + "&userExp=98");
             run.LogIn("bob", "pw");
-            run.Do("wait 3");
-            run.Output.WriteLine("CUSTOMERS " + string.Join(",", IO.playercharacterManager.customercharacters.Values.Select(c => c.reportData.SlotIndex + "@" + c.transform.position)));
-            foreach (var c in IO.playercharacterManager.customercharacters.Values.ToList())
-            {
-                run.Output.WriteLine("TAP " + c.reportData.SlotIndex + " " + c.name);
-            }
-            run.Do("tap Customer[1]");
-            run.Do("tap Customer[2]");
-            run.Do("wait 12");
-            run.Output.WriteLine("AT ZERO");
-            GameRun.Ask(http, "/storeSync?storeId=" + st + "&leaflets=0");
-            UserData.user.Leaflets = 0;
-            run.Do("click MainPanel/Leaflets");
-            run.Do("click OkBtn");
-            run.Do("wait 1");
-            run.Output.WriteLine(run.Player.Show("GUI"));
-            Dump(run, "l2");
+            var customer = Customer(InMyStore);
+
+            string tapped = run.Do("tap " + PathOf(customer));
+
+            Assert.Contains("\"体力值: 14/15\"", tapped);
+            Assert.Contains("\"等级提升了\"", tapped);
+            Assert.Contains("\"Lv.2\"", tapped);
+            Assert.Equal(2, UserData.user.Level);
+            Assert.Equal(7, UserData.guideId);
+            Assert.Equal(7, UserData.userItemDict.Values.Single().Amount);
+            Assert.True(customer.isBuy);
+            Assert.Equal(15, EngineLoop.Roots.Single(r => r && r.name == "Gold").GetComponent<Gold>().gold);
+            Until(() => customer.follow.endHappy.gameObject.activeInHierarchy, 5);
         }
 
         [Fact]
-        public void X3_Stamina()
+        public void WithoutStockACustomerCannotBeServedAndLeavesAngry()
         {
             using var run = new GameRun();
-            var http = run.MakeAccount("bob", "pw", "Bob");
-            int st = Shop(http, 1, 8);
+            Shop(run.MakeAccount("bob", "pw", "Bob"), 1, 0);
             run.LogIn("bob", "pw");
-            run.Do("click ActionSlider/ActionBtn");
-            run.Do("wait 8");
-            for (int i = 0; i < 8; i++) run.Do("tap Customer[1]");
-            run.Do("click ActionSlider/ActionBtn");
-            run.Do("click OkBtn");
-            run.Do("click UP/Money/MoneyBtn");
-            run.Do("click OkBtn");
-            run.Do("wait 1");
-            run.Output.WriteLine(run.Player.Show("GUI"));
-            Dump(run, "l3");
+            var customer = Customer(InMyStore);
+
+            string tapped = run.Do("tap " + PathOf(customer));
+
+            Assert.Contains("\"货品不足\"", tapped);
+            Assert.DoesNotContain("体力值", tapped);
+            Assert.False(customer.isBuy);
+            Until(() => customer.isEnd, 20);
+            Assert.True(customer.follow.endAngry.gameObject.activeInHierarchy);
+            Assert.Contains("\"顾客很生气\"", run.Player.Show("MainPanel/Report"));
         }
-            [Fact]
-        public void X4_Sync()
+
+        [Fact]
+        public void AVipBuysFromYourShelvesThroughGuestBuyAndDropsGold()
         {
             using var run = new GameRun();
             var http = run.MakeAccount("bob", "pw", "Bob");
-            int st = Shop(http, 1, 8);
+            int id = Shop(http, 1, 4);
+            var store = Store(http, id);
+            GameRun.Ask(http, "/onSale?storeId=" + id + "&userItemId=" + store["UserItems"][0]["Id"] + "&containerId=" + store["Containers"][0]["Id"] + "&amount=4&price=15");
             run.LogIn("bob", "pw");
-            run.Do("wait 2.5");
-            run.Do("tap Customer[1]");
-            run.Output.WriteLine("CLIENT " + UserData.user.Gold + " " + UserData.user.Leaflets + " " + UserData.user.Exp + " " + string.Join(",", UserData.userItemDict.Values.Select(u => u.Id + ":" + u.Amount)));
-            run.Output.WriteLine("SERVER " + GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
-            run.Do("wait 9");
-            run.Do("tap Customer[1]");
+            var guest = new Customer { Id = 77, Name = "富豪", BigType = 1, UnLockLevel = 3 };
+
+            var vip = IO.playercharacterManager.CreateSpecialCharacter(guest, Main.startPos, IO.storeManager.curmodel.transform.position);
+            vip.StartCoroutine(vip.GuestBuy());
+            run.Do("wait 0.1");
+
+            Assert.Equal(3, (int)Store(http, id)["Containers"][0]["UserItems"][0]["Amount"]);
+            Assert.Equal(1, (int)GameRun.Ask(http, "/profit?storeId=" + id)["TotalBuyTimes"]);
+            Assert.Contains("- Gold", run.Do("tap Gold"));
+            Assert.DoesNotContain("Exception", run.Output.ToString());
+        }
+
+        [Fact]
+        public void ALeafletHandedToACustomerOfAnotherStoreBringsThemToYoursAndLeafletsComeBack()
+        {
+            using var run = new GameRun();
+            Shop(run.MakeAccount("ann", "pw", "Ann"), 3, 0);
+            Shop(run.MakeAccount("bob", "pw", "Bob"), 1, 8);
+            run.LogIn("bob", "pw");
+            var customer = Customer(c => c.reportData.SlotIndex == 3 && !c.isEnterStore);
+
+            string tapped = run.Do("tap " + PathOf(customer));
+
+            Assert.Contains("\"9 / 10\"", tapped);
+            Assert.Contains("\"发了一张传单出去\"", tapped);
+            Assert.Contains("+ leaflet", tapped);
+            Assert.Contains("\"这个还挺好的，我去啦\"", tapped);
+            Assert.Equal(1, customer.reportData.SlotIndex);
+            Assert.True(customer.isMyStore && customer.isFlyer);
+            Assert.Contains("\"已经发过了,我不要了\"", run.Do("tap " + PathOf(customer)));
+            Assert.Equal(9, UserData.user.Leaflets);
+            Until(() => customer.isEnterStore, 15);
+            Assert.Contains("\"10 / 10\"", run.Do("wait 10"));
+        }
+
+        [Fact]
+        public void WithNoLeafletsLeftACustomerIsRefusedAndTheAdGivesFiveMore()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 8);
+            GameRun.Ask(http, "/storeSync?storeId=" + id + "&leaflets=0");
+            run.LogIn("bob", "pw");
+            var customer = Customer(c => !c.isEnterStore);
+
+            string tapped = run.Do("tap " + PathOf(customer));
+            Assert.Contains("\"传单不够了\"", tapped);
+            Assert.Contains("\"你在做什么?\"", tapped);
+            Assert.Contains("\"要不要观看广告恢复5个传单？\"", run.Do("click MainPanel/Leaflets"));
+            string rewarded = run.Do("click TipsWindow/OkBtn") + run.Do("wait 0.2");
+
+            Assert.Contains("\"传单+5\"", rewarded);
+            Assert.Contains("\"5 / 10\"", rewarded);
+            Assert.Equal(new[] { "load", "show" }, Ads.RewardAd.Requests);
+            run.Do("click TipsWindow/OkBtn");
+            Assert.Contains("\"点击顾客，可以发放传单~\"", run.Do("click MainPanel/Leaflets"));
+        }
+
+        [Fact]
+        public void TappingGoldCollectsItsValueAndTappingRubbishSweepsItForThreeStamina()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            Shop(http, 1, 8);
+            run.LogIn("bob", "pw");
+            run.Do("tap " + PathOf(Customer(InMyStore)));
+            int gold = UserData.user.Gold, exp = UserData.user.Exp;
+
+            string collected = run.Do("tap Gold");
+            Assert.Equal(gold + 15, UserData.user.Gold);
+            Assert.Contains("\"" + (gold + 15) + "\"", collected);
+            Assert.Contains("- Gold", collected);
+            Assert.Contains("\"+15\"", run.Do("wait 1"));
+
+            IO.rubbishManager.CreateRubbish(IO.storeManager.curmodel.transform.position + new Vector3(0, -2, 0));
+            string swept = run.Do("tap Rubbish");
+
+            Assert.Contains("\"体力值: 11/15\"", swept);
+            Assert.Contains("- Rubbish", swept);
+            Assert.Equal(exp + 1, UserData.user.Exp);
+            Assert.Equal("扫地", run.Player.Find("Rubbished").GetComponent<AudioSource>().clip.name);
+        }
+
+        [Fact]
+        public void DiamondsRefillStaminaTheAdGivesDiamondsAndStaminaComesBackByItself()
+        {
+            using var run = new GameRun();
+            Shop(run.MakeAccount("bob", "pw", "Bob"), 1, 8);
+            run.LogIn("bob", "pw");
+            Assert.Contains("\"当前体力值满了~\"", run.Do("click ActionSlider/ActionBtn"));
+            Assert.Contains("\"体力值: 14/15\"", run.Do("tap " + PathOf(Customer(InMyStore))));
+            Assert.Contains("\"体力值: 15/15\"", run.Do("wait 8.2"));
+            Assert.Contains("\"体力值: 14/15\"", run.Do("tap " + PathOf(Customer(InMyStore))));
+
+            Assert.Contains("\"是否使用5个钻石恢复体力？\"", run.Do("click ActionSlider/ActionBtn"));
+            string refilled = run.Do("click TipsWindow/OkBtn");
+            Assert.Contains("\"体力值: 15/15\"", refilled);
+            Assert.Contains("Money/Money  \"5\"", refilled);
+            Assert.Contains("\"是否看广告拿10钻石\"", run.Do("click UP/Money/MoneyBtn"));
+            string rewarded = run.Do("click TipsWindow/OkBtn") + run.Do("wait 0.2");
+            Assert.Contains("\"钻石+10\"", rewarded);
+            Assert.Equal(15, UserData.user.Money);
+        }
+
+        [Fact]
+        public void WithFewerThanFiveDiamondsStaminaIsNotRefilled()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 8);
+            GameRun.Ask(http, "/storeSync?storeId=" + id + "&money=4");
+            run.LogIn("bob", "pw");
+            run.Do("tap " + PathOf(Customer(InMyStore)));
+            run.Do("click ActionSlider/ActionBtn");
+
+            string refused = run.Do("click TipsWindow/OkBtn");
+
+            Assert.Contains("\"钻石不足~\"", refused);
+            Assert.DoesNotContain("15/15", refused);
+            Assert.Equal(4, UserData.user.Money);
+        }
+
+        [Fact]
+        public void EveryThreeSecondsTheServerGetsTheClientsStockGoldLeafletsAndExp()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 8);
+            run.LogIn("bob", "pw");
+            run.Do("tap " + PathOf(Customer(InMyStore)));
             run.Do("tap Gold");
+            run.Do("tap " + PathOf(Customer(c => !c.isEnterStore && !c.isFlyer)));
+
             run.Do("wait 3");
-            run.Output.WriteLine("CLIENT " + UserData.user.Gold + " " + UserData.user.Leaflets + " " + UserData.user.Exp + " " + string.Join(",", UserData.userItemDict.Values.Select(u => u.Id + ":" + u.Amount)));
-            run.Output.WriteLine("SERVER " + GameRun.Ask(http, "/store?id=" + st).ToString(Newtonsoft.Json.Formatting.None));
-            run.Output.WriteLine("PROFIT " + GameRun.Ask(http, "/profit?storeId=" + st).ToString(Newtonsoft.Json.Formatting.None));
-            Dump(run, "l4");
+
+            var store = Store(http, id);
+            Assert.Equal(UserData.user.Gold, (int)store["User"]["Gold"]);
+            Assert.Equal(9, (int)store["User"]["Leaflets"]);
+            Assert.Equal(5, (int)store["User"]["Exp"]);
+            Assert.Equal(7, (int)store["UserItems"][0]["Amount"]);
+            Assert.Equal(15, (int)GameRun.Ask(http, "/profit?storeId=" + id)["ToalEarn"]);
+        }
+
+        [Fact]
+        public void LowStockWithLittleGoldGrantsThreeThousandAtTheSync()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 2);
+            GameRun.Ask(http, "/storeSync?storeId=" + id + "&gold=800");
+            run.LogIn("bob", "pw");
+
+            run.Do("wait 3");
+
+            Assert.Equal(3800, UserData.user.Gold);
+            Assert.Equal(3800, (int)Store(http, id)["User"]["Gold"]);
         }
     }
 }
