@@ -225,9 +225,16 @@ namespace GameServer
                 if (amount < 1) return Reply.No("数量不足");
                 return Reply.Ok(Move(s, c.UserItems, ui, amount, st.Bag, null));
             }));
-            r.On("/storeSync", true, q => WithStore(q, st =>
+            Reply KeepPlayer(Req q)
             {
                 var u = q.User;
+                u.Gold = q.Int(u.Gold, "gold"); u.Leaflets = q.Int(u.Leaflets, "leaflets"); u.Level = q.Int(u.Level, "userLevel");
+                u.Exp = q.Int(u.Exp, "userExp"); u.Money = q.Int(u.Money, "money"); u.LastHeart = DateTime.Now;
+                return Reply.Ok("");
+            }
+            // Visiting another player's store, the client syncs the player's own values; that store's goods and staff stay its owner's.
+            r.On("/storeSync", true, q => s.StoreById(q.Int(0, "storeId")) is Store other && other.User != q.User ? KeepPlayer(q) : WithStore(q, st =>
+            {
                 if (q.Has("userItems"))
                 {
                     var before = Totals(st.Bag);
@@ -256,9 +263,7 @@ namespace GameServer
                     uc.State = (int?)t["State"] ?? uc.State; uc.SubType = (int?)t["SubType"] ?? uc.SubType;
                     uc.StartTime = (string)t["StartTime"] ?? uc.StartTime; uc.EndTime = (string)t["EndTime"] ?? uc.EndTime;
                 }
-                u.Gold = q.Int(u.Gold, "gold"); u.Leaflets = q.Int(u.Leaflets, "leaflets"); u.Level = q.Int(u.Level, "userLevel");
-                u.Exp = q.Int(u.Exp, "userExp"); u.Money = q.Int(u.Money, "money"); u.LastHeart = DateTime.Now;
-                return Reply.Ok("");
+                return KeepPlayer(q);
             }, closedToo: true));
             r.On("/profit", true, q => WithStore(q, st => Reply.Ok(new
             {

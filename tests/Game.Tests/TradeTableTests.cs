@@ -63,6 +63,8 @@ namespace Game.Tests
             Assert.Contains("3号<color=green>Ann</color>店铺", run.Player.Show("GUI"));
             Assert.Equal(6, EngineLoop.Roots.Count(r => r && r.name == "Store"));
             Assert.NotNull(run.Player.Find("Map/StartPos"));
+            run.Do("wait 4");
+            Assert.DoesNotContain("店铺不存在", run.Output.ToString());
         }
 
         [Fact]
