@@ -20,8 +20,5 @@ namespace UnityEngine
 
         /// <summary>An int in [min, max) (min when max &lt;= min), as Unity's.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-
-        /// <summary>A float in [min, max].</summary>
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 }

@@ -116,19 +116,14 @@ namespace DG.Tweening
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float k) => a + (b - a) * k;
         internal static Vector2 Lerp(Vector2 a, Vector2 b, float k) => new Vector2(Lerp(a.x, b.x, k), Lerp(a.y, b.y, k));
         internal static Color Lerp(Color a, Color b, float k) => new Color(Lerp(a.r, b.r, k), Lerp(a.g, b.g, k), Lerp(a.b, b.b, k), Lerp(a.a, b.a, k));
-        internal static int Lerp(int a, int b, float k) => (int)Math.Round(a + (b - a) * k, MidpointRounding.ToEven);
     }
 
     public static class DOTween
     {
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
             new Tweener<float>(getter, setter, endValue, duration, Tweens.Lerp, null);
-        public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
-            new Tweener<int>(getter, setter, endValue, duration, Tweens.Lerp, null);
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
             new Tweener<Vector2>(getter, setter, endValue, duration, Tweens.Lerp, null);
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            new Tweener<Vector3>(getter, setter, endValue, duration, Tweens.Lerp, null);
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
             new Tweener<Color>(getter, setter, endValue, duration, Tweens.Lerp, null);
     }
