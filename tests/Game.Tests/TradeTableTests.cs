@@ -128,20 +128,22 @@ namespace Game.Tests
             int annStore = Shop(ann, 3, 5);
             List(ann, annStore, 3, 20);
             var bob = run.MakeAccount("bob", "pw", "Bob");
-            int bobStore = Shop(bob, 1, 2);
+            int bobStore = Shop(bob, 1, 0);
             run.LogIn("bob", "pw");
             int annGold = (int)Store(ann, annStore)["User"]["Gold"], bobGold = (int)Store(bob, bobStore)["User"]["Gold"];
             OpenTable(run, ann, annStore, 3);
 
             run.Do("click " + Listed + "/BuyBtn");
+            run.Do("wait 4");
 
             Assert.Empty(Store(ann, annStore)["TradeTables"][0]["UserItems"]);
-            Assert.Equal(5, (int)Store(bob, bobStore)["UserItems"][0]["Amount"]);
-            Assert.Equal(5, UserData.userItemDict.Values.Single().Amount);
+            Assert.Equal(3, (int)Store(bob, bobStore)["UserItems"][0]["Amount"]);
+            Assert.Equal(3, UserData.userItemDict.Values.Single().Amount);
             Assert.Equal(annGold + 60, (int)Store(ann, annStore)["User"]["Gold"]);
             Assert.Equal(bobGold - 60, (int)Store(bob, bobStore)["User"]["Gold"]);
+            Assert.Equal(bobGold - 60, UserData.user.Gold);
             Assert.Null(run.Player.Find(Listed, quiet: true));
-            Assert.Contains("\"进价: 10元\\n剩余: 5件\"", run.Player.Show(Stock));
+            Assert.Contains("\"进价: 10元\\n剩余: 3件\"", run.Player.Show(Stock));
         }
 
         [Fact]

@@ -152,13 +152,21 @@ public class TradeTableItemBtn : MonoBehaviour
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (json.code == 1)
             {
+                bool flag = false;
                 foreach (UserItem info in UserData.userItemDict.Values)
                 {
                     if (((Item)info.Item).Id == ((Item)data.Item).Id)
                     {
                         info.Amount += data.Amount;
+                        flag = true;
                     }
                 }
+                if (!flag)
+                {
+                    UserItem userItem = new UserItem(string.IsNullOrEmpty(json.info.ToString()) ? data.Id : int.Parse(json.info.ToString()), (Item)data.Item, data.Amount, data.Price);
+                    UserData.userItemDict.Add(userItem.Id, userItem);
+                }
+                UserData.user.Gold -= data.Price * data.Amount;
 
                 data.Amount -= data.Amount;
                 if (data.Amount == 0)
