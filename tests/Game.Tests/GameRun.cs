@@ -70,6 +70,21 @@ namespace Game.Tests
         public string LogIn(string account, string password) =>
             Do("type Account " + account) + Do("type Password " + password) + Do("click LoginPanel/LoginBtn");
 
+        /// <summary>
+        /// Test setup for the city map, which MapPanel's test mode leaves at once: the loader takes the game from the mall
+        /// to scene 2, and the map managers are emptied for the test to create its buildings the program's way.
+        /// </summary>
+        public void ToTheEmptyCityMap()
+        {
+            LoadData.loadid = 2;
+            LoadData.clear.Add(PanelType.MainPanel);
+            LoadData.bloadpanel = true;
+            Hotfix.IO.panelManager.OpenPanel(PanelType.LoadPanel);
+            Do("wait 0.1");
+            Hotfix.IO.processingManager.ClearAllProcessing();
+            Hotfix.IO.buildingManager.ClearAllBuilding();
+        }
+
         /// <summary>Runs one command and returns what it printed.</summary>
         public string Do(string command)
         {

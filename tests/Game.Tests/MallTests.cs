@@ -43,13 +43,7 @@ namespace Game.Tests
         /// </summary>
         static void OnTheCityMap(GameRun run, HttpClient http)
         {
-            LoadData.loadid = 2;
-            LoadData.clear.Add(PanelType.MainPanel);
-            LoadData.bloadpanel = true;
-            IO.panelManager.OpenPanel(PanelType.LoadPanel);
-            run.Do("wait 0.1");
-            IO.processingManager.ClearAllProcessing();
-            IO.buildingManager.ClearAllBuilding();
+            run.ToTheEmptyCityMap();
             var building = GameRun.Ask(http, "/viwe?x=39.898193&y=116.586023").ToObject<Building>();
             var processing = GameRun.Ask(http, "/processingList?x=39.898193&y=116.586023&range=5")[0].ToObject<Processing>();
             IO.buildingManager.CreateBuilding(building, new Coordinate(39.898193, 116.586023));

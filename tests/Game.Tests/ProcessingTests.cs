@@ -31,13 +31,7 @@ namespace Game.Tests
         /// </summary>
         static ProcessingModel OnTheCityMap(GameRun run, HttpClient http, int centre)
         {
-            LoadData.loadid = 2;
-            LoadData.clear.Add(PanelType.MainPanel);
-            LoadData.bloadpanel = true;
-            IO.panelManager.OpenPanel(PanelType.LoadPanel);
-            run.Do("wait 0.1");
-            IO.processingManager.ClearAllProcessing();
-            IO.buildingManager.ClearAllBuilding();
+            run.ToTheEmptyCityMap();
             var building = GameRun.Ask(http, "/viwe?x=39.898193&y=116.586023");
             var processing = GameRun.Ask(http, "/processingList").First(p => (int)p["Id"] == centre);
             IO.buildingManager.CreateBuilding(building.ToObject<Building>(), new Coordinate((double)building["X"], (double)building["Y"]));

@@ -169,11 +169,7 @@ namespace Game.Tests
             GameRun.Ask(http, "/createStore?name=Far&buildingId=1&layer=1&slot=3&bigType=2");
             run.LogIn("ann", "pw");
             // To the map and the building's FloorPanel, as MainPanel's BackBtn and the map's FollowBuildingBtn do.
-            LoadData.loadid = 2;
-            LoadData.clear.Add(PanelType.MainPanel);
-            LoadData.bloadpanel = true;
-            IO.panelManager.OpenPanel(PanelType.LoadPanel);
-            run.Do("wait 0.1");
+            run.ToTheEmptyCityMap();
             IO.buildingManager.CreateBuilding(GameRun.Ask(http, "/viwe?x=39.898193&y=116.586023").ToObject<Building>(), new TencentMap.CoordinateSystem.Coordinate(39.898193, 116.586023));
             run.Do("click FollowBuildingBtn");
             run.Do("click BuildingPanel/BG/EnterBtn");
