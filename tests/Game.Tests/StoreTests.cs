@@ -37,6 +37,7 @@ namespace Game.Tests
             Assert.Equal(3000, UserData.user.Gold);
             Assert.Equal((int)store["Id"], UserData.store.Id);
             Assert.Equal("Ann", IO.storeManager.GetStore(2).data.User.Nick);
+            Assert.NotNull(IO.shelfcontainerManager.GetShelfContainer(UserData.containers.Keys.First()));
             Assert.Contains("开店成功", printed);
             Assert.Contains("\"3000\"", run.Player.Show("MainPanel/UP/Gold"));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.CreateStorePanel));

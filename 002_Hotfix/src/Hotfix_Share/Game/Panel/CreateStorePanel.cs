@@ -141,6 +141,7 @@ using UnityEngine.UI;
                 yield return StartCoroutine(Util.GetStoreById<CreateStorePanel>(this, int.Parse(result.info.ToString())));
                 StoreModel model = Hotfix.IO.storeManager.CreateStore(UserData.store, pos);
                 Hotfix.IO.storeManager.curmodel = model;
+                foreach (var c in UserData.containers.Values) Hotfix.IO.shelfcontainerManager.CreateShelfContainer(c, model.Shelf[c.Position].transform.position);
                 if (model.data.Containers != null)
                 {
                     Container[] containers = JsonConvert.DeserializeObject<Container[]>(model.data.Containers.ToString());
