@@ -87,7 +87,10 @@ namespace GameServer
             {
                 double x = q.Dbl(0, "x"), y = q.Dbl(0, "y");
                 var b = s.Cat.Buildings.OrderBy(v => Km(x, y, v.X, v.Y)).FirstOrDefault();
-                return Reply.Ok(b != null && Km(x, y, b.X, b.Y) <= 1 ? b : null);
+                if (b == null || Km(x, y, b.X, b.Y) > 1) return Reply.Ok(null);
+                var o = JObject.FromObject(b);
+                o["SelfBuilding"] = Own(s, q.User, b.Id);
+                return Reply.Ok(o);
             });
             r.On("/storesByBuilding", false, q =>
             {
@@ -589,9 +592,12 @@ namespace GameServer
                 if (uc.DeliveryId != 0) return Reply.No("该店员正在派送");
                 int toType = q.Int(ArchPublic, "ToType"), toId = q.Int(-1, "ToId");
                 if (!GoTo(s, uc, toType, toId)) Route(uc, toType, toId, "", q.Dbl(uc.ToX, "x"), q.Dbl(uc.ToY, "y"));
+                // the place left locks again unless it is the player's own building, as the client shows it
+                if (uc.FromType == ArchProcessing && s.Cat.ProcessingById(uc.FromId) is Processing fp) fp.UnLock = false;
+                if (uc.FromType == ArchBuilding && s.Cat.BuildingById(uc.FromId) is Building fb && !Own(s, q.User, fb.Id)) fb.UnLock = false;
                 // to a building or centre not yet unlocked the character goes exploring (DoorArrive): its arrival calls /arrive
                 if (toType == ArchProcessing && s.Cat.ProcessingById(toId) is Processing lp && !lp.UnLock
-                    || toType == ArchBuilding && s.Cat.BuildingById(toId) is Building lb && !lb.UnLock && !lb.SelfBuilding) uc.SubType = SubQueen;
+                    || toType == ArchBuilding && s.Cat.BuildingById(toId) is Building lb && !lb.UnLock && !Own(s, q.User, lb.Id)) uc.SubType = SubQueen;
                 return Reply.Ok(uc);
             }));
             r.On("/arrive", true, q => WithMine(q, "id", uc =>
@@ -660,6 +666,8 @@ namespace GameServer
             return uc == null || uc.UserId != q.User.Id ? Reply.No("店员不存在") : f(uc);
         }
 
+        /// <summary>The player's own building: one where they have an open store.</summary>
+        static bool Own(State s, User u, int buildingId) => s.Stores.Any(st => st.User == u && st.State == 0 && st.BuildingId == buildingId);
         static bool Pay(User u, Store st, int cost)
         {
             if (cost < 0 || u.Gold < cost) return false;

@@ -61,12 +61,23 @@ namespace Game.Tests
             Assert.NotNull(run.Player.Find("Processing/explore", true));
 
             SendTheProcesser(run);
+            Assert.Null(run.Player.Find("Building/explore", true));
             Assert.Contains("- Processing/explore", run.Do("wait 30"));
             Assert.True(centre.data.UnLock);
             Assert.True((bool)GameRun.Ask(http, "/processingList")[1]["UnLock"]);
             var processer = IO.playercharacterManager.processercharacters.Values.Single();
             Assert.True(processer.barrive);
             Assert.Equal(CharacterState.fly, processer.userdata.State);
+
+            // home again: the centre left locks, and the next visit explores it anew
+            run.Do("click FollowBuildingPanel/BG/DispatchBtn");
+            run.Do("click ProcesserListBtn/SendBtn");
+            Assert.False((bool)GameRun.Ask(http, "/processingList")[1]["UnLock"]);
+            run.Do("wait 30");
+            run.Do("click FollowProcessingBtn");
+            run.Do("click BuildingPanel/BG/SendBtn");
+            run.Do("click ProcesserListBtn/SendBtn");
+            Assert.Contains("- Processing/explore", run.Do("wait 30"));
         }
 
         [Fact]
