@@ -27,6 +27,15 @@ namespace Hotfix
             guideSince = Time.time;
         }
 
+        /// <summary>
+        /// 清空没执行的命令，回到依次执行（退出登录时）
+        /// </summary>
+        public void ClearCommands()
+        {
+            commands.Clear();
+            type = CommandType.Normal;
+        }
+
         private void Update()
         {
             if (type == CommandType.Guide && Time.time > guideSince && Input.GetMouseButtonDown(0) && commands.Count > 0)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -15,6 +16,8 @@ namespace Hotfix
             public string password;
             public string nick;
             public int guideId;
+            // 本机其他账号各自的引导进度，键为账号
+            public Dictionary<string, int> guideIds = new Dictionary<string, int>();
         }
 
         private static string FilePath(string key)
@@ -44,12 +47,20 @@ namespace Hotfix
         public void SaveUserData(string key)
         {
             Directory.CreateDirectory(Application.persistentDataPath);
+            SavedUser before = File.Exists(FilePath(key)) ? JsonConvert.DeserializeObject<SavedUser>(File.ReadAllText(FilePath(key))) : new SavedUser();
+            if (before.account != UserData.account)
+            {
+                // 换了账号：原账号的引导进度留给原账号，新账号接着它自己的
+                if (!string.IsNullOrEmpty(before.account)) before.guideIds[before.account] = UserData.guideId;
+                UserData.guideId = !string.IsNullOrEmpty(UserData.account) && before.guideIds.TryGetValue(UserData.account, out int guideId) ? guideId : 0;
+            }
             SavedUser saved = new SavedUser
             {
                 account = UserData.account,
                 password = UserData.password,
                 nick = string.IsNullOrEmpty(UserData.nick) && UserData.user != null ? UserData.user.Nick : UserData.nick,
-                guideId = UserData.guideId
+                guideId = UserData.guideId,
+                guideIds = before.guideIds
             };
             File.WriteAllText(FilePath(key), JsonConvert.SerializeObject(saved));
         }

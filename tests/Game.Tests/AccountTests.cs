@@ -183,6 +183,7 @@ namespace Game.Tests
             Assert.Null(UserData.user);
             Assert.Contains("\"account\":\"\"", SavedAccount(run));
             Assert.Contains("+ GUI/MainPanel", run.LogIn("bob", "pw"));
+            Assert.Contains("快来租下一间店面", run.Player.Show("GuideDialogPanel/BG/Text"));
             Assert.DoesNotContain("Exception", run.Output.ToString());
 
             IO.panelManager.OpenPanel(PanelType.UserPanel);

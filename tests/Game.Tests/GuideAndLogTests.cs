@@ -137,6 +137,13 @@ namespace Game.Tests
             run.Do("click LoginContinuePanel/LoginBtn");
             Assert.True(IO.panelManager.IsOpenPanel(PanelType.MainPanel));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.GuideDialogPanel));
+
+            IO.panelManager.OpenPanel(PanelType.UserPanel);
+            run.Do("click BG/SetBtn");
+            run.Do("click Panel4/LogoutBtn");
+            run.MakeAccount("ben", "pw", "Ben");
+            run.LogIn("ben", "pw");
+            Assert.Contains("快来租下一间店面", run.Player.Show("GuideDialogPanel/BG/Text"));
         }
 
         [Fact]

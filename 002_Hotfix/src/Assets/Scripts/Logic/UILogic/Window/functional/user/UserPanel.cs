@@ -181,6 +181,7 @@ public partial class UserPanel : MonoBehaviour
                 playercharacterManager.ClearAllShopEmployeeCharacter();
                 playercharacterManager.ClearAllStoreManagerCharacter();
                 shelfcontainerManager.ClearAllShelfContainer();
+                commandManager.ClearCommands();
                 panelManager.ClearAllPanels();
                 panelManager.OpenPanel(PanelType.JumpPanel);
             }
