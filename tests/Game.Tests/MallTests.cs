@@ -167,6 +167,7 @@ namespace Game.Tests
             using var run = new GameRun();
             CarolsStores(run);
             var http = run.MakeAccount("bob", "pw", "Bob");
+            GameRun.Ask(http, "/createStore?name=B&buildingId=1&layer=1&slot=1&bigType=1");
             run.LogIn("bob", "pw");
             OnTheCityMap(run, http);
             run.Do("click FollowBuildingBtn");
@@ -180,6 +181,10 @@ namespace Game.Tests
             Assert.Contains("- GUI/FloorPanel", printed);
             Assert.Contains("+ GUI/MainPanel", printed);
             Assert.Contains("Name  \"" + Carols2F + "\"", run.Player.Show("GUI"));
+            string mall = run.Player.Show("MainPanel");
+            Assert.Contains("2FBtn  [button] sprite=当前楼层", mall);
+            Assert.Contains("\"体力值: 15/15\"", mall);
+            Assert.Contains("LeafletsText  \"10 / 10\"", mall);
             Assert.Contains("Name  \"" + Carols1F + "\"", run.Do("click 1FBtn"));
 
             OnTheCityMap(run, http);

@@ -44,6 +44,7 @@ namespace Game.Tests
             int id = Shop(http, 1, 8);
             GameRun.Ask(http, "/unlockCharacter?storeId=" + id + "&characterType=0");
             GameRun.Ask(http, "/useCharacter?storeId=" + id + "&index=0&level=1");
+            GameRun.Ask(run.MakeAccount("carl", "pw", "Carl"), "/createStore?name=C&buildingId=1&layer=1&slot=1&bigType=1");
             run.LogIn("bob", "pw");
             Assert.Single(IO.playercharacterManager.shopemployeecharacters);
 
@@ -56,6 +57,8 @@ namespace Game.Tests
             var golds = EngineLoop.Roots.Where(r => r && r.name == "Gold").Select(r => r.GetComponent<Gold>()).ToList();
             Assert.True(golds.Count >= 2);
             Assert.All(golds, g => Assert.Equal(15, g.gold));
+            run.Do("click 2FBtn");   // Carl's store stands at the slot of Bob's
+            Assert.DoesNotContain("\"来了一位顾客想买东西\"", run.Do("wait 20"));
         }
 
         [Fact]

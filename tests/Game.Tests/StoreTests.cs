@@ -166,8 +166,8 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             var http = run.MakeAccount("ann", "pw", "Ann");
-            int near = (int)GameRun.Ask(http, "/createStore?name=Near&buildingId=1&layer=0&slot=1&bigType=1");
-            GameRun.Ask(http, "/createStore?name=Far&buildingId=1&layer=1&slot=3&bigType=2");
+            GameRun.Ask(http, "/createStore?name=Near&buildingId=1&layer=0&slot=1&bigType=1");
+            int far = (int)GameRun.Ask(http, "/createStore?name=Far&buildingId=1&layer=1&slot=3&bigType=2");
             run.LogIn("ann", "pw");
             // To the map and the building's FloorPanel, as MainPanel's BackBtn and the map's FollowBuildingBtn do.
             run.ToTheEmptyCityMap();
@@ -176,11 +176,12 @@ namespace Game.Tests
             run.Do("click BuildingPanel/BG/EnterBtn");
             run.Do("click FloorPanel/ShopListBtn");
 
-            run.Do("click Content/StoreListBtn[1]");
+            run.Do("click Content/StoreListBtn[2]");
 
-            Assert.Equal(near, UserData.store.Id);
+            Assert.Equal(far, UserData.store.Id);
             Assert.Equal(4, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-            Assert.Equal("Ann", IO.storeManager.GetStore(1).data.User.Nick);
+            Assert.Equal("Ann", IO.storeManager.GetStore(3).data.User.Nick);
+            Assert.Contains("2FBtn  [button] sprite=当前楼层", run.Player.Show("MainPanel"));
             Assert.Contains("DecorateBtn", run.Player.Show("MainPanel/Down"));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.StoreListPanel));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.FloorPanel));
@@ -198,11 +199,12 @@ namespace Game.Tests
             var bag = (JArray)JObject.Parse(GameRun.Ask(http, "/store?id=" + id).ToString())["UserItems"];
             bag[0]["Amount"] = 1;   // two of the three sold
             GameRun.Ask(http, "/storeSync?storeId=" + id + "&userItems=" + System.Uri.EscapeDataString(bag.ToString()));
+            GameRun.Ask(http, "/createStore?name=Far&buildingId=1&layer=1&slot=3&bigType=1");
             run.LogIn("ann", "pw");
             IO.panelManager.OpenPanel(PanelType.FloorPanel);
             run.Do("click FloorPanel/ShopListBtn");
 
-            run.Do("click StoreListBtn/ReportBtn");
+            run.Do("click StoreListBtn[1]/ReportBtn");
 
             var profit = GameRun.Ask(http, "/profit?storeId=" + id);
             string panel = run.Player.Show("StatisticsPanel/Panel1");
@@ -219,6 +221,9 @@ namespace Game.Tests
             Assert.DoesNotContain("Panel1", run.Player.Show("StatisticsPanel"));
             run.Do("click StatisticsPanel/BG/BackBtn");
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.StatisticsPanel));
+            run.Do("click StoreListBtn[2]/ReportBtn");
+            Assert.Contains("\"总交易额0\"", run.Player.Show("StatisticsPanel/Panel1"));
+            Assert.Contains("\"总顾客数0\"", run.Player.Show("StatisticsPanel/Panel1"));
         }
     }
 }

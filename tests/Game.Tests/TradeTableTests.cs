@@ -11,10 +11,10 @@ namespace Game.Tests
     /// <summary>[J10] trade tables and other players' shelves: browse and visit, put up and take down, buy from a table or a shelf.</summary>
     public class TradeTableTests
     {
-        /// <summary>Test setup: a store at this slot of floor 1 with shelf type 0 in use and n of 商品1-0-1 (item 101) in its stock; its id.</summary>
-        internal static int Shop(HttpClient http, int slot, int n)
+        /// <summary>Test setup: a store at this slot of floor 1 (or layer) with shelf type 0 in use and n of 商品1-0-1 (item 101) in its stock; its id.</summary>
+        internal static int Shop(HttpClient http, int slot, int n, int layer = 0)
         {
-            int id = (int)GameRun.Ask(http, "/createStore?name=Shop&buildingId=1&layer=0&slot=" + slot + "&bigType=1");
+            int id = (int)GameRun.Ask(http, "/createStore?name=Shop&buildingId=1&layer=" + layer + "&slot=" + slot + "&bigType=1");
             GameRun.Ask(http, "/unlockShelf?storeId=" + id + "&unlockIndex=0");
             GameRun.Ask(http, "/useShelf?storeId=" + id + "&index=0&level=1");
             GameRun.Ask(http, "/unlockItem?storeId=" + id + "&unlockIndex=0");
@@ -49,7 +49,7 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             var ann = run.MakeAccount("ann", "pw", "Ann");
-            int annStore = Shop(ann, 3, 5);
+            int annStore = Shop(ann, 3, 5, 1);
             List(ann, annStore, 3, 20);
             Shop(run.MakeAccount("bob", "pw", "Bob"), 1, 2);
             run.LogIn("bob", "pw");
@@ -61,6 +61,8 @@ namespace Game.Tests
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.TradeTableListPanel));
             Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
             Assert.Contains("3号<color=green>Ann</color>店铺", run.Player.Show("GUI"));
+            Assert.Contains("2FBtn  [button] sprite=当前楼层", run.Player.Show("MainPanel"));
+            Assert.Equal(annStore, UserData.store.Id);
             Assert.Equal(6, EngineLoop.Roots.Count(r => r && r.name == "Store"));
             Assert.NotNull(run.Player.Find("Map/StartPos"));
             run.Do("wait 4");

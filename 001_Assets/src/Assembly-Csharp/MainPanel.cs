@@ -138,7 +138,7 @@ public partial class MainPanel:MonoBehaviour
         yield return StartCoroutine(StartActionValue());
     }
 
-    public void InitPanel(Building data)
+    public void InitPanel(Building data, int layer = 0)
     {
         actionValue = 15;
         actionMaxValue = 15;
@@ -151,7 +151,7 @@ public partial class MainPanel:MonoBehaviour
         storePosList.Add(GameObject.Find("Pos4"));
         storePosList.Add(GameObject.Find("Pos5"));
         storePosList.Add(GameObject.Find("Pos6"));
-        OnEnter1Floor();
+        new Action[] { OnEnter1Floor, OnEnter2Floor, OnEnter3Floor, OnEnter4Floor }[layer]();
         leafletsText.text = UserData.user.Leaflets + " / " + leafletsMax;
         if (coroutine != null)
         {

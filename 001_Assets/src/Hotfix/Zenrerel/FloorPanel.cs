@@ -178,7 +178,7 @@ public class FloorPanel : MonoBehaviour
                 MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(((Info)IO.panelManager.OpenPanel(PanelType.MainPanel)).container);
                 mainPanel.data = data;
                 mainPanel.storePosList = gos;
-                GameUtil.GetComponent<MainPanel>(((Info)IO.panelManager.OpenPanel(PanelType.MainPanel)).container).InitPanel(buildingId, layer,storeModelList);
+                mainPanel.InitPanel(data, layer);
                 IO.panelManager.ClearPanel(PanelType.FloorPanel);
                
             }

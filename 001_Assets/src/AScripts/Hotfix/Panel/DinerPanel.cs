@@ -322,7 +322,7 @@ public class TradeTableListBtn : MonoBehaviour
         LoadData.bloadpanel = true;
         Building building = Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container).data;
         Hotfix.IO.panelManager.ClearPanel(PanelType.MainPanel);
-        LoadData.action = () => Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container).InitPanel(building);
+        LoadData.action = () => Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container).InitPanel(building, UserData.store.Layer);
         Hotfix.IO.panelManager.OpenPanel(PanelType.LoadingPanel);
     }
     public void OnEnterMain()

@@ -147,7 +147,7 @@ public class CustomerCharacter : CharacterBase
         pos[4] = Hotfix.IO.storeManager.GetStore(report.SlotIndex).transform.Find("Pos5").transform.position;
 
         target = pos[Random.Range(0, 5)];
-        isMyStore = UserData.store.Slot == report.SlotIndex;
+        isMyStore = UserData.store.Slot == report.SlotIndex && UserData.store.Layer == panel.layer;
 
         transform.position = start;
 
@@ -211,7 +211,7 @@ public class CustomerCharacter : CharacterBase
         pos[3] = Hotfix.IO.storeManager.GetStore(reportData.SlotIndex).transform.Find("Pos4").transform.position;
         pos[4] = Hotfix.IO.storeManager.GetStore(reportData.SlotIndex).transform.Find("Pos5").transform.position;
         target = pos[Random.Range(0, 5)];
-        isMyStore = UserData.store.Slot == reportData.SlotIndex;
+        isMyStore = UserData.store.Slot == reportData.SlotIndex && UserData.store.Layer == panel.layer;
         nodes.Clear();
         isFlyer = true;
         Move();

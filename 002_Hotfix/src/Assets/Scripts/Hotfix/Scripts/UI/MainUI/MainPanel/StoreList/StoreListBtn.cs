@@ -107,7 +107,7 @@ public class StoreListBtn : MonoBehaviour
         LoadData.open.Add(PanelType.MainPanel);
         LoadData.clear.Add(PanelType.StoreListPanel);
         LoadData.clear.Add(PanelType.homepanel);
-        LoadData.action = () => GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container).InitPanel(GameUtil.GetComponent<FloorPanel>(IO.panelManager.GetPanelInfo(PanelType.homepanel).container).data);
+        LoadData.action = () => GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container).InitPanel(GameUtil.GetComponent<FloorPanel>(IO.panelManager.GetPanelInfo(PanelType.homepanel).container).data, data.Layer);
         LoadData.bloadpanel = true;
         IO.panelManager.OpenPanel(PanelType.load);
 
@@ -154,6 +154,6 @@ public class StoreListBtn : MonoBehaviour
 	
 	public void OnReport()
 	{
-		IO.panelManager.OpenPanel(PanelType.StatisticsPanel);
+		GameUtil.GetComponent<StatisticsPanel>(IO.panelManager.OpenPanel(PanelType.StatisticsPanel).container).InitPanel(data);
 	}
 }

@@ -81,7 +81,6 @@ public class StatisticsPanel : MonoBehaviour
   
 
         backbtn.onClick.AddListener(OnHidePanel);
-        StartCoroutine(Profit());
 
         defaultbtn.onClick.AddListener(OnShowPanel1);
         wagebtn.onClick.AddListener(OnShowPanel2);
@@ -90,10 +89,15 @@ public class StatisticsPanel : MonoBehaviour
         panel3.SetActive(false);
     }
 
-    public IEnumerator Profit()
+    public void InitPanel(Store data)
+    {
+        StartCoroutine(Profit(data.Id));
+    }
+
+    public IEnumerator Profit(int storeId)
     {
         var url = Util.game + "/profit" + "?" +
-        "storeId=" + UserData.store.Id;
+        "storeId=" + storeId;
         url = Uri.EscapeUriString(url);
         UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
