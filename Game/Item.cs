@@ -1,3 +1,5 @@
+using System.Linq;
+
 /// <summary>商品目录的一项（/items）</summary>
 public class Item : JsonModel
 {
@@ -23,6 +25,7 @@ public class Item : JsonModel
     {
     }
 
+    /// <summary>等级、售价、解锁价、开放等级和经验取自目录中同 Id 的商品</summary>
     public Item(int Id, string Name, int BigType, int MainType, int Price, string Img, string Des)
     {
         this.Id = Id;
@@ -32,5 +35,11 @@ public class Item : JsonModel
         this.Price = Price;
         this.Img = Img;
         this.Des = Des;
+        Item item = UserData.itemDict.Values.SelectMany(d => d.Values).SelectMany(l => l).First(i => i.Id == Id);
+        Level = item.Level;
+        SalePrice = item.SalePrice;
+        UnlockPrice = item.UnlockPrice;
+        OpenLevel = item.OpenLevel;
+        EXP = item.EXP;
     }
 }

@@ -372,8 +372,8 @@ namespace GameServer
                     if (ui == null) return Reply.No("物品已售出");
                     var buyerStore = BuyerStore(s, q);
                     if (buyerStore == null) return Reply.No("请先开店");
-                    int amount = Math.Min(ui.Amount, q.Int(ui.Amount, "amount"));
-                    if (amount < 1) return Reply.No("数量不足");
+                    int amount = q.Int(ui.Amount, "amount");
+                    if (amount < 1 || amount > ui.Amount) return Reply.No("数量不足");
                     var seller = s.StoreById(table.StoreId);
                     if (!Trade(q.User, seller, buyerStore, ui.Price * amount)) return Reply.No(NoGold);
                     return Reply.Ok(Move(s, table.UserItems, ui, amount, buyerStore.Bag, null));

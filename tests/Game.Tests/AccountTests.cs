@@ -170,7 +170,7 @@ namespace Game.Tests
         public void LoggingOutClearsTheGameAndTheNextLogInRunsCleanQuitEnds()
         {
             using var run = new GameRun();
-            run.MakeAccount("bob", "pw", "Bob");
+            GameRun.Ask(run.MakeAccount("bob", "pw", "Bob"), "/createStore?name=Shop&buildingId=1&layer=0&slot=1&bigType=1");
             run.LogIn("bob", "pw");
             // Nothing in the code opens the user panel: the program's own call.
             IO.panelManager.OpenPanel(PanelType.UserPanel);
@@ -184,6 +184,9 @@ namespace Game.Tests
             Assert.Contains("\"account\":\"\"", SavedAccount(run));
             Assert.Contains("+ GUI/MainPanel", run.LogIn("bob", "pw"));
             Assert.Contains("快来租下一间店面", run.Player.Show("GuideDialogPanel/BG/Text"));
+            IO.panelManager.OpenPanel(PanelType.ShopPanel);
+            run.Do("wait 0.1");
+            Assert.Contains("sprite=箱包默认@2x", run.Player.Show("ShopPanel/Panel1"));
             Assert.DoesNotContain("Exception", run.Output.ToString());
 
             IO.panelManager.OpenPanel(PanelType.UserPanel);

@@ -118,6 +118,7 @@ namespace Game.Tests
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.ProcessingGoodsPanel));
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.BuildingPanel));
             Assert.Equal(2470, Gold(http, st));
+            Assert.Equal(2470, UserData.user.Gold);
             run.Do("wait 30");
             var carrier = GameRun.Ask(http, "/viewBag?buildingId=1").Single(b => !(bool)b["Type"]);
             Assert.True((bool)carrier["Ok"]);
@@ -137,6 +138,9 @@ namespace Game.Tests
             run.Do("click ProcessingBtn[1]/SelectBtn");
             run.Do("click ProcessingGoodsBtn[4]/AddBtn");
             Assert.Contains("+ Processer", run.Do("click ProcessingGoodsPanel/BuyBtn"));
+            Assert.Equal(2490, Gold(http, st));
+            Assert.Contains("\"2490\"", run.Player.Show("MainPanel/UP/Gold"));
+            run.Do("wait 4");
             Assert.Equal(2490, Gold(http, st));
             var carrier = GameRun.Ask(http, "/processerList").Single();
             Assert.Equal("1 1", carrier["ToType"] + " " + carrier["ToId"]);

@@ -60,11 +60,17 @@ namespace Game.Tests
             Assert.Equal("201x100 211x200", string.Join(" ", delivery["DeliveryItems"].Select(d => d["Id"] + "x" + d["Amount"])));
             var rules = GameRun.Ask(http, "/shop?storeId=" + id + "&itemType=2")["StoreRules"];
             Assert.Equal(300, (int)rules["211"]["ResidueBuy"]);
+            run.Do("click ShopItemBtn[1]/AddBtn");
+            run.Do("click Panel1/BuyBtn");
+            Assert.Equal(10000 - 110 - 4000, UserData.user.Gold);
+            Assert.Equal("201x100", string.Join(" ", Deliveries(http)[1]["DeliveryItems"].Select(d => d["Id"] + "x" + d["Amount"])));
 
             run.Do("click Panel1/RefreshCharacterShopBtn");
             Assert.Contains("商品1-0-1", run.Player.Show("ShopItemBtn[1]"));
             Assert.Equal(500, (int)GameRun.Ask(http, "/shop?storeId=" + id + "&itemType=2")["StoreRules"]["211"]["ResidueBuy"]);
             run.Do("click BG/GoodsBtn");
+            Assert.Contains("商品1-0-1\\n拥有：1", run.Player.Show("Panel2/ScrollView2"));
+            run.Do("click TypeBtn[1]");
             Assert.Contains("商品1-0-1\\n拥有：1", run.Player.Show("Panel2/ScrollView2"));
             run.Do("click BG/BackBtn");
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.ShopPanel));
@@ -175,6 +181,8 @@ namespace Game.Tests
             Assert.Contains("来源:绿洲商场", rows);
             Assert.Contains("状态:等待派送", rows);
             Assert.Contains("状态:运输中", rows);
+            Assert.Contains("金额\\n200\\n", rows);
+            Assert.Contains("金额\\n700\\n", rows);
             run.Do("click ArrivalTimePanel/BG/BackBtn");
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.ArrivalTimePanel));
         }

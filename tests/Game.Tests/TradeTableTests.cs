@@ -144,6 +144,7 @@ namespace Game.Tests
             Assert.Equal(annGold + 60, (int)Store(ann, annStore)["User"]["Gold"]);
             Assert.Equal(bobGold - 60, (int)Store(bob, bobStore)["User"]["Gold"]);
             Assert.Equal(bobGold - 60, UserData.user.Gold);
+            Assert.Contains("\"" + (bobGold - 60) + "\"", run.Player.Show("MainPanel/UP/Gold"));
             Assert.Null(run.Player.Find(Listed, quiet: true));
             Assert.Contains("\"进价: 10元\\n剩余: 3件\"", run.Player.Show(Stock));
         }
@@ -160,6 +161,9 @@ namespace Game.Tests
             run.LogIn("bob", "pw");
             OpenTable(run, ann, annStore, 3);
             var listed = Store(ann, annStore)["TradeTables"][0]["UserItems"][0];
+            GameRun.Ask(ann, "/outTradeTable?storeId=" + annStore + "&userItemId=" + listed["Id"] + "&amount=1");
+            run.Do("click " + Listed + "/BuyBtn");
+            Assert.Equal(2, (int)Store(bob, bobStore)["UserItems"][0]["Amount"]);
             GameRun.Ask(ann, "/outTradeTable?storeId=" + annStore + "&userItemId=" + listed["Id"] + "&amount=3");
 
             run.Do("click " + Listed + "/BuyBtn");
@@ -174,7 +178,7 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             var ann = run.MakeAccount("ann", "pw", "Ann");
-            int annStore = Shop(ann, 3, 6);
+            int annStore = Shop(ann, 3, 9);
             var store = Store(ann, annStore);
             foreach (int c in new[] { 0, 1 })
                 GameRun.Ask(ann, "/onSale?storeId=" + annStore + "&userItemId=" + store["UserItems"][0]["Id"] + "&containerId=" + store["Containers"][c]["Id"] + "&amount=3&price=18");
@@ -183,6 +187,7 @@ namespace Game.Tests
             var carrier = GameRun.Ask(bob, "/unlockCharacter?storeId=" + bobStore + "&characterType=0");
             GameRun.Ask(bob, "/processer?storeId=" + bobStore + "&userCharacterId=" + carrier["Id"]);
             run.LogIn("bob", "pw");
+            int bobGold = UserData.user.Gold;
             var annModel = IO.storeManager.GetStore(3).data;
 
             IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers[0]);
@@ -205,12 +210,22 @@ namespace Game.Tests
             var delivery = GameRun.Ask(bob, "/deliveryList").Single();
             Assert.Equal(bobStore, (int)delivery["StoreId"]);
             Assert.Equal(3, (int)delivery["DeliveryItems"][0]["Amount"]);
+            Assert.Contains("\"" + (bobGold - 2 * 54) + "\"", run.Player.Show("MainPanel/UP/Gold"));
 
             IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers[0]);
             run.Do("wait 0.1");
             run.Do("click StoreShelfItemPanel/BG/BuyBtn");
             Assert.True(IO.panelManager.IsOpenPanel(PanelType.StoreShelfItemPanel));
             Assert.Single(GameRun.Ask(bob, "/deliveryList"));
+
+            GameRun.Ask(ann, "/onSale?storeId=" + annStore + "&userItemId=" + store["UserItems"][0]["Id"] + "&containerId=" + store["Containers"][0]["Id"] + "&amount=3&price=18");
+            run.Do("click StoreCharacterBagTitleBtn[1]");
+            run.Do("click StoreShelfItemBtn/AddBtn");
+            run.Do("wait 4");
+            Assert.Equal(3, (int)Store(bob, bobStore)["UserItems"][0]["Amount"]);
+            Assert.Equal(3, UserData.userItemDict.Values.Single().Amount);
+            Assert.Equal(bobGold - 3 * 54, (int)Store(bob, bobStore)["User"]["Gold"]);
+            Assert.Contains("\"" + (bobGold - 3 * 54) + "\"", run.Player.Show("MainPanel/UP/Gold"));
         }
     }
 }

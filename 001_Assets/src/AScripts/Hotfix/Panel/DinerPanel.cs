@@ -167,6 +167,7 @@ public class TradeTableItemBtn : MonoBehaviour
                     UserData.userItemDict.Add(userItem.Id, userItem);
                 }
                 UserData.user.Gold -= data.Price * data.Amount;
+                Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
 
                 data.Amount -= data.Amount;
                 if (data.Amount == 0)

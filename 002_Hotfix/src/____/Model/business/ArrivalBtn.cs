@@ -33,7 +33,7 @@ public class ArrivalTimeBtn : MonoBehaviour
         foreach (var item in data.DeliveryItems)
         {
             nametext.text += item.Item.Name + "*" + item.Amount + "\n";
-            num = num + item.Item.Price;
+            num = num + item.Item.Price * item.Amount;
         }
         infotext.text = "类型\n" + "来源:" + data.FromName + "\n" + "金额\n" + num + "\n" + "商品:";
         foreach (var item in data.DeliveryItems)

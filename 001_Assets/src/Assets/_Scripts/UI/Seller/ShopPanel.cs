@@ -129,7 +129,7 @@ public class ShopPanel : MonoBehaviour
         }
         foreach (var item in UserData.userItemDict.Values)
         {
-            if (GameUtil.GetParentType(((Item)item.Item).MainType) == type)
+            if (((Item)item.Item).BigType == type)
             {
                 ItemBtn itembtn = Model.IO.assetManager.LoadGameObject("ItemBtn", true, Item1Content.transform, true
                 , AssetType.Sprite, AssetType.Prefab).AddComponent<ItemBtn>();
@@ -265,6 +265,7 @@ public class ShopPanel : MonoBehaviour
                     UserData.user.Gold -= ((Item)item.Item).Price * item.Amount;
                     UserData.storerules[item.Id].ResidueBuy -= item.Amount;
                 }
+                deliveryList.Clear();
             }
         }
     }

@@ -106,8 +106,10 @@ public class ProcessingGoodsPanel : MonoBehaviour
 
                 foreach (DeliveryItem data in list)
                 {
+                    UserData.user.Gold -= data.Item.Price * data.Amount;
                     data.Amount = 0;
                 }
+                if (Hotfix.IO.panelManager.IsOpenPanel(PanelType.MainPanel)) Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
                 list.Clear();
                 Hotfix.IO.panelManager.ClearPanel(PanelType.ProcesserListBtn);
                 Hotfix.IO.panelManager.ClearPanel(PanelType.ProcessingStoreListPanel);

@@ -168,7 +168,6 @@ public partial class UserPanel : MonoBehaviour
                 gamedataManager.SaveUserData("user");
                 UserData.user = null;
                 UserData.store = null;
-                UserData.shoptypes.Clear();
                 UserData.userItemDict.Clear();
                 UserData.characterDict.Clear();
                 UserData.itemDict.Clear();

@@ -117,6 +117,14 @@ public class StoreShelfItemBtn : MonoBehaviour
 					userItemList.Add(useritem);
 					panel1.curBtn.data.UserItems = userItemList.ToArray();
 				}
+				if(panel1.curBtn.data.Type && panel1.curBtn.data.Id == UserData.store.Id)
+				{
+					var id = int.Parse(result.info.ToString());
+					if(UserData.userItemDict.ContainsKey(id)) UserData.userItemDict[id].Amount += data.Amount;
+					else UserData.userItemDict.Add(id, new UserItem(id, new Item(data.Item.Id, data.Item.Name, data.Item.BigType, data.Item.MainType, data.Item.Price, data.Item.Img, data.Item.Des), data.Amount, data.Price));
+				}
+				UserData.user.Gold -= data.Price * data.Amount;
+				IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
 				
 				
                 

@@ -92,6 +92,8 @@ public class StoreShelfItemPanel : MonoBehaviour
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
             if (result.code == 1)
             {
+                foreach (UserItem i in data.UserItems) UserData.user.Gold -= i.Price * i.Amount;
+                IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
                 OnHidePanel();
             }
 
