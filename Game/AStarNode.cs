@@ -11,24 +11,12 @@ public class AStarNode
     public Vector3 pos;
 
     /// <summary>
-    /// 格子在网格里的列
-    /// </summary>
-    public int x;
-
-    /// <summary>
-    /// 格子在网格里的行
-    /// </summary>
-    public int y;
-
-    /// <summary>
     /// 格子里有墙（寻路层上的碰撞体），走不过去
     /// </summary>
     public bool wall;
 
-    public AStarNode(int x, int y, Vector3 pos, bool wall)
+    public AStarNode(Vector3 pos, bool wall)
     {
-        this.x = x;
-        this.y = y;
         this.pos = pos;
         this.wall = wall;
     }

@@ -4,7 +4,7 @@ public class Building : JsonModel
     public int Id;
     public string Name;
     public int LayerNum;
-    /// <summary>楼层布局 0..4（shape）</summary>
+    /// <summary>楼层布局 0..4</summary>
     public int Sharp;
     public bool SelfBuilding;
     public bool UnLock;

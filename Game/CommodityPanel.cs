@@ -8,8 +8,6 @@ using UnityEngine.UI;
 /// </summary>
 public class CommodityPanel : MonoBehaviour
 {
-    public Delivery data;
-
     /// <summary>
     /// 购物车
     /// </summary>
@@ -31,7 +29,6 @@ public class CommodityPanel : MonoBehaviour
 
     public void InitPanel(Delivery data)
     {
-        this.data = data;
         foreach (DeliveryItem item in data.DeliveryItems)
         {
             GameUtil.AddComponent<CommodityBtn>(Model.IO.assetManager.LoadGameObject("CommodityBtn", false, content.transform, true, AssetType.Prefab)).InitBtn(item);

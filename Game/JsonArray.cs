@@ -23,12 +23,6 @@ public class JsonArray<T> : IEnumerable<T>
         get { return items.Length; }
     }
 
-    public T this[int index]
-    {
-        get { return items[index]; }
-        set { items[index] = value; }
-    }
-
     public static implicit operator JsonArray<T>(T[] items)
     {
         return items == null ? null : new JsonArray<T>(items);

@@ -234,7 +234,7 @@ namespace Hotfix
             {
                 Vector3 pos = new Vector3(origin.x + x * nodeSize, origin.y + y * nodeSize, 0);
                 bool wall = layerMask != 0 && Physics2D.OverlapPointAll(pos, layerMask).Length > 0;
-                node = new AStarNode(x, y, pos, wall);
+                node = new AStarNode(pos, wall);
                 nodes[key] = node;
             }
             return node;

@@ -176,21 +176,6 @@ namespace Hotfix
             ClearAll(processercharacters);
         }
 
-        /// <summary>
-        /// 生成一位贵宾（顾客 data）：从 pos 走向 target，头顶带 FollowBtn
-        /// </summary>
-        public SpecialCharacter CreateSpecialCharacter(Customer data, Vector3 pos, Vector3 target)
-        {
-            Remove(specialcharacters, data.Id);
-            SpecialCharacter character = GameUtil.AddComponent<SpecialCharacter>(IO.assetManager.LoadGameObject("Special", true, true, AssetType.Prefab));
-            specialcharacters[data.Id] = character;
-            character.data = data;
-            character.follow = GameUtil.AddComponent<FollowBtn>(IO.assetManager.LoadGameObject("FollowBtn", true, IO.gui.transform, true, AssetType.UI, AssetType.Button));
-            character.follow.InitBtn(character);
-            character.InitCharacter(null, pos, target);
-            return character;
-        }
-
         public void ClearAllSpecialCharacter()
         {
             ClearAll(specialcharacters);

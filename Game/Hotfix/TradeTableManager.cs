@@ -25,19 +25,6 @@ namespace Hotfix
             tradetables = new Dictionary<int, TradeTableModel>();
         }
 
-        /// <summary>
-        /// 在 pos 处生成摆摊台模型
-        /// </summary>
-        public TradeTableModel CreateTradeTable(TradeTable data, Vector3 pos)
-        {
-            RemoveTradeTable(data.Id);
-            TradeTableModel tradeTable = GameUtil.AddComponent<TradeTableModel>(IO.assetManager.LoadGameObject("TradeTable", true, true, AssetType.Prefab));
-            tradeTable.transform.position = pos;
-            tradetables[data.Id] = tradeTable;
-            tradeTable.InitContainer(data);
-            return tradeTable;
-        }
-
         private void RemoveTradeTable(int id)
         {
             TradeTableModel tradeTable;

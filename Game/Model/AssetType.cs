@@ -52,7 +52,6 @@ namespace Model
         ITEM = 40,
         GameData = 41,
         Font = 42,
-        Effect = 43,
         DecorateSprite = 44,
         DecoratePackage = 45,
         DECORATE = 46,
@@ -60,6 +59,5 @@ namespace Model
         Building = 48,
         B_商店详情 = 49,
         Audio = 50,
-        ArtWork = 51
     }
 }

@@ -8,14 +8,8 @@ namespace Model
     /// </summary>
     public class GuideManager : MonoBehaviour
     {
-        /// <summary>
-        /// 当前高亮的目标
-        /// </summary>
-        public Image target;
-
         public void SetTarget(Image target, Image mask)
         {
-            this.target = target;
             mask.gameObject.SetActive(true);
             mask.rectTransform.position = target.rectTransform.position;
             mask.transform.SetAsLastSibling();

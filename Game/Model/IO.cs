@@ -7,8 +7,6 @@ namespace Model
     /// </summary>
     public class IO
     {
-        protected IO() { }
-
         /// <summary>
         /// UI 根物体
         /// </summary>

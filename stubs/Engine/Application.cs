@@ -47,14 +47,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Nothing is heard: a source records the clips it was asked to play.</summary>
+    /// <summary>Nothing is heard: a source keeps the clip it was given.</summary>
     public class AudioSource : Behaviour
     {
-        internal readonly List<string> played = new List<string>();
-
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public void Play() => played.Add(clip?.name);
+        public void Play() { }
     }
 
     public class AudioClip : Object { }

@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public static void Log(object message) => EngineLoop.Log(message?.ToString());
         public static void LogWarning(object message) => EngineLoop.Log("Warning: " + message);
-        public static void LogError(object message) => EngineLoop.Log("Error: " + message);
     }
 }

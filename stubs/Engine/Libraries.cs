@@ -1,7 +1,6 @@
 // Stand-in for the outside libraries other than Unity and DOTween: the TencentMap SDK's coordinate, Umeng analytics
-// (records the events only) and UI Extensions' radar chart (a plain component). The SDK's other namespaces are
+// (events go nowhere) and UI Extensions' radar chart (a plain component). The SDK's other namespaces are
 // only named by using lines.
-using System.Collections.Generic;
 
 // A namespace holds at least one type to be seen from another assembly: each holds an internal marker.
 namespace TencentMap { internal static class Namespace { } }
@@ -34,15 +33,7 @@ namespace Umeng
 {
     public static class Analytics
     {
-        /// <summary>The events asked for, in order (cleared with the world).</summary>
-        internal static readonly List<string> events = new List<string>();
-
-        static Analytics()
-        {
-            UnityEngine.EngineLoop.Resetting += () => events.Clear();
-        }
-
-        public static void Event(string eventId) => events.Add(eventId);
+        public static void Event(string eventId) { }
     }
 }
 

@@ -1,5 +1,5 @@
-// Stand-in for DOTween (DG.Tweening): tweens step at the end of every frame by the fixed 1/60 s, with DOTween's
-// ease curves; a tween reads its start value on its first step, calls onUpdate each step and OnComplete at the end,
+// Stand-in for DOTween (DG.Tweening): tweens step evenly at the end of every frame by the fixed 1/60 s, whatever
+// the ease; a tween reads its start value on its first step, calls onUpdate each step and OnComplete at the end,
 // and stops without completing once its target is destroyed or it is killed.
 using System;
 using System.Collections.Generic;
@@ -23,8 +23,6 @@ namespace DG.Tweening
     {
         public TweenCallback onUpdate;
         internal TweenCallback onComplete;
-        /// <summary>Null until SetEase: DOTween's default ease, OutQuad.</summary>
-        internal Ease? ease;
         internal bool killed;
 
         /// <summary>Advances by one frame; false once the tween is over.</summary>
@@ -60,7 +58,7 @@ namespace DG.Tweening
                 frames++;
                 float elapsed = frames * Time.deltaTime;
                 float t = duration <= 0 || elapsed >= duration - 1e-4f ? 1 : elapsed / duration;
-                setter(t >= 1 ? end : lerp(start, end, Tweens.Evaluate(ease, t)));
+                setter(t >= 1 ? end : lerp(start, end, t));
                 onUpdate?.Invoke();
                 if (t < 1) return true;
                 onComplete?.Invoke();
@@ -86,31 +84,6 @@ namespace DG.Tweening
         }
 
         internal static void Add(Tween t) => running.Add(t);
-
-        const float Overshoot = 1.70158f;
-
-        /// <summary>DOTween's EaseManager curves for t in 0..1 (elastic: amplitude 1.70158, period 0.3).</summary>
-        internal static float Evaluate(Ease? ease, float t)
-        {
-            switch (ease)
-            {
-                case Ease.Linear: return t;
-                case Ease.OutQuart: return 1 - (float)Math.Pow(1 - t, 4);
-                case Ease.OutElastic:
-                    if (t <= 0) return 0;
-                    if (t >= 1) return 1;
-                    const float period = 0.3f;
-                    float s = period / (2 * (float)Math.PI) * (float)Math.Asin(1 / Overshoot);
-                    return (float)(Overshoot * Math.Pow(2, -10 * t) * Math.Sin((t - s) * 2 * Math.PI / period) + 1);
-                case Ease.InOutBack:
-                    const float o = Overshoot * 1.525f;
-                    t *= 2;
-                    if (t < 1) return 0.5f * (t * t * ((o + 1) * t - o));
-                    t -= 2;
-                    return 0.5f * (t * t * ((o + 1) * t + o) + 2);
-                default: return -t * (t - 2);
-            }
-        }
 
         internal static float Lerp(float a, float b, float k) => a + (b - a) * k;
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float k) => a + (b - a) * k;
@@ -155,11 +128,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            if (t != null) t.ease = ease;
-            return t;
-        }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {

@@ -99,7 +99,7 @@ namespace GameServer
             });
             r.On("/store", false, q =>
             {
-                var st = s.StoreById(q.Int(0, "id", "storeId"));
+                var st = s.StoreById(q.Int(0, "id"));
                 if (st == null) return Reply.No(NoStore);
                 if (q.User != null && st.User == q.User) q.User.CurrentStoreId = st.Id;
                 var o = JObject.FromObject(st);
@@ -135,7 +135,7 @@ namespace GameServer
             });
             r.On("/closeStore", true, q =>
             {
-                var st = s.StoreById(q.Int(0, "id", "storeId"));
+                var st = s.StoreById(q.Int(0, "id"));
                 if (st == null || st.User != q.User || st.State != 0) return Reply.No(NoStore);
                 st.State = 1;
                 return Reply.Ok("");
@@ -164,7 +164,7 @@ namespace GameServer
             // ---------- shelves and goods of a store ----------
             r.On("/unlockShelf", true, q => WithStore(q, st =>
             {
-                int t = q.Int(-1, "unlockIndex", "index", "mainType");
+                int t = q.Int(-1, "unlockIndex");
                 if (t < 0 || t > 8) return Reply.No("货架类型不存在");
                 int next = Store.Get(st.UnlockLevel, t) + 1;
                 var shelf = s.Cat.ShelfAt(st.BigType, t, next);
@@ -175,14 +175,14 @@ namespace GameServer
             }));
             r.On("/useShelf", true, q => WithStore(q, st =>
             {
-                int t = q.Int(-1, "index", "mainType", "unlockIndex"), level = q.Int(0, "level");
+                int t = q.Int(-1, "index"), level = q.Int(0, "level");
                 if (t < 0 || t > 8 || level < 1 || level > Store.Get(st.UnlockLevel, t)) return Reply.No("货架未解锁");
                 st.UseLevel = Store.Set(st.UseLevel, t, level);
                 return Reply.Ok(st.UseLevel);
             }));
             r.On("/unlockItem", true, q => WithStore(q, st =>
             {
-                int t = q.Int(-1, "unlockIndex", "index", "mainType");
+                int t = q.Int(-1, "unlockIndex");
                 if (t < 0 || t > 8) return Reply.No("商品类型不存在");
                 int next = Store.Get(st.UnlockItemLevel, t) + 1;
                 var item = s.Cat.ItemAt(st.BigType, t, next);
@@ -194,7 +194,7 @@ namespace GameServer
             }));
             r.On("/useItem", true, q => WithStore(q, st =>
             {
-                int t = q.Int(-1, "index", "mainType"), level = q.Int(0, "level");
+                int t = q.Int(-1, "index"), level = q.Int(0, "level");
                 if (t < 0 || t > 8 || level < 1 || level > Store.Get(st.UnlockItemLevel, t)) return Reply.No("商品未解锁");
                 if (Store.Get(st.UseLevel, t) == 0) return Reply.No("请先使用货架");
                 st.UseItemLevel = Store.Set(st.UseItemLevel, t, level);
@@ -202,7 +202,7 @@ namespace GameServer
             }));
             r.On("/buyItem", true, q => WithStore(q, st =>
             {
-                int t = q.Int(-1, "mainType", "index"), level = q.Int(1, "level");
+                int t = q.Int(-1, "mainType"), level = q.Int(1, "level");
                 var item = s.Cat.ItemAt(st.BigType, t, level);
                 if (item == null) return Reply.No("商品不存在");
                 if (st.Level < item.OpenLevel) return Reply.No("请先提高店铺等级");
@@ -437,7 +437,7 @@ namespace GameServer
             // ---------- staff ----------
             r.On("/unlockCharacter", true, q => WithStore(q, st =>
             {
-                int type = q.Int(-1, "characterType", "index");
+                int type = q.Int(-1, "characterType");
                 var c = s.Cat.CharacterAt(type, 1);
                 if (c == null) return Reply.No("店员类型不存在");
                 if (Store.Get(st.UnlockCharacterLevel, type) >= 1) return Reply.No("该店员已解锁");
@@ -449,7 +449,7 @@ namespace GameServer
             }));
             r.On("/useCharacter", true, q => WithStore(q, st =>
             {
-                int type = q.Int(-1, "index", "characterType"), level = q.Int(1, "level");
+                int type = q.Int(-1, "index"), level = q.Int(1, "level");
                 if (!st.TypeCharacter.TryGetValue(type, out int ucId)) return Reply.No("请先解锁店员");
                 var c = s.Cat.CharacterAt(type, level);
                 if (c == null) return Reply.No("店员等级不存在");
@@ -462,7 +462,7 @@ namespace GameServer
             }));
             r.On("/useCharactered", true, q => WithStore(q, st =>
             {
-                int type = q.Int(-1, "index", "characterType");
+                int type = q.Int(-1, "index");
                 if (!st.TypeCharacter.TryGetValue(type, out int ucId)) return Reply.No("请先解锁店员");
                 var uc = st.Characters.First(v => v.Id == ucId);
                 uc.Working = false; uc.WorkTimer = 0;
@@ -564,7 +564,7 @@ namespace GameServer
             });
             r.On("/processingItemList", false, q =>
             {
-                var p = s.Cat.ProcessingById(q.Int(0, "id", "processingId"));
+                var p = s.Cat.ProcessingById(q.Int(0, "id"));
                 if (p == null) return Reply.No("加工中心不存在");
                 return Reply.Ok(p.ItemIds.Select(s.Cat.ItemById).Where(i => i != null).ToList());
             });
@@ -662,7 +662,7 @@ namespace GameServer
         });
         static Reply WithMine(Req q, string idName, Func<UserCharacter, Reply> f)
         {
-            var uc = q.S.CharacterById(q.Int(0, idName, "id", "ucid"));
+            var uc = q.S.CharacterById(q.Int(0, idName));
             return uc == null || uc.UserId != q.User.Id ? Reply.No("店员不存在") : f(uc);
         }
 

@@ -85,6 +85,13 @@ namespace Game.Tests
             Hotfix.IO.buildingManager.ClearAllBuilding();
         }
 
+        /// <summary>BuildingPanel, which nothing in the code opens, opened by the program's own call and given a map building or centre; what it shows.</summary>
+        public string OpenBuildingPanel(Action<BuildingPanel> init)
+        {
+            init(Hotfix.IO.panelManager.OpenPanel(PanelType.BuildingPanel).container.GetComponent<BuildingPanel>());
+            return Player.Show("GUI/BuildingPanel");
+        }
+
         /// <summary>Runs one command and returns what it printed.</summary>
         public string Do(string command)
         {

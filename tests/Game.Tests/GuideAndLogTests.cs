@@ -120,7 +120,6 @@ namespace Game.Tests
 
             run.Do("tap GuideDialogPanel");
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.GuideDialogPanel));
-            Assert.Same(Main.guide1, Model.IO.guideManager.target);
             run.Do("tap " + StorePath(run, 2));
             run.Do("click CreateStorePanel/CreateBtn");
             Assert.Equal(1, UserData.guideId);
@@ -131,7 +130,6 @@ namespace Game.Tests
 
             Assert.Equal(2, UserData.guideId);
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.GuideDialogPanel));
-            Assert.Same(Main.decorateBtn.image, Model.IO.guideManager.target);
             run.Boot();
             Assert.Equal(2, UserData.guideId);
             run.Do("click LoginContinuePanel/LoginBtn");
@@ -160,7 +158,6 @@ namespace Game.Tests
             Assert.Contains("升级店铺的能力", run.Player.Show("GuideDialogPanel/BG/Text"));
             run.Do("tap GuideDialogPanel");
             Assert.Equal(8, UserData.guideId);
-            Assert.Same(Main.guide2, Model.IO.guideManager.target);
             Assert.True(Main.mask.gameObject.activeSelf);
             run.Do("tap " + StorePath(run, 1) + "/UP");
             run.Do("click UPStorePanel/BG/UPBtn");

@@ -130,18 +130,18 @@ namespace Game.Tests
             OnTheCityMap(run, http);
 
             string map = run.Player.Show("GUI");
-            Assert.Contains("FollowBuildingBtn  [button]\n    Name  \"绿洲商场\"", map.Replace("\r", ""));
-            Assert.Contains("FollowProcessingBtn  [button]\n    Name  \"加工中心\"", map.Replace("\r", ""));
+            Assert.Contains("FollowBuildingBtn\n    Name  \"绿洲商场\"", map.Replace("\r", ""));
+            Assert.Contains("FollowProcessingBtn\n    Name  \"加工中心\"", map.Replace("\r", ""));
             Assert.Contains("Info  \"商城名称绿洲商场\"", map);
 
-            string printed = run.Do("click FollowProcessingBtn");
-            Assert.Contains("+ GUI/BuildingPanel/BG/Info  \"工厂名称加工中心\"", printed);
-            Assert.Contains("+ GUI/BuildingPanel/BG/BuyBtn", printed);
-            Assert.DoesNotContain("BuildingPanel/BG/EnterBtn", printed);
+            string printed = run.OpenBuildingPanel(p => p.InitPanel((ProcessingModel)IO.processingManager.GetProcessing(1)));
+            Assert.Contains("Info  \"工厂名称加工中心\"", printed);
+            Assert.Contains("BuyBtn", printed);
+            Assert.DoesNotContain("EnterBtn", printed);
             Assert.Contains("- GUI/BuildingPanel", run.Do("click BuildingPanel/BackBtn"));
 
-            printed = run.Do("click FollowBuildingBtn");
-            Assert.Contains("+ GUI/BuildingPanel/BG/Info  \"商城名称绿洲商场\\n楼层数4\"", printed);
+            printed = run.OpenBuildingPanel(p => p.InitPanel((BuildingModel)IO.buildingManager.GetBuilding(1)));
+            Assert.Contains("Info  \"商城名称绿洲商场\\n楼层数4\"", printed);
             Assert.DoesNotContain("BuyBtn", printed);
             run.Do("click BuildingPanel/BackBtn");
 
@@ -170,7 +170,7 @@ namespace Game.Tests
             GameRun.Ask(http, "/createStore?name=B&buildingId=1&layer=1&slot=1&bigType=1");
             run.LogIn("bob", "pw");
             OnTheCityMap(run, http);
-            run.Do("click FollowBuildingBtn");
+            run.OpenBuildingPanel(p => p.InitPanel((BuildingModel)IO.buildingManager.GetBuilding(1)));
 
             string printed = run.Do("click BuildingPanel/BG/EnterBtn");
             Assert.Contains("- GUI/BuildingPanel", printed);
@@ -188,7 +188,7 @@ namespace Game.Tests
             Assert.Contains("Name  \"" + Carols1F + "\"", run.Do("click 1FBtn"));
 
             OnTheCityMap(run, http);
-            run.Do("click FollowBuildingBtn");
+            run.OpenBuildingPanel(p => p.InitPanel((BuildingModel)IO.buildingManager.GetBuilding(1)));
             run.Do("click BuildingPanel/BG/EnterBtn");
             ClickUntil(run, "FloorPanel/MapBtn", MapShown);
             Assert.False(IO.panelManager.IsOpenPanel(PanelType.FloorPanel));

@@ -11,7 +11,7 @@ namespace Game.Tests
     /// <summary>
     /// Processing (J32–J33): dispatch a processer over the city map, order goods from a processing centre. The map's
     /// building and centre are made as MapPanel would make them out of test mode (the managers' own Create calls);
-    /// ProcessingPanel has no opener and is opened by the program's own call, IO.panelManager.OpenPanel.
+    /// ProcessingPanel and BuildingPanel have no opener and are opened by the program's own call, IO.panelManager.OpenPanel.
     /// </summary>
     public class ProcessingTests
     {
@@ -42,9 +42,9 @@ namespace Game.Tests
 
         static int Gold(HttpClient http, int st) => (int)GameRun.Ask(http, "/store?id=" + st)["User"]["Gold"];
 
-        static void SendTheProcesser(GameRun run)
+        static void SendTheProcesser(GameRun run, ProcessingModel centre)
         {
-            run.Do("click FollowProcessingBtn");
+            run.OpenBuildingPanel(p => p.InitPanel(centre));
             run.Do("click BuildingPanel/BG/SendBtn");
             Assert.Contains("店员1", run.Player.Show("ProcesserListPanel"));
             Assert.Contains("+ Processer", run.Do("click ProcesserListBtn/SendBtn"));
@@ -60,7 +60,7 @@ namespace Game.Tests
             var centre = OnTheCityMap(run, http, 2);
             Assert.NotNull(run.Player.Find("Processing/explore", true));
 
-            SendTheProcesser(run);
+            SendTheProcesser(run, centre);
             Assert.Null(run.Player.Find("Building/explore", true));
             Assert.Contains("- Processing/explore", run.Do("wait 30"));
             Assert.True(centre.data.UnLock);
@@ -74,7 +74,7 @@ namespace Game.Tests
             run.Do("click ProcesserListBtn/SendBtn");
             Assert.False((bool)GameRun.Ask(http, "/processingList")[1]["UnLock"]);
             run.Do("wait 30");
-            run.Do("click FollowProcessingBtn");
+            run.OpenBuildingPanel(p => p.InitPanel(centre));
             run.Do("click BuildingPanel/BG/SendBtn");
             run.Do("click ProcesserListBtn/SendBtn");
             Assert.Contains("- Processing/explore", run.Do("wait 30"));
@@ -86,9 +86,9 @@ namespace Game.Tests
             using var run = new GameRun();
             Store(run, out var http);
             run.LogIn("bob", "pw");
-            OnTheCityMap(run, http, 1);
+            var centre = OnTheCityMap(run, http, 1);
 
-            SendTheProcesser(run);
+            SendTheProcesser(run, centre);
             run.Do("wait 30");
             var processer = IO.playercharacterManager.processercharacters.Values.Single();
             Assert.True(processer.barrive);
@@ -106,8 +106,8 @@ namespace Game.Tests
             using var run = new GameRun();
             int st = Store(run, out var http);
             run.LogIn("bob", "pw");
-            OnTheCityMap(run, http, 1);
-            run.Do("click FollowProcessingBtn");
+            var centre = OnTheCityMap(run, http, 1);
+            run.OpenBuildingPanel(p => p.InitPanel(centre));
             run.Do("click BuildingPanel/BG/BuyBtn");
             run.Do("click ProcessingStoreListBtn/Button");
             run.Do("click ProcessingGoodsBtn[1]/AddBtn");

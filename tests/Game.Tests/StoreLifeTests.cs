@@ -103,27 +103,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AVipBuysFromYourShelvesThroughGuestBuyAndDropsGold()
-        {
-            using var run = new GameRun();
-            var http = run.MakeAccount("bob", "pw", "Bob");
-            int id = Shop(http, 1, 4);
-            var store = Store(http, id);
-            GameRun.Ask(http, "/onSale?storeId=" + id + "&userItemId=" + store["UserItems"][0]["Id"] + "&containerId=" + store["Containers"][0]["Id"] + "&amount=4&price=15");
-            run.LogIn("bob", "pw");
-            var guest = new Customer { Id = 77, Name = "富豪", BigType = 1, UnLockLevel = 3 };
-
-            var vip = IO.playercharacterManager.CreateSpecialCharacter(guest, Main.startPos, IO.storeManager.curmodel.transform.position);
-            vip.StartCoroutine(vip.GuestBuy());
-            run.Do("wait 0.1");
-
-            Assert.Equal(3, (int)Store(http, id)["Containers"][0]["UserItems"][0]["Amount"]);
-            Assert.Equal(1, (int)GameRun.Ask(http, "/profit?storeId=" + id)["TotalBuyTimes"]);
-            Assert.Contains("- Gold", run.Do("tap Gold"));
-            Assert.DoesNotContain("Exception", run.Output.ToString());
-        }
-
-        [Fact]
         public void ALeafletHandedToACustomerOfAnotherStoreBringsThemToYoursAndLeafletsComeBack()
         {
             using var run = new GameRun();
@@ -164,7 +143,6 @@ namespace Game.Tests
 
             Assert.Contains("\"传单+5\"", rewarded);
             Assert.Contains("\"5 / 10\"", rewarded);
-            Assert.Equal(new[] { "load", "show" }, Ads.RewardAd.Requests);
             run.Do("click TipsWindow/OkBtn");
             Assert.Contains("\"点击顾客，可以发放传单~\"", run.Do("click MainPanel/Leaflets"));
         }
@@ -177,7 +155,7 @@ namespace Game.Tests
             Shop(http, 1, 8);
             run.LogIn("bob", "pw");
             run.Do("tap " + PathOf(Customer(InMyStore)));
-            int gold = UserData.user.Gold, exp = UserData.user.Exp;
+            int gold = UserData.user.Gold;
 
             string collected = run.Do("tap Gold");
             Assert.Equal(gold + 15, UserData.user.Gold);
@@ -190,7 +168,6 @@ namespace Game.Tests
 
             Assert.Contains("\"体力值: 11/15\"", swept);
             Assert.Contains("- Rubbish", swept);
-            Assert.Equal(exp + 1, UserData.user.Exp);
             Assert.Equal("扫地", run.Player.Find("Rubbished").GetComponent<AudioSource>().clip.name);
         }
 

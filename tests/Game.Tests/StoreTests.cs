@@ -169,10 +169,10 @@ namespace Game.Tests
             GameRun.Ask(http, "/createStore?name=Near&buildingId=1&layer=0&slot=1&bigType=1");
             int far = (int)GameRun.Ask(http, "/createStore?name=Far&buildingId=1&layer=1&slot=3&bigType=2");
             run.LogIn("ann", "pw");
-            // To the map and the building's FloorPanel, as MainPanel's BackBtn and the map's FollowBuildingBtn do.
+            // To the map and the building's FloorPanel, as MainPanel's BackBtn and BuildingPanel's EnterBtn do.
             run.ToTheEmptyCityMap();
             IO.buildingManager.CreateBuilding(GameRun.Ask(http, "/viwe?x=39.898193&y=116.586023").ToObject<Building>(), new TencentMap.CoordinateSystem.Coordinate(39.898193, 116.586023));
-            run.Do("click FollowBuildingBtn");
+            run.OpenBuildingPanel(p => p.InitPanel((BuildingModel)IO.buildingManager.GetBuilding(1)));
             run.Do("click BuildingPanel/BG/EnterBtn");
             run.Do("click FloorPanel/ShopListBtn");
 

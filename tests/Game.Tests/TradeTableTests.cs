@@ -32,13 +32,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// What nothing in the game does, made by the program's own calls: the store's trade table (from /store) put in the
-        /// world at the store by TradeTableManager.CreateTradeTable, and TradeTablePanel opened on that table.
+        /// What nothing in the game does, made by the program's own call: TradeTablePanel opened on the store's trade table
+        /// as /store answers it.
         /// </summary>
-        static void OpenTable(GameRun run, HttpClient http, int id, int slot)
+        static void OpenTable(GameRun run, HttpClient http, int id)
         {
-            var model = IO.tradetableManager.CreateTradeTable(Store(http, id)["TradeTables"][0].ToObject<TradeTable>(), IO.storeManager.GetStore(slot).transform.position);
-            IO.panelManager.OpenPanel(PanelType.TradeTablePanel).container.GetComponent<TradeTablePanel>().InitPanel(model.data);
+            IO.panelManager.OpenPanel(PanelType.TradeTablePanel).container.GetComponent<TradeTablePanel>().InitPanel(Store(http, id)["TradeTables"][0].ToObject<TradeTable>());
             run.Do("wait 0.1");
         }
 
@@ -76,7 +75,7 @@ namespace Game.Tests
             var http = run.MakeAccount("bob", "pw", "Bob");
             int id = Shop(http, 1, 6);
             run.LogIn("bob", "pw");
-            OpenTable(run, http, id, 1);
+            OpenTable(run, http, id);
             Assert.Contains("\"进价: 10元\\n剩余: 6件\"", run.Player.Show(Stock));
 
             run.Do("click " + Stock + "/Btn");
@@ -109,7 +108,7 @@ namespace Game.Tests
             int id = Shop(http, 1, 4);
             List(http, id, 1, 15);
             run.LogIn("bob", "pw");
-            OpenTable(run, http, id, 1);
+            OpenTable(run, http, id);
 
             run.Do("click " + Stock + "/Btn");
             for (int i = 0; i < 5; i++) run.Do("click AmountAddBtn");
@@ -133,7 +132,7 @@ namespace Game.Tests
             int bobStore = Shop(bob, 1, 0);
             run.LogIn("bob", "pw");
             int annGold = (int)Store(ann, annStore)["User"]["Gold"], bobGold = (int)Store(bob, bobStore)["User"]["Gold"];
-            OpenTable(run, ann, annStore, 3);
+            OpenTable(run, ann, annStore);
 
             run.Do("click " + Listed + "/BuyBtn");
             run.Do("wait 4");
@@ -159,7 +158,7 @@ namespace Game.Tests
             var bob = run.MakeAccount("bob", "pw", "Bob");
             int bobStore = Shop(bob, 1, 2);
             run.LogIn("bob", "pw");
-            OpenTable(run, ann, annStore, 3);
+            OpenTable(run, ann, annStore);
             var listed = Store(ann, annStore)["TradeTables"][0]["UserItems"][0];
             GameRun.Ask(ann, "/outTradeTable?storeId=" + annStore + "&userItemId=" + listed["Id"] + "&amount=1");
             run.Do("click " + Listed + "/BuyBtn");
@@ -190,7 +189,7 @@ namespace Game.Tests
             int bobGold = UserData.user.Gold;
             var annModel = IO.storeManager.GetStore(3).data;
 
-            IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers[0]);
+            IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers.First());
             run.Do("wait 0.1");
             Assert.True(IO.panelManager.IsOpenPanel(PanelType.StoreCharacterBagPanel));
             run.Do("click StoreCharacterBagTitleBtn[2]");
@@ -212,7 +211,7 @@ namespace Game.Tests
             Assert.Equal(3, (int)delivery["DeliveryItems"][0]["Amount"]);
             Assert.Contains("\"" + (bobGold - 2 * 54) + "\"", run.Player.Show("MainPanel/UP/Gold"));
 
-            IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers[0]);
+            IO.panelManager.OpenPanel(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>().InitPanel(annModel, annModel.Containers.First());
             run.Do("wait 0.1");
             run.Do("click StoreShelfItemPanel/BG/BuyBtn");
             Assert.True(IO.panelManager.IsOpenPanel(PanelType.StoreShelfItemPanel));

@@ -16,7 +16,6 @@ public partial class FollowBuildingBtn : MonoBehaviour
     {
         nametext = Hotfix.GameUtil.GetChildComponent<Text>(gameObject, "Name");
         followimage = Hotfix.GameUtil.GetComponent<Image>(gameObject);
-        Hotfix.GameUtil.GetComponent<Button>(gameObject).onClick.AddListener(() => Hotfix.GameUtil.GetComponent<BuildingPanel>(Hotfix.IO.panelManager.OpenPanel(PanelType.BuildingPanel).container).InitPanel(buildingmodel));
     }
 
     public void InitBtn(BuildingModel buildingmodel)

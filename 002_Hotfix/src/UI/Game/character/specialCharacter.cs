@@ -116,7 +116,6 @@ public class SpecialCharacter : CharacterBase
             mainPanel.InitRefresh();
             GameObject go = IO.assetManager.LoadGameObject("Gold", true, true, AssetType.Prefab);
             go.transform.localPosition = transform.position;
-            go.AddComponent<Gold>();
 
         }
         else

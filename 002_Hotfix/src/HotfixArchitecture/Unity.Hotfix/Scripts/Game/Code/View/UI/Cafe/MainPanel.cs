@@ -467,7 +467,6 @@ public partial class MainPanel : MonoBehaviour
                                 actionValue -= 3;
                                 actionSlider.value = ((float)actionValue / actionMaxValue) * 100;
                                 actionSliderText.text = "体力值: " + actionValue + "/" + actionMaxValue;
-                                UserData.user.Exp += 1;
                                 
                             }
                             if (item.tag == "Customer")
