@@ -19,7 +19,7 @@ namespace Model
 
         /// <summary>
         /// 读取一个店铺（连同店主、货架和货架上的商品、店长、迎宾）到 UserData.store，货架按 Id 放进 UserData.containers；
-        /// 自己的店铺另把仓库按 UserItem.Id 放进 UserData.userItemDict、店员按 CharacterType 放进 UserData.userCharacterDict
+        /// 自己的店铺（不是已在手里的那个时）另把仓库按 UserItem.Id 放进 UserData.userItemDict、店员按 CharacterType 放进 UserData.userCharacterDict
         /// </summary>
         public static IEnumerator GetStoreById<T>(T owner, int storeId)
         {
@@ -36,6 +36,8 @@ namespace Model
                 Debug.Log(result.info);
                 yield break;
             }
+            // 已在手里的店铺，本地的仓库和店员比服务器的新：售出要等定时同步才告诉服务器
+            bool held = UserData.store != null && UserData.store.Id == storeId;
             UserData.store = JsonConvert.DeserializeObject<Store>(result.info.ToString());
             UserData.containers.Clear();
             if (UserData.store.Containers != null)
@@ -45,7 +47,7 @@ namespace Model
                     UserData.containers[container.Id] = container;
                 }
             }
-            if (UserData.user != null && UserData.store.User != null && UserData.store.User.Id == UserData.user.Id)
+            if (!held && UserData.user != null && UserData.store.User != null && UserData.store.User.Id == UserData.user.Id)
             {
                 // 自己的店铺：回复里另带店铺的仓库（UserItems）和店员（UserCharacters）
                 JObject info = JObject.Parse(result.info.ToString());

@@ -47,14 +47,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A child by name or slash path; on a blank prefab the missing child is made.</summary>
+        /// <summary>
+        /// A child by name or slash path; on a blank prefab the missing child is made. A copy's Unity name, "X(Clone)", finds
+        /// the running copy of prefab X (the asset manager names it X) and is never made.
+        /// </summary>
         public Transform Find(string path)
         {
             Transform t = this;
             foreach (var part in path.Split('/'))
             {
-                var next = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
-                if (next == null && t.gameObject.placeholder)
+                var next = t.children.FirstOrDefault(c => (c.name == part || c.name + "(Clone)" == part) && !c.destroyed);
+                if (next == null && t.gameObject.placeholder && !part.EndsWith("(Clone)"))
                 {
                     var go = new GameObject(part) { placeholder = true };
                     go.transform.SetParent(t, false);

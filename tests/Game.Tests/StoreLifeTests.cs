@@ -57,8 +57,12 @@ namespace Game.Tests
             var golds = EngineLoop.Roots.Where(r => r && r.name == "Gold").Select(r => r.GetComponent<Gold>()).ToList();
             Assert.True(golds.Count >= 2);
             Assert.All(golds, g => Assert.Equal(15, g.gold));
+            int left = UserData.userItemDict.Values.Single().Amount;
             run.Do("click 2FBtn");   // Carl's store stands at the slot of Bob's
             Assert.DoesNotContain("\"来了一位顾客想买东西\"", run.Do("wait 20"));
+            run.Do("click 1FBtn");
+            run.Do("wait 20");
+            Assert.True(UserData.userItemDict.Values.Single().Amount < left);
         }
 
         [Fact]
@@ -80,6 +84,7 @@ namespace Game.Tests
             Assert.Equal(7, UserData.guideId);
             Assert.Equal(7, UserData.userItemDict.Values.Single().Amount);
             Assert.True(customer.isBuy);
+            Assert.DoesNotContain(customer, Main.customerList);
             Assert.Equal(15, EngineLoop.Roots.Single(r => r && r.name == "Gold").GetComponent<Gold>().gold);
             Until(() => customer.follow.endHappy.gameObject.activeInHierarchy, 5);
         }
@@ -88,7 +93,10 @@ namespace Game.Tests
         public void WithoutStockACustomerCannotBeServedAndLeavesAngry()
         {
             using var run = new GameRun();
-            Shop(run.MakeAccount("bob", "pw", "Bob"), 1, 0);
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 0);
+            GameRun.Ask(http, "/unlockCharacter?storeId=" + id + "&characterType=0");
+            GameRun.Ask(http, "/useCharacter?storeId=" + id + "&index=0&level=1");
             run.LogIn("bob", "pw");
             var customer = Customer(InMyStore);
 
@@ -100,6 +108,7 @@ namespace Game.Tests
             Until(() => customer.isEnd, 20);
             Assert.True(customer.follow.endAngry.gameObject.activeInHierarchy);
             Assert.Contains("\"顾客很生气\"", run.Player.Show("MainPanel/Report"));
+            Assert.DoesNotContain("\"顾客很开心\"", run.Player.Show("MainPanel/Report"));
         }
 
         [Fact]
@@ -115,6 +124,7 @@ namespace Game.Tests
 
             Assert.Contains("\"9 / 10\"", tapped);
             Assert.Contains("\"发了一张传单出去\"", tapped);
+            Assert.Contains("+ GUI/MainPanel/Report/ReportText  \"发了一张传单出去\"", tapped);
             Assert.Contains("+ leaflet", tapped);
             Assert.Contains("\"这个还挺好的，我去啦\"", tapped);
             Assert.Equal(1, customer.reportData.SlotIndex);
@@ -181,11 +191,14 @@ namespace Game.Tests
             Assert.Contains("\"体力值: 14/15\"", run.Do("tap " + PathOf(Customer(InMyStore))));
             Assert.Contains("\"体力值: 15/15\"", run.Do("wait 8.2"));
             Assert.Contains("\"体力值: 14/15\"", run.Do("tap " + PathOf(Customer(InMyStore))));
+            run.Do("wait 4");
 
             Assert.Contains("\"是否使用5个钻石恢复体力？\"", run.Do("click ActionSlider/ActionBtn"));
             string refilled = run.Do("click TipsWindow/OkBtn");
             Assert.Contains("\"体力值: 15/15\"", refilled);
             Assert.Contains("Money/Money  \"5\"", refilled);
+            run.Do("wait 8");
+            Assert.Contains("\"当前体力值满了~\"", run.Do("click ActionSlider/ActionBtn"));
             Assert.Contains("\"是否看广告拿10钻石\"", run.Do("click UP/Money/MoneyBtn"));
             string rewarded = run.Do("click TipsWindow/OkBtn") + run.Do("wait 0.2");
             Assert.Contains("\"钻石+10\"", rewarded);
@@ -220,6 +233,8 @@ namespace Game.Tests
             run.Do("tap " + PathOf(Customer(InMyStore)));
             run.Do("tap Gold");
             run.Do("tap " + PathOf(Customer(c => !c.isEnterStore && !c.isFlyer)));
+            run.Do("click 2FBtn");
+            run.Do("click 1FBtn");
 
             run.Do("wait 3");
 

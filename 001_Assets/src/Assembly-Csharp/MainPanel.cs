@@ -122,6 +122,7 @@ public partial class MainPanel:MonoBehaviour
                 actionSliderTimer.gameObject.SetActive(false);
                 actionSliderTimerBg.gameObject.SetActive(false);
                 actionSliderTimerText.gameObject.SetActive(false);
+                if (actionValue < actionMaxValue)
                 actionValue += 1;
                 actionSlider.value = ((float)actionValue / (float)actionMaxValue) * 100;
                 actionSliderText.text = "体力值: " + actionValue + "/" + actionMaxValue;
@@ -379,6 +380,7 @@ public partial class MainPanel:MonoBehaviour
     /// <returns></returns>
     public IEnumerator GetStoresByBuilding(int buildingId, int layer)
     {
+        customerList.Clear();
         int index = 0;
         while (index < this.storePosList.Count)
         {

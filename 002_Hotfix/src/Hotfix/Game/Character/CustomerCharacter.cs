@@ -189,6 +189,7 @@ public class CustomerCharacter : CharacterBase
         if (isMyStore)
         {
             isBuy = true;
+            panel.customerList.Remove(this);
             curstep = maxstep - 1;
             waitTimer = waitTime;
             nodes.Clear();

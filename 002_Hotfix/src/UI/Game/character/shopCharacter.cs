@@ -128,7 +128,6 @@ public class ShopEmployeeCharacter : CharacterBase
         isEx = false;
         target.nodes.Clear();
         target.curstep = target.maxstep-1;
-        target.isBuy = true;
         target.waitTimer = target.waitTime;
         target.isWait = false;
         target = null;
