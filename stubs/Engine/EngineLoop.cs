@@ -63,6 +63,7 @@ namespace UnityEngine
                 if (c.done || c.stopped || !c.owner) { coroutines.Remove(c); continue; }
                 if (c.yieldFrame < frame && Ready(c)) Advance(c);
             }
+            Flush();   // as in Unity, what this frame destroyed is gone before the physics step sends triggers
             EndOfFrame?.Invoke();
             Flush();
             if (sceneToLoad is int scene)

@@ -58,8 +58,8 @@ namespace Game.Tests
             Assert.True(golds.Count >= 2);
             Assert.All(golds, g => Assert.Equal(15, g.gold));
             int left = UserData.userItemDict.Values.Single().Amount;
-            run.Do("click 2FBtn");   // Carl's store stands at the slot of Bob's
-            Assert.DoesNotContain("\"来了一位顾客想买东西\"", run.Do("wait 20"));
+            string away = run.Do("click 2FBtn") + run.Do("wait 20");   // Carl's store stands at the slot of Bob's
+            Assert.DoesNotContain("\"来了一位顾客想买东西\"", away);
             run.Do("click 1FBtn");
             run.Do("wait 20");
             Assert.True(UserData.userItemDict.Values.Single().Amount < left);
