@@ -121,7 +121,7 @@ public class StoreShelfItemBtn : MonoBehaviour
 				{
 					var id = int.Parse(result.info.ToString());
 					if(UserData.userItemDict.ContainsKey(id)) UserData.userItemDict[id].Amount += data.Amount;
-					else UserData.userItemDict.Add(id, new UserItem(id, new Item(data.Item.Id, data.Item.Name, data.Item.BigType, data.Item.MainType, data.Item.Price, data.Item.Img, data.Item.Des), data.Amount, data.Price));
+					else UserData.userItemDict.Add(id, new UserItem(id, data.Item, data.Amount, data.Price));
 				}
 				UserData.user.Gold -= data.Price * data.Amount;
 				IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
