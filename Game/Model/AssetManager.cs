@@ -8,11 +8,11 @@ namespace Model
     public class AssetManager : MonoBehaviour
     {
         /// <summary>
-        /// 加载预制体，实例化到 parent 下，物体名与预制体同名
+        /// 加载预制体，实例化到 parent 下（worldPositionStays：保持预制体的世界位置），物体名与预制体同名
         /// </summary>
         public GameObject LoadGameObject(string name, bool cache, Transform parent, bool worldPositionStays = false, params AssetType[] types)
         {
-            GameObject go = Object.Instantiate(Resources.Load<GameObject>(Folder(types) + name), parent);
+            GameObject go = Object.Instantiate(Resources.Load<GameObject>(Folder(types) + name), parent, worldPositionStays);
             go.name = name;
             return go;
         }

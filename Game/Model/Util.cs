@@ -23,7 +23,7 @@ namespace Model
         /// </summary>
         public static IEnumerator GetStoreById<T>(T owner, int storeId)
         {
-            UnityWebRequest webrequest = UnityWebRequest.Get(game + "/store?id=" + storeId);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(game + "/store?id=" + storeId);
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

@@ -307,19 +307,21 @@ namespace UnityEngine
             Walk(true).Where(e => name.Contains('/') ? e.path == name || e.path.EndsWith("/" + name) : e.go.name == name)
                 .Select(e => e.go).FirstOrDefault();
 
-        internal static T Clone<T>(T original, Transform parent) where T : Object
+        internal static T Clone<T>(T original, Transform parent, bool worldSpace) where T : Object
         {
-            if (original is GameObject go) return (T)(Object)CloneObject(go, parent);
+            if (original is GameObject go) return (T)(Object)CloneObject(go, parent, worldSpace);
             var c = (Component)(Object)original;
-            return (T)(Object)CloneObject(c.gameObject, parent).GetComponent(c.GetType());
+            return (T)(Object)CloneObject(c.gameObject, parent, worldSpace).GetComponent(c.GetType());
         }
 
-        static GameObject CloneObject(GameObject src, Transform parent)
+        /// <summary>A copy under parent, at the original's place relative to the parent or (worldSpace) in the world.</summary>
+        static GameObject CloneObject(GameObject src, Transform parent, bool worldSpace = false)
         {
             var go = new GameObject(src.name) { placeholder = src.placeholder, tag = src.tag, layer = src.layer };
             go.SetActive(false);
             go.transform.SetParent(parent, false);
             go.transform.localPosition = src.transform.localPosition;
+            if (worldSpace) go.transform.position = src.transform.position;
             go.transform.localScale = src.transform.localScale;
             foreach (var c in src.components.Where(c => !(c is Transform)))
             {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Networking: real HTTP with one shared cookie container; the EngineLoop waits for
-// the answer at the end of the frame, so game time never depends on the network.
+// the answer at the end of the frame, so game time never depends on the network. A disposed request's answer is gone.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -17,7 +17,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static HttpClient client = NewClient();
 
@@ -71,11 +71,20 @@ namespace UnityEngine.Networking
             }
             op.isDone = true;
         }
+
+        public void Dispose() => downloadHandler.disposed = true;
     }
 
     public class DownloadHandler
     {
-        public string text { get; internal set; }
+        string answer;
+        internal bool disposed;
+
+        public string text
+        {
+            get => disposed ? throw new ObjectDisposedException(nameof(DownloadHandler)) : answer;
+            internal set => answer = value;
+        }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }

@@ -12,7 +12,8 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) => EngineLoop.KeepOnLoad(target);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => EngineLoop.Clone(original, parent);
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
+            EngineLoop.Clone(original, parent, instantiateInWorldSpace);
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 

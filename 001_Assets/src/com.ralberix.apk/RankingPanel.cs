@@ -31,7 +31,7 @@ public partial class RankingPanel : MonoBehaviour
     public IEnumerator Rank()
     {
         string url = System.Uri.EscapeUriString(Model.Util.game + "/rank");
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)

@@ -59,7 +59,7 @@ public class StoreCharacterBagPanel : MonoBehaviour
         "buildingId=" + buildingId + "&" +
 		"storeId=" + (myStore ? UserData.store.Id : -1);
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -56,7 +56,7 @@ public class StoreLevelUPPanel : MonoBehaviour
         var url = Util.game + "/storeLevelUp" + "?" +
           "storeId=" + UserData.store.Id;
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

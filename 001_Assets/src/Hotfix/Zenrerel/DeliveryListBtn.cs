@@ -54,7 +54,7 @@ public class DeliveryListBtn : MonoBehaviour
     public IEnumerator Dispatch(int id)
     {
         string url = Uri.EscapeUriString(Util.game + "/dispatch2?id=" + id + "&deliveryId=" + data.Id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

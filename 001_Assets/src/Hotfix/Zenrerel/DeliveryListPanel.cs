@@ -44,7 +44,7 @@ public class DeliveryListPanel : MonoBehaviour
     public IEnumerator GoHome()
     {
         string url = Uri.EscapeUriString(Util.game + "/goHome?ucid=" + userCharacter.Id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {
@@ -79,7 +79,7 @@ public class DeliveryListPanel : MonoBehaviour
     public IEnumerator DeliveryList()
     {
         string url = Uri.EscapeUriString(Util.game + "/deliveryList?userId=" + UserData.user.Id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

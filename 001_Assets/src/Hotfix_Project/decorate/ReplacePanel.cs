@@ -54,7 +54,7 @@ public class ReplacePanel : MonoBehaviour {
         string path = Util.game + "/useShelf?storeId=" + UserData.store.Id + 
                         "&index=" + type + "&level=" + level;
         path = System.Uri.EscapeUriString(path);
-        UnityWebRequest webrequest = UnityWebRequest.Get(path);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(path);
         yield return webrequest.SendWebRequest();
 
         if (webrequest.isNetworkError || webrequest.isHttpError){

@@ -140,7 +140,7 @@ namespace Hotfix
         public IEnumerator UseShelf()
         {
             string url = System.Uri.EscapeUriString(Util.game + "/useShelf?storeId=" + UserData.store.Id + "&index=" + type + "&level=" + level);
-            UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);//把url添加到UnityWebRequest控件
+            using UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);//把url添加到UnityWebRequest控件
             yield return webrequest.SendWebRequest();//发送url请求
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

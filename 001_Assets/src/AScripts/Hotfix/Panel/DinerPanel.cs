@@ -74,7 +74,7 @@ public class TradeTableItemBtn : MonoBehaviour
     {
         var panel = Hotfix.GameUtil.GetComponent<TradeTablePanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.TradeTablePanel)).container);
         var url = Uri.EscapeUriString(Util.game + "/outTradeTable?userItemId=" + data.Id + "&tradeTableId=" + panel.data.Id + "&amount=" + data.Amount+"&storeId="+UserData.store.Id);
-        var webrequest = UnityWebRequest.Get(url);
+        using var webrequest = UnityWebRequest.Get(url);
         
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)

@@ -110,7 +110,7 @@ namespace Hotfix
             ShelfPanel panel = GameUtil.GetComponent<ShelfPanel>(IO.panelManager.GetPanelInfo(PanelType.ShelfPanel).container);
             string url = Util.game + "/onSale?userItemId="+data.Id+"&containerId="+panel.data.Id+"&amount="+(int)amountslider.value+ "&price=" + (int)priceslider.value+"&storeId="+UserData.store.Id;
             url = System.Uri.EscapeUriString(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

@@ -46,7 +46,7 @@ public partial class ProcesserCharacter : CharacterBase
         if(userdata.SubType==CharacterSubType.queen)
         {
         	string url = Uri.EscapeUriString(Model.Util.game + "/arrive" + "?id=" + userdata.Id);
-	        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+	        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 	        yield return webrequest.SendWebRequest();
 	        if(webrequest.isNetworkError||webrequest.isHttpError)
 	        {
@@ -80,7 +80,7 @@ public partial class ProcesserCharacter : CharacterBase
         else
         {
 	        string url = Uri.EscapeUriString(Model.Util.game + "/arrive2" + "?id=" + userdata.Id);
-	        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+	        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 	        yield return webrequest.SendWebRequest();
 	        if(webrequest.isNetworkError||webrequest.isHttpError)
 	        {

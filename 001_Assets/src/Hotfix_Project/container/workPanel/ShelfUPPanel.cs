@@ -64,7 +64,7 @@ public class ShelfUPPanel : MonoBehaviour
     {
     	string path = Util.game + "/containerLevelUp?containerId=" + containerId + "&storeId=" + UserData.store.Id;
         path = System.Uri.EscapeUriString(path);
-        UnityWebRequest webrequest = UnityWebRequest.Get(path);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(path);
         yield return webrequest.SendWebRequest();
 
         if (webrequest.isNetworkError || webrequest.isHttpError){

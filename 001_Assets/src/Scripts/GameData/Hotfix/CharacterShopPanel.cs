@@ -101,7 +101,7 @@ namespace Hotfix
         public IEnumerator GetShopItem(int type)
         {
             string url = System.Uri.EscapeUriString(Util.game + "/characterShop?characterType=" + type + "&storeId=" + UserData.store.Id);
-            UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);
+            using UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

@@ -112,7 +112,7 @@ namespace Hotfix
         public IEnumerator CreateStore()
         {
             string url = System.Uri.EscapeUriString(Util.game + "/createStore?name=" + this.name + "&buildingId=" + this.buildingId + "&layer=" + this.layer + "&slot=" + this.slot + "&bigType=" + this.bigType);
-            UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);//把url添加到UnityWebRequest控件
+            using UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);//把url添加到UnityWebRequest控件
             yield return webrequest.SendWebRequest();//发送url请求
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

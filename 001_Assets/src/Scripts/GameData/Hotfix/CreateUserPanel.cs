@@ -97,7 +97,7 @@ namespace Hotfix
         public IEnumerator SetNick()
         {
             string url = System.Uri.EscapeUriString(Util.game + "/setNick?nick=" + nameinput.text + "&gender=" + false.ToString());
-            UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);//把url添加到UnityWebRequest控件
+            using UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);//把url添加到UnityWebRequest控件
             yield return webrequest.SendWebRequest();//发送url请求
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

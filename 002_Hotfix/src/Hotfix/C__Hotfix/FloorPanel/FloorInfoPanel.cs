@@ -99,7 +99,7 @@ public class FloorInfoPanel : MonoBehaviour
     public IEnumerator GetStoresByBuilding(int buildingId, int layer)
     {
         string url = Uri.EscapeUriString(Util.game + "/storesByBuilding?buildingId=" + buildingId + "&layer=" + layer);
-        UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);
+        using UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {
@@ -172,7 +172,7 @@ public class FloorInfoPanel : MonoBehaviour
     public IEnumerator CreateStore(string name, int buildingId, int layer, int slot)
     {
         string url = Util.game + "/createStore?name=" + Uri.EscapeDataString(name ?? "") + "&buildingId=" + buildingId + "&layer=" + layer + "&slot=" + slot;
-        UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);
+        using UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -102,7 +102,7 @@ using UnityEngine.UI;
         {
             string url = Util.game + "/characterShop?characterType=" + type + "&storeId=" + UserData.store.Id;
             url = Uri.EscapeUriString(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)
@@ -137,7 +137,7 @@ using UnityEngine.UI;
         {
             string url = Util.game + "/refreshCharacterShop?storeId=" + UserData.store.Id;
             url = Uri.EscapeUriString(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)

@@ -93,7 +93,7 @@ using UnityEngine.UI;
         {
             string url = Util.game + "/setNick?nick=" + nameinput.text + "&gender=" + false.ToString();
             url = Uri.EscapeUriString(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
             yield return webrequest.SendWebRequest();
 

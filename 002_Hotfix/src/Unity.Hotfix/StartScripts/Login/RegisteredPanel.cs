@@ -56,7 +56,7 @@ public partial class RegisteredPanel : MonoBehaviour
         form.AddField("password", password);
         form.AddField("password2", password2);
         string url = Uri.EscapeUriString(Util.game + "/register");
-        UnityWebRequest webrequest = UnityWebRequest.Post(url, form);
+        using UnityWebRequest webrequest = UnityWebRequest.Post(url, form);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

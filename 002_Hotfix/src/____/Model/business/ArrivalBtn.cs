@@ -62,7 +62,7 @@ public class ArrivalTimeBtn : MonoBehaviour
     {
         string url = Model.Util.game + "/getDelivery?deliveryId=" + data.Id + "&storeId=" + data.StoreId + "&userId=" + UserData.user.Id;
         url = System.Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

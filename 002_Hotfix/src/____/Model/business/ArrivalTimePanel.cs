@@ -47,7 +47,7 @@ public class ArrivalTimePanel : MonoBehaviour
     {
         string url = Model.Util.game + "/deliveryList?userId=" + UserData.user.Id;
         url = System.Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -30,7 +30,7 @@ public partial class UnLockItemPanel : MonoBehaviour
         var url = System.Uri.EscapeUriString(Util.game + "/unlockItem?storeId=" + UserData.store.Id + "&unlockIndex="
             + type + "&bigType=" + UserData.store.BigType);
 
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
         yield return webrequest.SendWebRequest();
 

@@ -29,7 +29,7 @@ public partial class UnLockPanel : MonoBehaviour
         var url = System.Uri.EscapeUriString(Util.game + "/unlockShelf?storeId=" + UserData.store.Id + "&unlockIndex="
             + type + "&bigType=" + UserData.store.BigType);
 
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
         yield return webrequest.SendWebRequest();
 
@@ -66,7 +66,7 @@ public partial class UnLockPanel : MonoBehaviour
         var url = System.Uri.EscapeUriString(Util.game + "/useShelf?storeId=" + UserData.store.Id + "&index="
             + type + "&level=" + level + "&bigType=" + UserData.store.BigType);
 
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
         yield return webrequest.SendWebRequest();
 

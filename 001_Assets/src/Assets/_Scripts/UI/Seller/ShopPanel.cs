@@ -185,7 +185,7 @@ public class ShopPanel : MonoBehaviour
     public IEnumerator GetShopItem(int type)
     {
         string url = System.Uri.EscapeUriString(Model.Util.game + "/shop?itemType=" + type + "&storeId=" + UserData.store.Id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
 
         if (webrequest.isNetworkError || webrequest.isHttpError)
@@ -220,7 +220,7 @@ public class ShopPanel : MonoBehaviour
     public IEnumerator RefreshShop()
     {
         string url = System.Uri.EscapeUriString(Model.Util.game + "/refreshShop?storeId=" + UserData.store.Id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
 
         if (webrequest.isNetworkError || webrequest.isHttpError)

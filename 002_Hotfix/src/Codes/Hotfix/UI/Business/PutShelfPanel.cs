@@ -121,7 +121,7 @@ public class PutShelfPanel : MonoBehaviour
     {
         ShelfPanel panel = GameUtil.GetComponent<ShelfPanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.ShelfPanel).container);
         string url = Uri.EscapeUriString(Util.game + "/onSale?userItemId=" + data.Id + "&containerId=" + panel.data.Id + "&amount=" + (int)amountslider.value + "&price=" + (int)priceslider.value + "&storeId=" + UserData.store.Id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -121,7 +121,7 @@ public class PutTradeTablePanel : MonoBehaviour
     {
         TradeTablePanel panel = GameUtil.GetComponent<TradeTablePanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.TradeTablePanel).container);
         string url = Uri.EscapeUriString(Util.game + "/onTradeTable?userItemId=" + data.Id + "&tradeTableId=" + panel.data.Id + "&amount=" + (int)amountslider.value + "&price=" + (int)priceslider.value + "&storeId=" + UserData.store.Id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

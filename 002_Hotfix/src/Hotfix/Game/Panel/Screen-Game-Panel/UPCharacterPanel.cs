@@ -64,7 +64,7 @@ namespace Hotfix
             string url = Util.game + "/useCharacter?storeId=" + UserData.store.Id +
                          "&index=" + type + "&level=" + level;
             url = Uri.EscapeUriString(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

@@ -46,7 +46,7 @@ namespace Hotfix
             string url = Util.game + "/storeLevelUp?" +
                          "storeId=" + UserData.store.Id;
             url = Uri.EscapeUriString(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
 
             if (webrequest.isNetworkError || webrequest.isHttpError)

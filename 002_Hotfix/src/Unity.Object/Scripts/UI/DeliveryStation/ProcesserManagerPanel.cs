@@ -46,7 +46,7 @@ public class ProcessingPanel : MonoBehaviour
         //Uri.EscapeUriString方法 不会转义保留字符，因此当Uri需要指明保留字符和非法字符时，要使用开一个Uri重载
         string url = Uri.EscapeUriString(Util.game + "/processingList?x=39.898193&y=116.586023&range="+18);
 
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

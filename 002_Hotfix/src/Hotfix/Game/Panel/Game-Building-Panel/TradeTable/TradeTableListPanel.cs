@@ -40,7 +40,7 @@ namespace Hotfix
         {
             string url = Util.game + "/tradeTableList";
             url = Uri.EscapeUriString(url);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
 
             if (webrequest.isNetworkError || webrequest.isHttpError)

@@ -59,7 +59,7 @@ namespace Hotfix
         {
             var panel =GameUtil.GetComponent<ShelfPanel>(IO.panelManager.GetPanelInfo(PanelType.ShelfPanel).container);
             string url = Uri.EscapeUriString(Model.Util.game + "/outSale?userItemId=" + data.Id + "&containerId=" + panel.data.Id+"&amount="+data.Amount+"&storeId="+UserData.store.Id);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
             if(webrequest.isNetworkError||webrequest.isHttpError)
             {

@@ -56,7 +56,7 @@ namespace Hotfix
         public IEnumerator ContainerLevelUp(int containerId)
         {
             string url = Uri.EscapeUriString(Model.Util.game+"/containerLevelUp?containerId="+containerId+"&storeId="+UserData.store.Id);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
             if(webrequest.isNetworkError||webrequest.isHttpError)
             {

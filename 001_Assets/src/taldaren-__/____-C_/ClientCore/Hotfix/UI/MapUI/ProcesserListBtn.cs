@@ -35,7 +35,7 @@ public partial class ProcesserListBtn : MonoBehaviour
             id = processingData.data.Id;
         }
         string url = Uri.EscapeUriString(Util.game + "/dispatch?id=" + data.Id + "&x=" + coordinate.latitude + "&y=" + coordinate.lontitude + "&ToType=" + (int)type + "&ToId=" + id);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

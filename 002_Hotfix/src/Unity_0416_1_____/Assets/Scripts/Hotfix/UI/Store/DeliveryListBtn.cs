@@ -49,7 +49,7 @@ namespace Hotfix
         public IEnumerator Dispatch(int id)
         {
             string url = System.Uri.EscapeUriString(Util.game + "/dispatch2?id=" + id + "&deliveryId=" + this.data.Id);
-            UnityWebRequest webrequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)
             {

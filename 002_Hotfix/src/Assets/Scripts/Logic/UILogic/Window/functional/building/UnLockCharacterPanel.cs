@@ -53,7 +53,7 @@ public class UnLockCharacterPanel : MonoBehaviour
     public IEnumerator UnlockCharacter()
     {
         string uri = System.Uri.EscapeUriString(Util.game + "/unlockCharacter?storeId=" + UserData.store.Id + "&characterType="+type);
-        UnityWebRequest webrequest = UnityWebRequest.Get(uri);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(uri);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -149,7 +149,7 @@ public partial class UserPanel : MonoBehaviour
     public IEnumerator LoginOut()
     {
         string uri = System.Uri.EscapeUriString(Util.game + "/logout");
-        UnityWebRequest webrequest = UnityWebRequest.Get(uri);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(uri);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -123,7 +123,7 @@ public class StoreListBtn : MonoBehaviour
         var url = Util.game + "/closeStore" + "?" +
         "id=" + id;
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -72,7 +72,7 @@ public class StoreListPanel : MonoBehaviour
     {
         var url = Util.game + "/BuyedStores" ;
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -99,7 +99,7 @@ public class StatisticsPanel : MonoBehaviour
         var url = Util.game + "/profit" + "?" +
         "storeId=" + storeId;
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

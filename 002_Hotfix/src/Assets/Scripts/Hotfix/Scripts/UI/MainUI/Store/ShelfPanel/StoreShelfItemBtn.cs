@@ -84,7 +84,7 @@ public class StoreShelfItemBtn : MonoBehaviour
             });
 
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {

@@ -146,7 +146,7 @@ public class CharacterInformationPanel : MonoBehaviour
     {
         string url = Util.game + "/" + "shopManager?userCharacterId=" + data.Id + "&storeId=" + UserData.store.Id;//设置为店長接口
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {
@@ -179,7 +179,7 @@ public class CharacterInformationPanel : MonoBehaviour
     {
         string url = Util.game + "/" + "doorKeeper?userCharacterId=" + data.Id + "&storeId=" + UserData.store.Id;//设置为门卫接口
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {
@@ -210,7 +210,7 @@ public class CharacterInformationPanel : MonoBehaviour
     {
         string url = Util.game + "/" + "goContainer?userCharacterId=" + data.Id + "&storeId=" + UserData.store.Id + "&containerId=" + UserData.containers.Values.ToList()[0].Id;//前往储物柜接口
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {
@@ -241,7 +241,7 @@ public class CharacterInformationPanel : MonoBehaviour
     {
         string url = Util.game + "/" + "dismissal?userCharacterId=" + data.Id + "&storeId=" + UserData.store.Id;//下班接口
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {
@@ -263,7 +263,7 @@ public class CharacterInformationPanel : MonoBehaviour
     {
         string url = Util.game + "/" + "processer?storeId=" + UserData.store.Id + "&userCharacterId=" + data.Id;//前往后场接口
         url = Uri.EscapeUriString(url);
-        UnityWebRequest webrequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)
         {
