@@ -33,4 +33,18 @@ public static class UserData
     public static Dictionary<int, StoreRule> storerules = new Dictionary<int, StoreRule>();
     /// <summary>批发商店的分类页签：键 0..5，Index 为大类 "1".."6"（ShopPanel 读前 6 个）</summary>
     public static Dictionary<int, ShopType> shoptypes = Enumerable.Range(0, 6).ToDictionary(i => i, i => new ShopType { Index = (i + 1).ToString() });
+
+    /// <summary>
+    /// 登录时读取的五张目录是否都已读到；没读全（请求失败）时清空已读到的，再次登录时重新读取
+    /// </summary>
+    public static bool CatalogueLoaded()
+    {
+        if (itemDict.Count > 0 && shelfDict.Count > 0 && characterDict.Count > 0 && customerDict.Count > 0 && explistList.Count > 0) return true;
+        itemDict.Clear();
+        shelfDict.Clear();
+        characterDict.Clear();
+        customerDict.Clear();
+        explistList.Clear();
+        return false;
+    }
 }

@@ -177,6 +177,12 @@ namespace Game.Tests
             run.Do("click CharacterSendBtn/SendBtn");
             Assert.Equal(employee.Id, (int)ServerStore(http, st)["Containers"][0]["UserCharacter"]["Id"]);
             Assert.Contains("+ ShopEmployee", run.Do("click 1FBtn"));
+
+            var vip = UserData.characterDict[1][0];
+            Open<SpecialCustomerSendPanel>(PanelType.SpecialCustomerSendPanel).InitPanel(vip);
+            run.Do("wait 0.1");
+            Assert.Contains("Name  \"店员1\"", run.Player.Show("SpecialCustomerSendPanel/ScrollView/Viewport/Content/CharacterSendBtn"));
+            Assert.Same(vip, run.Player.Find("SpecialCustomerSendPanel/ScrollView/Viewport/Content/CharacterSendBtn").GetComponent<CharacterSendBtn>().specialcustomer);
         }
 
         [Fact]

@@ -36,6 +36,10 @@ namespace Game.Tests
 
         static bool InMyStore(CustomerCharacter c) => c.isEnterStore && c.isMyStore && !c.isBuy;
 
+        /// <summary>No other customer stands at this one's point, so a tap there reaches this one only.</summary>
+        static bool Alone(CustomerCharacter c) =>
+            Physics2D.OverlapPointAll(c.transform.position, LayerMask.GetMask("Clickable")).Count(k => k.tag == "Customer") == 1;
+
         [Fact]
         public void CustomersComeIntoYourStoreAndYourEmployeeSellsToThemDroppingGold()
         {
@@ -87,6 +91,59 @@ namespace Game.Tests
             Assert.DoesNotContain(customer, Main.customerList);
             Assert.Equal(15, EngineLoop.Roots.Single(r => r && r.name == "Gold").GetComponent<Gold>().gold);
             Until(() => customer.follow.endHappy.gameObject.activeInHierarchy, 5);
+        }
+
+        [Fact]
+        public void TappedCustomersBuyEachKindInStock()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 0);
+            GameRun.Ask(http, "/storeSync?storeId=" + id + "&userItems=" + Uri.EscapeDataString("[{\"Item\":{\"Id\":101},\"Amount\":8},{\"Item\":{\"Id\":102},\"Amount\":8}]"));
+            run.LogIn("bob", "pw");
+
+            for (int i = 0; i < 4; i++) run.Do("tap " + PathOf(Customer(InMyStore)));
+
+            Assert.Equal(12, UserData.userItemDict.Values.Sum(v => v.Amount));
+            Assert.All(UserData.userItemDict.Values, v => Assert.True(v.Amount < 8));
+        }
+
+        [Fact]
+        public void AtTheLastLevelSalesAddExpAndKeepTheLevel()
+        {
+            using var run = new GameRun();
+            var http = run.MakeAccount("bob", "pw", "Bob");
+            int id = Shop(http, 1, 8);
+            GameRun.Ask(http, "/unlockCharacter?storeId=" + id + "&characterType=0");
+            GameRun.Ask(http, "/useCharacter?storeId=" + id + "&index=0&level=1");
+            GameRun.Ask(http, "/storeSync?storeId=" + id + "&userLevel=10&userExp=998");
+            run.LogIn("bob", "pw");
+
+            Until(() => UserData.userItemDict.Values.Single().Amount < 8, 30);
+            run.Do("tap " + PathOf(Customer(InMyStore)));
+
+            Assert.Equal(10, UserData.user.Level);
+            Assert.True(UserData.user.Exp >= 1008);
+            Assert.Contains("\"Lv.10\"", run.Player.Show("MainPanel"));
+            Assert.DoesNotContain("Exception", run.Output.ToString());
+        }
+
+        [Fact]
+        public void SwitchingFloorsKeepsOneOrderLoopAndOneCustomerLoop()
+        {
+            using var run = new GameRun();
+            Shop(run.MakeAccount("bob", "pw", "Bob"), 1, 8);
+            run.LogIn("bob", "pw");
+            run.Do("wait 91");
+            run.Do("click 2FBtn");
+            run.Do("click 1FBtn");
+
+            int orders = Main.reportList.Count, served = Main.characterId;
+            Assert.InRange(orders, 3, 5);
+            run.Do("wait 1");
+            Assert.Equal(orders - 1, Main.reportList.Count);   // one order comes out as a customer each second
+            run.Do("wait 58");
+            Assert.Equal(orders, Main.characterId - served + Main.reportList.Count);   // the next orders come 61 seconds after entering
         }
 
         [Fact]
@@ -179,6 +236,16 @@ namespace Game.Tests
             Assert.Contains("\"体力值: 11/15\"", swept);
             Assert.Contains("- Rubbish", swept);
             Assert.Equal("扫地", run.Player.Find("Rubbished").GetComponent<AudioSource>().clip.name);
+            for (int i = 0; i < 3; i++)
+            {
+                IO.rubbishManager.CreateRubbish(IO.storeManager.curmodel.transform.position + new Vector3(0, -2, 0));
+                run.Do("tap Rubbish");
+            }
+            IO.rubbishManager.CreateRubbish(IO.storeManager.curmodel.transform.position + new Vector3(0, -2, 0));
+            Assert.Contains("\"体力值: 2/15\"", run.Player.Show("MainPanel"));
+            Assert.Contains("\"体力不够了\"", run.Do("tap Rubbish"));
+            Assert.Contains("\"体力值: 2/15\"", run.Player.Show("MainPanel"));
+            Assert.NotNull(run.Player.Find("Rubbish", true));
         }
 
         [Fact]
@@ -190,7 +257,7 @@ namespace Game.Tests
             Assert.Contains("\"当前体力值满了~\"", run.Do("click ActionSlider/ActionBtn"));
             Assert.Contains("\"体力值: 14/15\"", run.Do("tap " + PathOf(Customer(InMyStore))));
             Assert.Contains("\"体力值: 15/15\"", run.Do("wait 8.2"));
-            Assert.Contains("\"体力值: 14/15\"", run.Do("tap " + PathOf(Customer(InMyStore))));
+            Assert.Contains("\"体力值: 14/15\"", run.Do("tap " + PathOf(Customer(c => InMyStore(c) && Alone(c)))));
             run.Do("wait 4");
 
             Assert.Contains("\"是否使用5个钻石恢复体力？\"", run.Do("click ActionSlider/ActionBtn"));

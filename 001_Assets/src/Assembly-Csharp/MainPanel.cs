@@ -264,7 +264,7 @@ public partial class MainPanel:MonoBehaviour
     {
         StartCoroutine(Report());
         yield return new WaitForSeconds(61);
-        StartCoroutine(StartGenerateReport());
+        coroutine1 = StartCoroutine(StartGenerateReport());
     }
 
     /// <summary>
@@ -286,7 +286,7 @@ public partial class MainPanel:MonoBehaviour
             reportList.RemoveAt(0);
         }
         yield return new WaitForSeconds(1);
-        StartCoroutine(GenerateReport());
+        coroutine2 = StartCoroutine(GenerateReport());
     }
     /// <summary>
     /// 1层
@@ -473,7 +473,7 @@ public partial class MainPanel:MonoBehaviour
     {
         if (UserData.store != null)
         {
-            bool lowStock = true;
+            bool lowStock = UserData.userItemDict.Values.Count <= 5;
             if (UserData.userItemDict.Values.Count <= 5)
             {
                 foreach (var item in UserData.userItemDict.Values)

@@ -35,6 +35,10 @@ namespace Unity.Hotfix
 		/// </summary>
         public List<TypeBtn> types;
 		/// <summary>
+        /// 正在获取商品的协程
+		/// </summary>
+        public Coroutine shopitemcoroutine;
+		/// <summary>
 		/// 主界面脚本
 		/// </summary>
 		public MainPanel mainpanel;
@@ -173,7 +177,7 @@ namespace Unity.Hotfix
                 btn1.InitBtn(UserData.shoptypes.Values.ToList()[i]);
                 types.Add(btn1);
             }
-            StartCoroutine(GetShopItem(0));
+            shopitemcoroutine = StartCoroutine(GetShopItem(0));
 
             #region 获取玩家百宝箱物品
             foreach (UserItem item in UserData.userItemDict.Values)
@@ -206,7 +210,8 @@ namespace Unity.Hotfix
                 Destroy(shopitems[i].gameObject);
             }
             shopitems.Clear();
-            StartCoroutine(GetShopItem(type));
+            if (shopitemcoroutine != null) StopCoroutine(shopitemcoroutine);
+            shopitemcoroutine = StartCoroutine(GetShopItem(type));
         }
 		/// <summary>
         /// 刷新储物物品
@@ -347,8 +352,7 @@ namespace Unity.Hotfix
         public IEnumerator Buy()
         {
             string all = JsonConvert.SerializeObject(deliveryList.ToArray());
-            string url = Util.game + "/buy?deliveryItems=" + all + "&storeId=" + UserData.store.Id + "&shopBuildingId=" + mainpanel.buildingId;
-            url = Uri.EscapeUriString(url);
+            string url = Util.game + "/buy?deliveryItems=" + Uri.EscapeDataString(all) + "&storeId=" + UserData.store.Id + "&shopBuildingId=" + mainpanel.buildingId;
             UnityWebRequest webrequest = UnityWebRequest.Get(url);
             yield return webrequest.SendWebRequest();
             if (webrequest.isNetworkError || webrequest.isHttpError)
@@ -365,6 +369,7 @@ namespace Unity.Hotfix
                         UserData.user.Gold -= item.Item.Price * item.Amount;
                         UserData.storerules[item.Id].ResidueBuy -= item.Amount;
                     }
+                    deliveryList.Clear();
                 }
             }
         }

@@ -52,9 +52,10 @@ namespace Unity.Hotfix
         {
             this.data = data;
             InitRefresh();
-            foreach (Character[] characters in UserData.characterDict.Values)
+            foreach (UserCharacter userCharacter in UserData.userCharacterDict.Values)
             {
                 CharacterSendBtn btn = GameUtil.AddComponent<CharacterSendBtn>(Model.IO.assetManager.LoadGameObject("CharacterSendBtn", true, Content.transform, true, AssetType.Prefab, AssetType.UI));
+                btn.InitBtn(userCharacter, 2);
             }
         }
         /// <summary>

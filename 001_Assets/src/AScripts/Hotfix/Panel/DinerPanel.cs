@@ -245,13 +245,13 @@ public class TradeTablePanel : MonoBehaviour
 
     public void InitRefresh()
     {
+        foreach (Transform child in Content2.transform)
+        {
+            Hotfix.GameUtil.SafeDestroy(child.gameObject);
+        }
         if (data.UserItems != null)
         {
             foreach (Transform child in Content1.transform)
-            {
-                Hotfix.GameUtil.SafeDestroy(child.gameObject);
-            }
-            foreach (Transform child in Content2.transform)
             {
                 Hotfix.GameUtil.SafeDestroy(child.gameObject);
             }

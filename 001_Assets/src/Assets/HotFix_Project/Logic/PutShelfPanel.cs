@@ -152,7 +152,7 @@ namespace Hotfix
                             ShelfItemBtn shelfItemBtn =
                                 GameUtil.AddComponent<ShelfItemBtn>(Model.IO.assetManager.LoadGameObject("ShelfItemBtn", false, panel.Content1.transform, true, AssetType.Prefab, AssetType.Item));
                             shelfItemBtn.InitBtn(itemdata, 1);
-                            List<UserItem> list = panel.data.UserItems.ToList();
+                            List<UserItem> list = panel.data.UserItems != null ? panel.data.UserItems.ToList() : new List<UserItem>();
                             list.Add(itemdata);
                             panel.data.UserItems = list.ToArray();
                         }

@@ -149,7 +149,7 @@ namespace Hotfix
                             TradeTableItemBtn tradeTableItemBtn =
                                 GameUtil.AddComponent<TradeTableItemBtn>(Model.IO.assetManager.LoadGameObject("TradeTableItemBtn", false, panel.Content1.transform, true, AssetType.Prefab, AssetType.Item));
                             tradeTableItemBtn.InitBtn(itemdata, 1);
-                            List<UserItem> list = panel.data.UserItems.ToList();
+                            List<UserItem> list = panel.data.UserItems != null ? panel.data.UserItems.ToList() : new List<UserItem>();
                             list.Add(itemdata);
                             panel.data.UserItems = list.ToArray();
                         }

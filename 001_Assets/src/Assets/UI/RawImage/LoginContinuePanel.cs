@@ -77,6 +77,11 @@ public class LoginContinuePanel : MonoBehaviour
                 yield return StartCoroutine(Characters());
                 yield return StartCoroutine(Customers());
                 yield return StartCoroutine(Explist());
+                if (!UserData.CatalogueLoaded())
+                {
+                    Model.IO.tipswindowManager.CreateTipsWindow("登录失败", "游戏数据读取失败", "确认", "取消");
+                    yield break;
+                }
                 //解析json数据
                 UserData.user = JsonConvert.DeserializeObject<User>(result.info.ToString());
                 LoadData.loadid = 2;

@@ -37,7 +37,7 @@ public class ShelfUPPanel : MonoBehaviour
 	{
 		backbtn = GameUtil.GetChildComponent<Button>(gameObject, "BG", "BackBtn");
 		icon1image = GameUtil.GetChildComponent<Image>(gameObject, "BG", "1", "Icon");
-		icon1image = GameUtil.GetChildComponent<Image>(gameObject, "BG", "1", "Icon");
+		icon2image = GameUtil.GetChildComponent<Image>(gameObject, "BG", "2", "Icon");
 
 		name1text = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Name1");
 		name2text = GameUtil.GetChildComponent<Text>(gameObject, "BG", "Name2");

@@ -62,6 +62,9 @@ public class ShelfPanel : MonoBehaviour
 	}
 
 	public void InitRefresh(){
+		foreach(var d in Content2.transform){
+			GameUtil.SafeDestroy(((Transform)d).gameObject);
+		}
 		if(data.UserItems==null){
 			infotext.text = "0 / " + (data.Level*100);
 		}else{
@@ -69,9 +72,6 @@ public class ShelfPanel : MonoBehaviour
 				GameUtil.SafeDestroy(((Transform)d).gameObject);
 			}
 
-			foreach(var d in Content2.transform){
-				GameUtil.SafeDestroy(((Transform)d).gameObject);
-			}
 			
 			int sum = 0;
 			foreach(var d in data.UserItems){

@@ -96,7 +96,7 @@ namespace Hotfix
 
         public IEnumerator SetNick()
         {
-            string url = System.Uri.EscapeUriString(Util.game + "/setNick?nick=" + nameinput.text + "&gender=" + false.ToString());
+            string url = Util.game + "/setNick?nick=" + System.Uri.EscapeDataString(nameinput.text) + "&gender=" + false.ToString();
             using UnityEngine.Networking.UnityWebRequest webrequest = UnityEngine.Networking.UnityWebRequest.Get(url);//把url添加到UnityWebRequest控件
             yield return webrequest.SendWebRequest();//发送url请求
             if (webrequest.isNetworkError || webrequest.isHttpError)

@@ -91,8 +91,7 @@ using UnityEngine.UI;
 
         public IEnumerator SetNick()
         {
-            string url = Util.game + "/setNick?nick=" + nameinput.text + "&gender=" + false.ToString();
-            url = Uri.EscapeUriString(url);
+            string url = Util.game + "/setNick?nick=" + Uri.EscapeDataString(nameinput.text) + "&gender=" + false.ToString();
             using UnityWebRequest webrequest = UnityWebRequest.Get(url);
 
             yield return webrequest.SendWebRequest();

@@ -115,7 +115,7 @@ public class ShopEmployeeCharacter : CharacterBase
             Gold gold = goddd.AddComponent<Gold>();
             gold.gold = userItem.Item.SalePrice;
             UserData.user.Exp += userItem.Item.EXP;
-            if (UserData.user.Exp >= UserData.explistList[UserData.user.Level-1].Exp)
+            if (UserData.user.Level < UserData.explistList.Count && UserData.user.Exp >= UserData.explistList[UserData.user.Level-1].Exp)
             {
                 UserData.user.Level++;
                 UserData.user.Exp = 0;

@@ -46,6 +46,7 @@ public class SpecialCharacter : CharacterBase
             }
             if (Vector3.Distance(transform.position, temp.pos) < 0.1f)
             {
+                nodes.RemoveAt(0);
             }
         }
     }
@@ -91,7 +92,7 @@ public class SpecialCharacter : CharacterBase
                     {
                         if (GameUtil.GetParentType(item.Item.MainType) == data.BigType)
                         {
-                            dictionary.Add(container.Id, item);
+                            dictionary[container.Id] = item;
                         }
                     }
                 }
@@ -128,7 +129,7 @@ public class SpecialCharacter : CharacterBase
                     {
                         if (item.Item.MainType == data.BigType)
                         {
-                            dictionary.Add(container.Id, item);
+                            dictionary[container.Id] = item;
                         }
                     }
                 }

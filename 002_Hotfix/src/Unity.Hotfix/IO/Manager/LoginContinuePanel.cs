@@ -54,6 +54,11 @@ namespace Hotfix {
                     yield return StartCoroutine(Characters());
                     yield return StartCoroutine(Customers());
                     yield return StartCoroutine(Explist());
+                    if (!UserData.CatalogueLoaded())
+                    {
+                        global::Model.IO.tipswindowManager.CreateTipsWindow("登录失败", "游戏数据读取失败", "确认", "取消", null);
+                        yield break;
+                    }
                     User user = Newtonsoft.Json.JsonConvert.DeserializeObject<User>(result.info.ToString());
                     UserData.user = user;
                     LoadData.loadid = 2;

@@ -10,6 +10,7 @@ public class ArrivalTimePanel : MonoBehaviour
 {
     public Button backbtn;
     public GameObject Content;
+    public Coroutine deliverylistcoroutine;
     void Awake()
     {
         InitPanel();
@@ -31,7 +32,7 @@ public class ArrivalTimePanel : MonoBehaviour
         backbtn = GameUtil.GetChildComponent<Button>(gameObject, "BG", "BackBtn");
         Content = GameUtil.GetChildGameObject(gameObject, "BG", "Scroll View", "Viewport", "Content");
         backbtn.onClick.AddListener(OnHidePanel);
-        StartCoroutine(DeliveryList());
+        deliverylistcoroutine = StartCoroutine(DeliveryList());
     }
 
     public void InitRefresh()
@@ -40,7 +41,8 @@ public class ArrivalTimePanel : MonoBehaviour
         {
             GameUtil.SafeDestroy(item.gameObject);
         }
-        StartCoroutine(DeliveryList());
+        if (deliverylistcoroutine != null) StopCoroutine(deliverylistcoroutine);
+        deliverylistcoroutine = StartCoroutine(DeliveryList());
     }
 
     public IEnumerator DeliveryList()

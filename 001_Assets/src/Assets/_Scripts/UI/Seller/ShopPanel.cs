@@ -14,6 +14,7 @@ public class ShopPanel : MonoBehaviour
     public List<ShopTypeBtn> shoptypes;
     public List<ShopItemBtn> shopitems;
     public List<TypeBtn> types;
+    public Coroutine shopitemcoroutine;
 
     public MainPanel mainpanel;
     public Button purchasebtn;
@@ -91,7 +92,7 @@ public class ShopPanel : MonoBehaviour
             typebtn.InitBtn(UserData.shoptypes.Values.ToList()[i]);
             types.Add(typebtn);
         }
-        StartCoroutine(GetShopItem(0));
+        shopitemcoroutine = StartCoroutine(GetShopItem(0));
         foreach(UserItem item in UserData.userItemDict.Values)
         {
             ItemBtn itembtn = GameUtil.AddComponent<ItemBtn>(Model.IO.assetManager.LoadGameObject("ItemBtn", true,Item1Content.transform, true
@@ -118,7 +119,8 @@ public class ShopPanel : MonoBehaviour
             Destroy(go.gameObject);
         }
         shopitems.Clear();
-        StartCoroutine(GetShopItem(type));
+        if (shopitemcoroutine != null) StopCoroutine(shopitemcoroutine);
+        shopitemcoroutine = StartCoroutine(GetShopItem(type));
     }
     //刷新采购物品
     public void RefreshItemItem(int type)
@@ -245,9 +247,9 @@ public class ShopPanel : MonoBehaviour
     public IEnumerator Buy()
     {
         string deliveryItems = Newtonsoft.Json.JsonConvert.SerializeObject(deliveryList.ToArray());
-        string url = System.Uri.EscapeUriString(Model.Util.game + "/buy?deliveryItems=" + deliveryItems + "&storeId="
+        string url = Model.Util.game + "/buy?deliveryItems=" + System.Uri.EscapeDataString(deliveryItems) + "&storeId="
             + UserData.store.Id
-            + "&shopBuildingId=" + mainpanel.buildingId);
+            + "&shopBuildingId=" + mainpanel.buildingId;
 
         UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();

@@ -30,10 +30,11 @@ public class SpecialCustomerSendPanel : MonoBehaviour
     {
         this.data = data;
         InitRefresh();
-        foreach (Character[] characters in UserData.characterDict.Values)
+        foreach (UserCharacter userCharacter in UserData.userCharacterDict.Values)
         {
             CharacterSendBtn cs=GameUtil.AddComponent<CharacterSendBtn>(Model.IO.assetManager.LoadGameObject("CharacterSendBtn", true, Content.transform, true
                 , AssetType.Sprite, AssetType.Prefab));
+            cs.InitBtn(userCharacter, 2);
         }
     }
     //刷新

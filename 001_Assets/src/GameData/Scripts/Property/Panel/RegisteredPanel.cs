@@ -43,6 +43,11 @@ public partial class RegisteredPanel : MonoBehaviour
                 yield return StartCoroutine(Characters());
                 yield return StartCoroutine(Customers());
                 yield return StartCoroutine(Explist());
+                if (!UserData.CatalogueLoaded())
+                {
+                    Model.IO.tipswindowManager.CreateTipsWindow("登录失败", "游戏数据读取失败", "确认", "取消", null);
+                    yield break;
+                }
                 UserData.account = username;
                 UserData.password = password;
                 UserData.user = JsonConvert.DeserializeObject<User>(json.info.ToString());

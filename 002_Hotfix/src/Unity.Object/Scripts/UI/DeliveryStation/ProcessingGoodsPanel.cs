@@ -90,7 +90,7 @@ public class ProcessingGoodsPanel : MonoBehaviour
         string all= JsonConvert.SerializeObject(list.ToArray());
         Debug.Log(all);
         //Uri.EscapeUriString方法 不会转义保留字符，因此当Uri需要指明保留字符和非法字符时，要使用开一个Uri重载
-         string url = Uri.EscapeUriString(Util.game + "/processingBuy?deliveryItems=" + all+"&processingId="+this.data.Id+"&storeId="+store.Id);
+         string url = Util.game + "/processingBuy?deliveryItems=" + Uri.EscapeDataString(all)+"&processingId="+this.data.Id+"&storeId="+store.Id;
 
         UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();

@@ -50,7 +50,7 @@ public class MapPanel : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+            return Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
         }
         else
         {

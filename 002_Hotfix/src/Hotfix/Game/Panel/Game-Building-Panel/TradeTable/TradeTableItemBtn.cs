@@ -137,7 +137,7 @@ namespace Hotfix
                                 AssetType.Prefab, AssetType.ResObj);
                             TradeTableItemBtn btn = GameUtil.AddComponent<TradeTableItemBtn>(go);
                             btn.InitBtn(useritem, 2);
-                            UserData.userItemDict.Add(data.Id, useritem);
+                            UserData.userItemDict.Add(useritem.Id, useritem);
                         }
                     }
 
@@ -199,6 +199,14 @@ namespace Hotfix
                             bitem = true;
                         }
                     }
+
+                    if (!bitem)
+                    {
+                        UserItem useritem = new UserItem(string.IsNullOrEmpty(result.info.ToString()) ? data.Id : int.Parse(result.info.ToString()), item, data.Amount, data.Price);
+                        UserData.userItemDict.Add(useritem.Id, useritem);
+                    }
+                    UserData.user.Gold -= data.Price * data.Amount;
+                    IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
 
                     data.Amount -= data.Amount;
                     if (data.Amount == 0)

@@ -69,14 +69,14 @@ namespace Hotfix
 
         public void InitRefresh()
         {
+            foreach (Transform xx in Content2.transform)
+            {
+                xx.gameObject.SafeDestroy();
+            }
+
             if (data.UserItems != null)
             {
                 foreach (Transform xx in Content1.transform)
-                {
-                    xx.gameObject.SafeDestroy();
-                }
-
-                foreach (Transform xx in Content2.transform)
                 {
                     xx.gameObject.SafeDestroy();
                 }

@@ -67,6 +67,10 @@ namespace Hotfix
         }
         public void InitRefresh()
         {
+            foreach (Transform item in Content2.transform)
+            {
+                GameUtil.SafeDestroy(item.gameObject);
+            }
             if(data.UserItems==null)
             {
                 infotext.text = "0 / " + (data.Level * 100);
@@ -74,10 +78,6 @@ namespace Hotfix
             else
             {
                 foreach (Transform item in Content1.transform)
-                {
-                    GameUtil.SafeDestroy(item.gameObject);
-                }
-                foreach (Transform item in Content2.transform)
                 {
                     GameUtil.SafeDestroy(item.gameObject);
                 }

@@ -30,7 +30,7 @@ namespace Hotfix
         {
             backbtn = GameUtil.GetChildComponent<Button>(this.gameObject,"BG","BackBtn");
             icon1image = GameUtil.GetChildComponent<Image>(this.gameObject,"BG","1","Icon");
-            icon1image = GameUtil.GetChildComponent<Image>(this.gameObject,"BG","1","Icon");
+            icon2image = GameUtil.GetChildComponent<Image>(this.gameObject,"BG","2","Icon");
             name1text = GameUtil.GetChildComponent<Text>(this.gameObject,"BG","Name1");
             name2text = GameUtil.GetChildComponent<Text>(this.gameObject,"BG","Name2");
             upbtn = GameUtil.GetChildComponent<Button>(this.gameObject,"BG","UPBtn");

@@ -69,7 +69,7 @@ namespace Hotfix
                     IO.playercharacterManager.GetProcesserCharacter(userCharacter.Id).userdata.ToY = userCharacter.ToY;
                 
                     IO.playercharacterManager.GetProcesserCharacter(userCharacter.Id).Move(new TencentMap.CoordinateSystem.Coordinate(userCharacter.ToX, userCharacter.ToY));
-                    HidePanel();
+                    StartCoroutine(DeliveryList());
                 }
             }
         }

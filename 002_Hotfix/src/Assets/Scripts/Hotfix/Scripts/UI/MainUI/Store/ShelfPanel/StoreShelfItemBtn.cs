@@ -78,12 +78,11 @@ public class StoreShelfItemBtn : MonoBehaviour
             "storeId=" + panel.storeData.Id + "&" +
             "tarId=" + panel1.curBtn.data.Id + "&" +
             "tarType=" + panel1.curBtn.data.Type +"&" +
-            "deliveryItems=" + JsonConvert.SerializeObject(new List<DeliveryItem>
+            "deliveryItems=" + Uri.EscapeDataString(JsonConvert.SerializeObject(new List<DeliveryItem>
             {
                 deliveryItem
-            });
+            }));
 
-        url = Uri.EscapeUriString(url);
         using UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)

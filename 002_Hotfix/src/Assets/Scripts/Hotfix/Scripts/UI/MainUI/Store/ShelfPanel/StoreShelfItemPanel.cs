@@ -77,9 +77,8 @@ public class StoreShelfItemPanel : MonoBehaviour
         var url = Util.game + "/userBuy" + "?" +
           "storeId=" + storeData.Id + "&" +
           "storeId2=" + UserData.store.Id + "&" +
-          "deliveryItems=" + JsonConvert.SerializeObject(deliveryItemList);
+          "deliveryItems=" + Uri.EscapeDataString(JsonConvert.SerializeObject(deliveryItemList));
 
-        url = Uri.EscapeUriString(url);
         UnityWebRequest webrequest = UnityWebRequest.Get(url);
         yield return webrequest.SendWebRequest();
         if (webrequest.isNetworkError || webrequest.isHttpError)

@@ -259,7 +259,7 @@ public partial class MainPanel : MonoBehaviour
                                     if (item.tag == "Rubbish")
                                     {
                                         isActionValue = false;
-                                        if (!(actionValue > 0))
+                                        if (!(actionValue >= 3))
                                         {
                                             tips2Manager.CreateTips2("体力不够了", null);
                                             return;
@@ -288,7 +288,7 @@ public partial class MainPanel : MonoBehaviour
 
                                                     if (UserData.userItemDict.Values.Count > 0 && UserData.shelfDict.Values.Count > 0)
                                                     {
-                                                        UserItem userItem = UserData.userItemDict.Values.ToList()[Random.Range(0, UserData.userItemDict.Values.Count - 1)];
+                                                        UserItem userItem = UserData.userItemDict.Values.ToList()[Random.Range(0, UserData.userItemDict.Values.Count)];
                                                         userItem.Amount--;
                                                         if (userItem.Amount <= 0)
                                                         {
@@ -303,7 +303,7 @@ public partial class MainPanel : MonoBehaviour
                                                         obj.transform.position = customer.transform.position;
                                                         Gold gold = obj.gameObject.AddComponent<Gold>();
                                                         int goldValue = userItem.Item.SalePrice;
-                                                        bool isLow = true;
+                                                        bool isLow = UserData.userItemDict.Values.Count <= 5;
                                                         if (UserData.userItemDict.Values.Count <= 5)
                                                         {
                                                             foreach (UserItem item1 in UserData.userItemDict.Values)
@@ -326,7 +326,7 @@ public partial class MainPanel : MonoBehaviour
                                                         
                                                         UserData.user.Exp += userItem.Item.EXP;
                                                         ((Info)panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>().ShowReport("交易了一位顾客");
-                                                        if (UserData.user.Exp >= UserData.explistList[UserData.user.Level - 1].Exp)
+                                                        if (UserData.user.Level < UserData.explistList.Count && UserData.user.Exp >= UserData.explistList[UserData.user.Level - 1].Exp)
                                                         {
                                                             UserData.user.Level++;
                                                             UserData.user.Exp = 0;
@@ -456,7 +456,7 @@ public partial class MainPanel : MonoBehaviour
                             if (item.tag == "Rubbish")
                             {
                                 isActionValue = false;
-                                if (!(actionValue > 0))
+                                if (!(actionValue >= 3))
                                 {
                                     tips2Manager.CreateTips2("体力不够了", null);
                                     break;
@@ -485,7 +485,7 @@ public partial class MainPanel : MonoBehaviour
 
                                             if (UserData.userItemDict.Values.Count > 0 && UserData.shelfDict.Values.Count > 0)
                                             {
-                                                UserItem userItem = UserData.userItemDict.Values.ToList()[Random.Range(0, UserData.userItemDict.Values.Count - 1)];
+                                                UserItem userItem = UserData.userItemDict.Values.ToList()[Random.Range(0, UserData.userItemDict.Values.Count)];
                                                 userItem.Amount--;
                                                 if (userItem.Amount <= 0)
                                                 {
@@ -500,7 +500,7 @@ public partial class MainPanel : MonoBehaviour
                                                 obj.transform.position = customer.transform.position;
                                                 Gold gold = obj.gameObject.AddComponent<Gold>();
                                                 int goldValue = userItem.Item.SalePrice;
-                                                bool isLow = true;
+                                                bool isLow = UserData.userItemDict.Values.Count <= 5;
                                                 if (UserData.userItemDict.Values.Count <= 5)
                                                 {
                                                     foreach (UserItem item1 in UserData.userItemDict.Values)
@@ -522,7 +522,7 @@ public partial class MainPanel : MonoBehaviour
                                                 gold.gold = goldValue;
                                                 UserData.user.Exp += userItem.Item.EXP;
 
-                                                if (UserData.user.Exp >= UserData.explistList[UserData.user.Level - 1].Exp)
+                                                if (UserData.user.Level < UserData.explistList.Count && UserData.user.Exp >= UserData.explistList[UserData.user.Level - 1].Exp)
                                                 {
                                                     UserData.user.Level++;
                                                     UserData.user.Exp = 0;
