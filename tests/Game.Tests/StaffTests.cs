@@ -9,8 +9,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Staff (J27–J31): hire, unlock a type, put on duty, assign roles, station at a shelf. CharacterShopPanel,
-    /// UPCharacterPanel, CharacterInformationPanel and CharacterSendPanel have no opener in the code: they are opened here
-    /// by the program's own call, IO.panelManager.OpenPanel, and given what their InitPanel takes.
+    /// UPCharacterPanel, CharacterInformationPanel, CharacterSendPanel and SpecialCustomerSendPanel have no opener in the
+    /// code: they are opened here by the program's own call, IO.panelManager.OpenPanel, and given what their InitPanel takes.
     /// </summary>
     public class StaffTests
     {

@@ -565,7 +565,7 @@ public partial class MainPanel:MonoBehaviour
                             }
                         });
                     }
-                    StartCoroutine(Heart());
+                    if (heart == null) heart = StartCoroutine(Heart());
                 }
                 else
                 {

@@ -38,6 +38,7 @@ public partial class MainPanel : MonoBehaviour
     public Vector2 pos;
     public Coroutine coroutine1;
     public Coroutine coroutine2;
+    public Coroutine heart;
     public Text nameText;
     public Text levelText;
     public Text goldText;
@@ -920,7 +921,7 @@ public partial class MainPanel : MonoBehaviour
     }
     public void StartHeart()
     {
-        StartCoroutine(Heart());
+        if (heart == null) heart = StartCoroutine(Heart());
     }
     public IEnumerator Heart()
     {
