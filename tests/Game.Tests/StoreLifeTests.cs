@@ -102,7 +102,7 @@ namespace Game.Tests
             GameRun.Ask(http, "/storeSync?storeId=" + id + "&userItems=" + Uri.EscapeDataString("[{\"Item\":{\"Id\":101},\"Amount\":8},{\"Item\":{\"Id\":102},\"Amount\":8}]"));
             run.LogIn("bob", "pw");
 
-            for (int i = 0; i < 4; i++) run.Do("tap " + PathOf(Customer(InMyStore)));
+            for (int i = 0; i < 4; i++) run.Do("tap " + PathOf(Customer(c => InMyStore(c) && Alone(c))));
 
             Assert.Equal(12, UserData.userItemDict.Values.Sum(v => v.Amount));
             Assert.All(UserData.userItemDict.Values, v => Assert.True(v.Amount < 8));
