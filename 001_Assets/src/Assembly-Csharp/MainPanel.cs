@@ -565,7 +565,7 @@ public partial class MainPanel:MonoBehaviour
                             }
                         });
                     }
-                    if (heart == null) heart = StartCoroutine(Heart());
+                    StartHeart();
                 }
                 else
                 {
