@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>[J1] accounts: register, log in, continue, nickname, log out; [J2] the intro and the business choice.</summary>
+    /// <summary>Accounts: register, log in, continue, nickname, log out; the intro and the business choice.</summary>
     public class AccountTests
     {
         /// <summary>Test setup: an account registered straight on the server, without a nick.</summary>

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>[J3] the map and the mall: enter, switch floors, go back, the city map's buildings, zoom.</summary>
+    /// <summary>The map and the mall: enter, switch floors, go back, the city map's buildings, zoom.</summary>
     public class MallTests
     {
         const string Carols1F = "2号<color=green>Carol</color>店铺\\n<color=black>Lv. 1</color>";

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Processing (J32–J33): dispatch a processer over the city map, order goods from a processing centre. The map's
+    /// Processing: dispatch a processer over the city map, order goods from a processing centre. The map's
     /// building and centre are made as MapPanel would make them out of test mode (the managers' own Create calls);
     /// ProcessingPanel and BuildingPanel have no opener and are opened by the program's own call, IO.panelManager.OpenPanel.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Staff (J27–J31): hire, unlock a type, put on duty, assign roles, station at a shelf. CharacterShopPanel,
+    /// Staff: hire, unlock a type, put on duty, assign roles, station at a shelf. CharacterShopPanel,
     /// UPCharacterPanel, CharacterInformationPanel, CharacterSendPanel and SpecialCustomerSendPanel have no opener in the
     /// code: they are opened here by the program's own call, IO.panelManager.OpenPanel, and given what their InitPanel takes.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>[J11] the store's life: customers and staff, leaflets, gold and rubbish, stamina and diamonds, the background sync.</summary>
+    /// <summary>The store's life: customers and staff, leaflets, gold and rubbish, stamina and diamonds, the background sync.</summary>
     public class StoreLifeTests
     {
         static int Shop(HttpClient http, int slot, int n) => TradeTableTests.Shop(http, slot, n);

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>[J10] trade tables and other players' shelves: browse and visit, put up and take down, buy from a table or a shelf.</summary>
+    /// <summary>Trade tables and other players' shelves: browse and visit, put up and take down, buy from a table or a shelf.</summary>
     public class TradeTableTests
     {
         /// <summary>Test setup: a store at this slot of floor 1 (or layer) with shelf type 0 in use and n of 商品1-0-1 (item 101) in its stock; its id.</summary>
