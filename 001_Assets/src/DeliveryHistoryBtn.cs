@@ -38,7 +38,7 @@ public class DeliveryHistoryBtn : MonoBehaviour
 
     public void OnShowCommodityPanel()
     {
-        CommodityPanel commodityPanel = GameUtil.GetComponent<CommodityPanel>(((Info)IO.panelManager.OpenPanel(PanelType.CommodityPanel)).container);
+        CommodityPanel commodityPanel = GameUtil.GetComponent<CommodityPanel>(IO.panelManager.OpenPanel(PanelType.CommodityPanel).container);
         commodityPanel.InitPanel(data);
     }
 

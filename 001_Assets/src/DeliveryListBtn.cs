@@ -47,7 +47,7 @@ public class DeliveryListBtn : MonoBehaviour
 
     public void OnDeliverBtn()
     {
-        DeliveryListPanel panel = GameUtil.GetComponent<DeliveryListPanel>(((Info)IO.panelManager.GetPanelInfo(PanelType.DeliveryListPanel)).container);
+        DeliveryListPanel panel = GameUtil.GetComponent<DeliveryListPanel>(IO.panelManager.GetPanelInfo(PanelType.DeliveryListPanel).container);
         StartCoroutine(Dispatch(panel.userCharacter.Id));
     }
 

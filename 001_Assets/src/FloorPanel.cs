@@ -175,7 +175,7 @@ public class FloorPanel : MonoBehaviour
                         yield return StartCoroutine(Util.GetStoreById<FloorPanel>(this, stores[i].Id));
                     }
                 }
-                MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(((Info)IO.panelManager.OpenPanel(PanelType.MainPanel)).container);
+                MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(IO.panelManager.OpenPanel(PanelType.MainPanel).container);
                 mainPanel.data = data;
                 mainPanel.storePosList = gos;
                 mainPanel.InitPanel(data, layer);

@@ -70,15 +70,15 @@ public partial class MainPanel:MonoBehaviour
             {
                 leafletsTimerImage.fillAmount = 1;
                 leafletsTimerImage.gameObject.SetActive(true);
-                float temp = 0f;
-                while (temp < 10f)
+                float elapsed = 0f;
+                while (elapsed < 10f)
                 {
                     yield return new WaitForSeconds(Time.deltaTime);
-                    temp += Time.deltaTime;
-                    leafletsTimerImage.fillAmount = 1 - temp / 10F;
-                    leafletsTimerText.text = (10 - temp).ToString("0.0");
+                    elapsed += Time.deltaTime;
+                    leafletsTimerImage.fillAmount = 1 - elapsed / 10F;
+                    leafletsTimerText.text = (10 - elapsed).ToString("0.0");
                 }
-                temp = 0f;
+                elapsed = 0f;
                 leafletsTimerImage.gameObject.SetActive(false);
                 leafletsTimerImageBg.gameObject.SetActive(false);
                 leafletsTimerText.gameObject.SetActive(false);
@@ -110,15 +110,15 @@ public partial class MainPanel:MonoBehaviour
             else
             {
                 actionSliderTimer.fillAmount = 0f;
-                float temp = 0f;
-                while (temp < 8f)
+                float elapsed = 0f;
+                while (elapsed < 8f)
                 {
                     yield return new WaitForSeconds(Time.deltaTime);
-                    temp += Time.deltaTime;
-                    actionSliderTimer.fillAmount = temp / 8F;
-                    actionSliderTimerText.text = (1 - temp).ToString("0.0");
+                    elapsed += Time.deltaTime;
+                    actionSliderTimer.fillAmount = elapsed / 8F;
+                    actionSliderTimerText.text = (1 - elapsed).ToString("0.0");
                 }
-                temp = 0f;
+                elapsed = 0f;
                 actionSliderTimer.gameObject.SetActive(false);
                 actionSliderTimerBg.gameObject.SetActive(false);
                 actionSliderTimerText.gameObject.SetActive(false);
@@ -419,9 +419,9 @@ public partial class MainPanel:MonoBehaviour
 
                                 if (((UserItem[])item.UserItems).Length != 0)
                                 {
-                                    foreach (var item1 in ((UserItem[])item.UserItems))
+                                    foreach (var userItem in ((UserItem[])item.UserItems))
                                     {
-                                        item1.Item = JsonConvert.DeserializeObject<Item>(item1.Item.ToString());
+                                        userItem.Item = JsonConvert.DeserializeObject<Item>(userItem.Item.ToString());
                                     }
                                 }
                             }
@@ -474,7 +474,7 @@ public partial class MainPanel:MonoBehaviour
         if (UserData.store != null)
         {
             bool lowStock = UserData.userItemDict.Values.Count <= 5;
-            if (UserData.userItemDict.Values.Count <= 5)
+            if (lowStock)
             {
                 foreach (var item in UserData.userItemDict.Values)
                 {

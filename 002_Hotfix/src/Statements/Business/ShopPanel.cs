@@ -216,7 +216,7 @@ namespace Unity.Hotfix
 		/// <summary>
         /// 刷新储物物品
 		/// </summary>
-        public void RefreshItemItem(int type)
+        public void RefreshStorageItem(int type)
         {
             foreach (Transform trans in Item1Content.transform)
             {

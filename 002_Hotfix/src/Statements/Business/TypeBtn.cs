@@ -117,7 +117,7 @@ namespace Unity.Hotfix
                     break;
             }
 
-            shoppanel.RefreshItemItem(int.Parse(type.Index));
+            shoppanel.RefreshStorageItem(int.Parse(type.Index));
         }
     }
 }

@@ -35,8 +35,8 @@ public class TradeTableItemBtn : MonoBehaviour
     public void InitBtn(UserItem data,int type)
     {
         this.data = data;
-        Hotfix.GameUtil.SetBackground(((Item)data.Item).Img.ToString(), iconimage, new[] { AssetType.Item });
-        nametext.text = ((Item)data.Item).Name;
+        Hotfix.GameUtil.SetBackground(data.Item.Img.ToString(), iconimage, new[] { AssetType.Item });
+        nametext.text = data.Item.Name;
         if (type == 1)
         {
             Hotfix.GameUtil.SetBackground("下架按钮@2x", btn.image, new[] { AssetType.Item });
@@ -47,7 +47,7 @@ public class TradeTableItemBtn : MonoBehaviour
         {
             this.buybtn.gameObject.SetActive(false);
             Hotfix.GameUtil.SetBackground("上架按钮@2x", btn.image, new[] { AssetType.Item });
-            infotext.text = "进价: " + ((Item)data.Item).Price + "元" + "\n剩余: " + data.Amount +"件";
+            infotext.text = "进价: " + data.Item.Price + "元" + "\n剩余: " + data.Amount +"件";
             btn.onClick.AddListener(OnShowTradeTablePanel);
             
         }
@@ -56,7 +56,7 @@ public class TradeTableItemBtn : MonoBehaviour
 
     public void OnShowTradeTablePanel()
     {
-        GameObject UI=((Info)Hotfix.IO.panelManager.OpenPanel(PanelType.PutTradeTablePanel)).container;
+        GameObject UI=Hotfix.IO.panelManager.OpenPanel(PanelType.PutTradeTablePanel).container;
         PutTradeTablePanel panel = Hotfix.GameUtil.GetComponent<PutTradeTablePanel>(UI);
         panel.InitPanel(data);
     }
@@ -72,7 +72,7 @@ public class TradeTableItemBtn : MonoBehaviour
 
     public IEnumerator OutTradeTable()
     {
-        var panel = Hotfix.GameUtil.GetComponent<TradeTablePanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.TradeTablePanel)).container);
+        var panel = Hotfix.GameUtil.GetComponent<TradeTablePanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.TradeTablePanel).container);
         var url = Uri.EscapeUriString(Util.game + "/outTradeTable?userItemId=" + data.Id + "&tradeTableId=" + panel.data.Id + "&amount=" + data.Amount+"&storeId="+UserData.store.Id);
         using var webrequest = UnityWebRequest.Get(url);
         
@@ -86,11 +86,11 @@ public class TradeTableItemBtn : MonoBehaviour
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (json.code == 1)
             {
-                Item item = ((Item)data.Item);
+                Item item = data.Item;
                 bool flag = false;
                 foreach (UserItem info in UserData.userItemDict.Values)
                 {
-                    if (((Item)info.Item).Id == ((Item)data.Item).Id)
+                    if (info.Item.Id == data.Item.Id)
                     {
                         info.Amount += data.Amount;
                         flag = true;
@@ -120,9 +120,9 @@ public class TradeTableItemBtn : MonoBehaviour
                 if (data.Amount == 0)
                 {
                     List<UserItem> items = new List<UserItem>();
-                    foreach (UserItem info in (UserItem[])panel.data.UserItems)
+                    foreach (UserItem info in panel.data.UserItems)
                     {
-                        if (((Item)info.Item).Id != ((Item)data.Item).Id)
+                        if (info.Item.Id != data.Item.Id)
                         {
                             items.Add(info);
                         }
@@ -138,7 +138,7 @@ public class TradeTableItemBtn : MonoBehaviour
     }
     public IEnumerator UserBuy()
     {
-        var panel = Hotfix.GameUtil.GetComponent<TradeTablePanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.TradeTablePanel)).container);
+        var panel = Hotfix.GameUtil.GetComponent<TradeTablePanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.TradeTablePanel).container);
         var url = Uri.EscapeUriString(Util.game + "/userBuy?userItemId=" + data.Id + "&tradeTableId=" + panel.data.Id + "&amount=" + data.Amount+"&storeId="+UserData.store.Id);
         var webrequest = UnityWebRequest.Get(url);
         
@@ -155,7 +155,7 @@ public class TradeTableItemBtn : MonoBehaviour
                 bool flag = false;
                 foreach (UserItem info in UserData.userItemDict.Values)
                 {
-                    if (((Item)info.Item).Id == ((Item)data.Item).Id)
+                    if (info.Item.Id == data.Item.Id)
                     {
                         info.Amount += data.Amount;
                         flag = true;
@@ -163,7 +163,7 @@ public class TradeTableItemBtn : MonoBehaviour
                 }
                 if (!flag)
                 {
-                    UserItem userItem = new UserItem(string.IsNullOrEmpty(json.info.ToString()) ? data.Id : int.Parse(json.info.ToString()), (Item)data.Item, data.Amount, data.Price);
+                    UserItem userItem = new UserItem(string.IsNullOrEmpty(json.info.ToString()) ? data.Id : int.Parse(json.info.ToString()), data.Item, data.Amount, data.Price);
                     UserData.userItemDict.Add(userItem.Id, userItem);
                 }
                 UserData.user.Gold -= data.Price * data.Amount;
@@ -173,9 +173,9 @@ public class TradeTableItemBtn : MonoBehaviour
                 if (data.Amount == 0)
                 {
                     List<UserItem> items = new List<UserItem>();
-                    foreach (UserItem info in (UserItem[])panel.data.UserItems)
+                    foreach (UserItem info in panel.data.UserItems)
                     {
-                        if (((Item)info.Item).Id != ((Item)data.Item).Id)
+                        if (info.Item.Id != data.Item.Id)
                         {
                             items.Add(info);
                         }
@@ -221,9 +221,9 @@ public class TradeTablePanel : MonoBehaviour
         if (data.UserItems != null)
         {
             int number = 0;
-            if (((UserItem[])data.UserItems).Length > 0)
+            if (data.UserItems.Length > 0)
             {
-                foreach (UserItem info in (UserItem[])data.UserItems)
+                foreach (UserItem info in data.UserItems)
                 {
                     GameObject Btn = Model.IO.assetManager.LoadGameObject("TradeTableItemBtn",false,Content1.transform, true, new[] { AssetType.Prefab, AssetType.UI });
                     TradeTableItemBtn TBtn = Hotfix.GameUtil.AddComponent<TradeTableItemBtn>(Btn);
@@ -257,7 +257,7 @@ public class TradeTablePanel : MonoBehaviour
             }
            
             int number = 0;
-            foreach (UserItem info in (UserItem[])data.UserItems)
+            foreach (UserItem info in data.UserItems)
             {
                 GameObject Btn = Model.IO.assetManager.LoadGameObject("TradeTableItemBtn",false,Content1.transform, true, new[] { AssetType.Prefab, AssetType.UI });
                 TradeTableItemBtn TBtn = Hotfix.GameUtil.AddComponent<TradeTableItemBtn>(Btn);
@@ -309,7 +309,7 @@ public class TradeTableListBtn : MonoBehaviour
     {
         this.data = data;
         nameText.text = "店铺id "+data.StoreId;
-        nameText.text += "物品" + ((Item)((UserItem)data.UserItem).Item).Name;
+        nameText.text += "物品" + data.UserItem.Item.Name;
     }
     public IEnumerator EnterMain(int id)
     {
@@ -321,10 +321,10 @@ public class TradeTableListBtn : MonoBehaviour
         LoadData.clear.Add(PanelType.TradeTableListPanel);
         LoadData.clear.Add(PanelType.LoomSubpackagePanel);
         LoadData.bloadpanel = true;
-        Building building = Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container).data;
+        Building building = Hotfix.GameUtil.GetComponent<MainPanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container).data;
         Hotfix.IO.panelManager.ClearPanel(PanelType.MainPanel);
-        LoadData.action = () => Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container).InitPanel(building, UserData.store.Layer);
-        Hotfix.IO.panelManager.OpenPanel(PanelType.LoadingPanel);
+        LoadData.action = () => Hotfix.GameUtil.GetComponent<MainPanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container).InitPanel(building, UserData.store.Layer);
+        Hotfix.IO.panelManager.OpenPanel(PanelType.LoadPanel);
     }
     public void OnEnterMain()
     {
@@ -375,11 +375,11 @@ public class TradeTableListPanel : MonoBehaviour
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (json.code == 1)
             {
-                var item = JsonConvert.DeserializeObject<TradeTableUserItem[]>(json.info.ToString());
-                foreach (TradeTableUserItem info in item)
+                var tradeTableUserItems = JsonConvert.DeserializeObject<TradeTableUserItem[]>(json.info.ToString());
+                foreach (TradeTableUserItem info in tradeTableUserItems)
                 {
                     info.UserItem = JsonConvert.DeserializeObject<UserItem>(info.UserItem.ToString());
-                    ((UserItem)info.UserItem).Item = JsonConvert.DeserializeObject<Item>(((UserItem)info.UserItem).Item.ToString());
+                    info.UserItem.Item = JsonConvert.DeserializeObject<Item>(info.UserItem.Item.ToString());
                     GameObject BtnObj = Model.IO.assetManager.LoadGameObject("TradeTableListBtn",false,content.transform, true, new[] { AssetType.Prefab, AssetType.UI });
                     TradeTableListBtn BtnScript = Hotfix.GameUtil.AddComponent<TradeTableListBtn>(BtnObj);
                     BtnScript.InitBtn(info);
@@ -473,13 +473,13 @@ public class PayCharacterPanel : MonoBehaviour
             if (json.code == 1)
             {
                 UserData.user.Gold -= UserData.characterDict[type][level - 1].Salary;
-                GameObject MainUI = ((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container;
+                GameObject MainUI = Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container;
                 MainPanel Main = MainUI.GetComponent<MainPanel>();
                 Main.InitRefresh();
                 UserData.store.UseCharacterLevel = json.info.ToString();
                 UserData.userCharacterDict[UserData.characterDict[type][level - 1].CharacterType].Working = true;
                 btn.InitRefresh();
-                GameObject obj = ((Component)Hotfix.IO.storeManager.GetStore(UserData.store.Slot)).gameObject;
+                GameObject obj = Hotfix.IO.storeManager.GetStore(UserData.store.Slot).gameObject;
                 Vector3 pos = obj.transform.position;
                 Hotfix.IO.playercharacterManager.CreateShopEmployeeCharacter(UserData.userCharacterDict[UserData.characterDict[type][level-1].CharacterType],pos);
                 Model.IO.tips2Manager.CreateTips2("支付工资成功~", null);
@@ -609,12 +609,12 @@ public class UPStorePanel : MonoBehaviour
                 {
                     Model.IO.tips3Manager.CreateTips3("恭喜解锁新顾客" + customer.Name,null);
                 }
-                IStore info = Hotfix.IO.storeManager.GetStore(UserData.store.Slot);
-                info.data.Level = UserData.store.Level;
+                IStore store = Hotfix.IO.storeManager.GetStore(UserData.store.Slot);
+                store.data.Level = UserData.store.Level;
                 Model.IO.tips2Manager.CreateTips2("升级成功",null);
                 UserData.user.Gold -= int.Parse(json.info.ToString());
-                info.InitRefresh();
-                GameObject UI=((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container;
+                store.InitRefresh();
+                GameObject UI=Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container;
                 MainPanel main = UI.GetComponent<MainPanel>();
                 main.InitRefresh();
                 UserData.guideId = 9;

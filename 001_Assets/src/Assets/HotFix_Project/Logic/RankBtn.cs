@@ -7,7 +7,7 @@ namespace Hotfix
     public class RankBtn : MonoBehaviour
     {
         public GoldRank data;
-        public int i;
+        public int index;
         public Text nametext;
         public Text goldtext;
         public Text numbertext;
@@ -37,7 +37,7 @@ namespace Hotfix
         public void InitBtn(GoldRank data,int i)
         {
             this.data = data;
-            this.i = i;
+            this.index = i;
             nametext.text = data.Nick;
             goldtext.text= data.Gold.ToString();
             numbertext.text = "No."+(i+1);

@@ -590,29 +590,29 @@ public class LoginContinuePanel : MonoBehaviour
             if (result.code == 1)
             {
                 Character[] characters = JsonConvert.DeserializeObject<Character[]>(result.info.ToString());
-                List<Character> shuxia = new List<Character>();
-                List<Character> waiguan = new List<Character>();
-                List<Character> fock = new List<Character>();
+                List<Character> characterList1 = new List<Character>();
+                List<Character> characterList2 = new List<Character>();
+                List<Character> characterList3 = new List<Character>();
                 foreach (var character in characters)
                 {
                     switch (character.CharacterType)
                     {
                         case 0:
-                            shuxia.Add(character);
+                            characterList1.Add(character);
                             break;
                         case 1:
-                            waiguan.Add(character);
+                            characterList2.Add(character);
                             break;
                         case 2:
-                            fock.Add(character);
+                            characterList3.Add(character);
                             break;
                         default:
                             break;
                     }
                 }
-                UserData.characterDict.Add(0, shuxia.ToArray());
-                UserData.characterDict.Add(1, waiguan.ToArray());
-                UserData.characterDict.Add(2, fock.ToArray());
+                UserData.characterDict.Add(0, characterList1.ToArray());
+                UserData.characterDict.Add(1, characterList2.ToArray());
+                UserData.characterDict.Add(2, characterList3.ToArray());
             }
         }
     }
@@ -654,8 +654,8 @@ public class LoginContinuePanel : MonoBehaviour
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (result.code == 1)
             {
-                Explist[] lsit = JsonConvert.DeserializeObject<Explist[]>(result.info.ToString());
-                UserData.explistList.AddRange(lsit);
+                Explist[] explist = JsonConvert.DeserializeObject<Explist[]>(result.info.ToString());
+                UserData.explistList.AddRange(explist);
             }
         }
     }

@@ -66,12 +66,12 @@ public partial class ProcesserCharacter : CharacterBase
 	                }
 	                if(userdata.ToType==ArchitectureType.Store)
 	                {
-	                    BuildingModel store=(BuildingModel)Hotfix.IO.buildingManager.GetBuilding(userdata.ToId);
-	                    Debug.Log(store.data.SelfBuilding);
-	                    if(!store.data.SelfBuilding)
+	                    BuildingModel building=(BuildingModel)Hotfix.IO.buildingManager.GetBuilding(userdata.ToId);
+	                    Debug.Log(building.data.SelfBuilding);
+	                    if(!building.data.SelfBuilding)
 	                    {
-	                        store.data.UnLock=true;
-	                        store.InitRefresh();
+	                        building.data.UnLock=true;
+	                        building.InitRefresh();
 	                    }
 	                }
 	            }

@@ -74,14 +74,14 @@ public class ShelfItemBtn : MonoBehaviour
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if(json.code == 1){
             	Item item = data.Item;
-            	bool pd = false;
+            	bool found = false;
             	foreach(var d in UserData.userItemDict.Values){
             		if(d.Item.Id == data.Item.Id){
             			d.Amount = d.Amount + data.Amount;
-            			pd = true;
+            			found = true;
             		}
             	}
-            	if(!pd){
+            	if(!found){
             		if(json.info.ToString() == "" || json.info.ToString() == null){
             			UserItem userItem = new UserItem(data.Id, new Item(item.Id, item.Name, item.BigType, item.MainType, item.Price, item.Img, item.Des), data.Amount, data.Price);
 	            		GameUtil.AddComponent<ShelfItemBtn>(Model.IO.assetManager.LoadGameObject("ShelfItemBtn", false, panel.Content1.transform, true, AssetType.UI, AssetType.Prefab)).InitBtn(userItem, 2);

@@ -36,7 +36,7 @@ namespace Hotfix
         public void InitBtn(DeliveryItem data)
         {
             this.data = data;
-            infotext.text = "物品名称: " + ((Item)data.Item).Name;
+            infotext.text = "物品名称: " + data.Item.Name;
         }
         public void OnAddBtn()
         {

@@ -11,20 +11,20 @@ public partial class BackpackListBtn : MonoBehaviour
     public void InitBtn(int type)
     {
         this.type = type;
-        List<BackpackItemBtn> b = new List<BackpackItemBtn>();
+        List<BackpackItemBtn> list = new List<BackpackItemBtn>();
 
         for (int i = 1; i <= UserData.itemDict[UserData.store.BigType][type].Count; i++)
         {
-            BackpackItemBtn c = Hotfix.GameUtil.AddComponent<BackpackItemBtn>(
+            BackpackItemBtn itemBtn = Hotfix.GameUtil.AddComponent<BackpackItemBtn>(
                 Model.IO.assetManager.
                 LoadGameObject("BackpackItemBtn", false, Content.transform, true, AssetType.Round, AssetType.Json)
             );
 
-            c.InitBtn(type, i, this);
-            b.Add(c);
+            itemBtn.InitBtn(type, i, this);
+            list.Add(itemBtn);
 
         }
-        backpackItemBtnDict.Add(type, b.ToArray());
+        backpackItemBtnDict.Add(type, list.ToArray());
     }
 
     // Update is called once per frame

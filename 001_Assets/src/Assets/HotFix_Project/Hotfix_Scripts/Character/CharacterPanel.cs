@@ -14,13 +14,13 @@ public partial class CharacterPanel : MonoBehaviour
         {
             return;
         }
-        string[] s = UserData.store.UnlockCharacterLevel.Split(',');
+        string[] unlockLevels = UserData.store.UnlockCharacterLevel.Split(',');
         for (int i = 0; i < 1; i++)
         {
             Hotfix.GameUtil.AddComponent<CharacterItemBtn>(
                 Model.IO.assetManager.LoadGameObject("CharacterItemBtn", false,Content.transform, true, AssetType.Round, AssetType.Json)
             ).
-                InitBtn(i,int.Parse(s[i]));
+                InitBtn(i,int.Parse(unlockLevels[i]));
         }
     }
 }

@@ -14,7 +14,7 @@ public partial class WorkCharacterPanel : MonoBehaviour
         }
         if (UserData.userCharacterDict[type].Working)
         {
-            work.fillAmount = (float)UserData.userCharacterDict[type].WorkTimer / (float)((Character)UserData.userCharacterDict[type].Character).WorkTime;
+            work.fillAmount = (float)UserData.userCharacterDict[type].WorkTimer / (float)UserData.userCharacterDict[type].Character.WorkTime;
         }
     }
 }

@@ -123,7 +123,7 @@ public class ShopPanel : MonoBehaviour
         shopitemcoroutine = StartCoroutine(GetShopItem(type));
     }
     //刷新采购物品
-    public void RefreshItemItem(int type)
+    public void RefreshStorageItem(int type)
     {
         foreach (Transform go in Item1Content.transform)
         {
@@ -131,7 +131,7 @@ public class ShopPanel : MonoBehaviour
         }
         foreach (var item in UserData.userItemDict.Values)
         {
-            if (((Item)item.Item).BigType == type)
+            if (item.Item.BigType == type)
             {
                 ItemBtn itembtn = Model.IO.assetManager.LoadGameObject("ItemBtn", true, Item1Content.transform, true
                 , AssetType.Sprite, AssetType.Prefab).AddComponent<ItemBtn>();
@@ -204,9 +204,9 @@ public class ShopPanel : MonoBehaviour
                     UserData.storerules = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<int, StoreRule>>(result.StoreRules.ToString());
                 if (result.ShopItems != null)
                 {
-                    Item[] dic = Newtonsoft.Json.JsonConvert.DeserializeObject<Item[]>(result.ShopItems.ToString());
+                    Item[] items = Newtonsoft.Json.JsonConvert.DeserializeObject<Item[]>(result.ShopItems.ToString());
 
-                    foreach (var item in dic)
+                    foreach (var item in items)
                     {
                         ShopItemBtn shopitembtn = Model.IO.assetManager.LoadGameObject("ShopItemBtn", true, ItemContent.transform, true
                             , AssetType.Sprite, AssetType.Prefab).AddComponent<ShopItemBtn>();
@@ -264,7 +264,7 @@ public class ShopPanel : MonoBehaviour
             {
                 foreach(var item in deliveryList)
                 {
-                    UserData.user.Gold -= ((Item)item.Item).Price * item.Amount;
+                    UserData.user.Gold -= item.Item.Price * item.Amount;
                     UserData.storerules[item.Id].ResidueBuy -= item.Amount;
                 }
                 deliveryList.Clear();

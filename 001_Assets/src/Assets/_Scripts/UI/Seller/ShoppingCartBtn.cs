@@ -31,6 +31,6 @@ public class ShoppingCartBtn : MonoBehaviour
     public void InitBtn(DeliveryItem data)
     {
         this.data = data;
-        infotext.text = "物品名称: " + ((Item)data.Item).Name;
+        infotext.text = "物品名称: " + data.Item.Name;
     }
 }

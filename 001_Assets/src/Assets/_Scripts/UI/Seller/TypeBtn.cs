@@ -93,6 +93,6 @@ public class TypeBtn : MonoBehaviour
                 GameUtil.SetBackground("箱包选中@2x", typebtn.image, AssetType.Atlas);
                 break;
         }
-        shoppanel.RefreshItemItem(int.Parse(type.Index));
+        shoppanel.RefreshStorageItem(int.Parse(type.Index));
     }
 }

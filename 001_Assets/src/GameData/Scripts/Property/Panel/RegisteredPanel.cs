@@ -123,16 +123,16 @@ public partial class RegisteredPanel : MonoBehaviour
                 furnituredic.Add(6, new List<Item>());
                 furnituredic.Add(7, new List<Item>());
                 furnituredic.Add(8, new List<Item>());
-                Dictionary<int, List<Item>> colthesdic = new Dictionary<int, List<Item>>();
-                colthesdic.Add(0, new List<Item>());
-                colthesdic.Add(1, new List<Item>());
-                colthesdic.Add(2, new List<Item>());
-                colthesdic.Add(3, new List<Item>());
-                colthesdic.Add(4, new List<Item>());
-                colthesdic.Add(5, new List<Item>());
-                colthesdic.Add(6, new List<Item>());
-                colthesdic.Add(7, new List<Item>());
-                colthesdic.Add(8, new List<Item>());
+                Dictionary<int, List<Item>> clothesdic = new Dictionary<int, List<Item>>();
+                clothesdic.Add(0, new List<Item>());
+                clothesdic.Add(1, new List<Item>());
+                clothesdic.Add(2, new List<Item>());
+                clothesdic.Add(3, new List<Item>());
+                clothesdic.Add(4, new List<Item>());
+                clothesdic.Add(5, new List<Item>());
+                clothesdic.Add(6, new List<Item>());
+                clothesdic.Add(7, new List<Item>());
+                clothesdic.Add(8, new List<Item>());
                 Dictionary<int, List<Item>> hairdic = new Dictionary<int, List<Item>>();
                 hairdic.Add(0, new List<Item>());
                 hairdic.Add(1, new List<Item>());
@@ -263,31 +263,31 @@ public partial class RegisteredPanel : MonoBehaviour
                             switch (item.MainType)
                             {
                                 case 0:
-                                    colthesdic[0].Add(item);
+                                    clothesdic[0].Add(item);
                                     break;
                                 case 1:
-                                    colthesdic[1].Add(item);
+                                    clothesdic[1].Add(item);
                                     break;
                                 case 2:
-                                    colthesdic[2].Add(item);
+                                    clothesdic[2].Add(item);
                                     break;
                                 case 3:
-                                    colthesdic[3].Add(item);
+                                    clothesdic[3].Add(item);
                                     break;
                                 case 4:
-                                    colthesdic[4].Add(item);
+                                    clothesdic[4].Add(item);
                                     break;
                                 case 5:
-                                    colthesdic[5].Add(item);
+                                    clothesdic[5].Add(item);
                                     break;
                                 case 6:
-                                    colthesdic[6].Add(item);
+                                    clothesdic[6].Add(item);
                                     break;
                                 case 7:
-                                    colthesdic[7].Add(item);
+                                    clothesdic[7].Add(item);
                                     break;
                                 case 8:
-                                    colthesdic[8].Add(item);
+                                    clothesdic[8].Add(item);
                                     break;
                                 default:
                                     break;
@@ -366,7 +366,7 @@ public partial class RegisteredPanel : MonoBehaviour
                 UserData.itemDict.Add(1, breaddic);
                 UserData.itemDict.Add(2, wrapdic);
                 UserData.itemDict.Add(3, furnituredic);
-                UserData.itemDict.Add(4, colthesdic);
+                UserData.itemDict.Add(4, clothesdic);
                 UserData.itemDict.Add(5, hairdic);
                 UserData.itemDict.Add(6, otherdic);
             }
@@ -392,7 +392,7 @@ public partial class RegisteredPanel : MonoBehaviour
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (json.code == 1)
             {
-                Shelf[] items = JsonConvert.DeserializeObject<Shelf[]>(json.info.ToString());
+                Shelf[] shelfs = JsonConvert.DeserializeObject<Shelf[]>(json.info.ToString());
                 Dictionary<int, List<Shelf>> breaddic = new Dictionary<int, List<Shelf>>();
                 breaddic.Add(0, new List<Shelf>());
                 breaddic.Add(1, new List<Shelf>());
@@ -423,16 +423,16 @@ public partial class RegisteredPanel : MonoBehaviour
                 furnituredic.Add(6, new List<Shelf>());
                 furnituredic.Add(7, new List<Shelf>());
                 furnituredic.Add(8, new List<Shelf>());
-                Dictionary<int, List<Shelf>> colthesdic = new Dictionary<int, List<Shelf>>();
-                colthesdic.Add(0, new List<Shelf>());
-                colthesdic.Add(1, new List<Shelf>());
-                colthesdic.Add(2, new List<Shelf>());
-                colthesdic.Add(3, new List<Shelf>());
-                colthesdic.Add(4, new List<Shelf>());
-                colthesdic.Add(5, new List<Shelf>());
-                colthesdic.Add(6, new List<Shelf>());
-                colthesdic.Add(7, new List<Shelf>());
-                colthesdic.Add(8, new List<Shelf>());
+                Dictionary<int, List<Shelf>> clothesdic = new Dictionary<int, List<Shelf>>();
+                clothesdic.Add(0, new List<Shelf>());
+                clothesdic.Add(1, new List<Shelf>());
+                clothesdic.Add(2, new List<Shelf>());
+                clothesdic.Add(3, new List<Shelf>());
+                clothesdic.Add(4, new List<Shelf>());
+                clothesdic.Add(5, new List<Shelf>());
+                clothesdic.Add(6, new List<Shelf>());
+                clothesdic.Add(7, new List<Shelf>());
+                clothesdic.Add(8, new List<Shelf>());
                 Dictionary<int, List<Shelf>> hairdic = new Dictionary<int, List<Shelf>>();
                 hairdic.Add(0, new List<Shelf>());
                 hairdic.Add(1, new List<Shelf>());
@@ -453,7 +453,7 @@ public partial class RegisteredPanel : MonoBehaviour
                 otherdic.Add(6, new List<Shelf>());
                 otherdic.Add(7, new List<Shelf>());
                 otherdic.Add(8, new List<Shelf>());
-                foreach (Shelf item in items)
+                foreach (Shelf item in shelfs)
                 {
                     switch (item.BigType)
                     {
@@ -563,31 +563,31 @@ public partial class RegisteredPanel : MonoBehaviour
                             switch (item.MainType)
                             {
                                 case 0:
-                                    colthesdic[0].Add(item);
+                                    clothesdic[0].Add(item);
                                     break;
                                 case 1:
-                                    colthesdic[1].Add(item);
+                                    clothesdic[1].Add(item);
                                     break;
                                 case 2:
-                                    colthesdic[2].Add(item);
+                                    clothesdic[2].Add(item);
                                     break;
                                 case 3:
-                                    colthesdic[3].Add(item);
+                                    clothesdic[3].Add(item);
                                     break;
                                 case 4:
-                                    colthesdic[4].Add(item);
+                                    clothesdic[4].Add(item);
                                     break;
                                 case 5:
-                                    colthesdic[5].Add(item);
+                                    clothesdic[5].Add(item);
                                     break;
                                 case 6:
-                                    colthesdic[6].Add(item);
+                                    clothesdic[6].Add(item);
                                     break;
                                 case 7:
-                                    colthesdic[7].Add(item);
+                                    clothesdic[7].Add(item);
                                     break;
                                 case 8:
-                                    colthesdic[8].Add(item);
+                                    clothesdic[8].Add(item);
                                     break;
                                 default:
                                     break;
@@ -666,7 +666,7 @@ public partial class RegisteredPanel : MonoBehaviour
                 UserData.shelfDict.Add(1, breaddic);
                 UserData.shelfDict.Add(2, wrapdic);
                 UserData.shelfDict.Add(3, furnituredic);
-                UserData.shelfDict.Add(4, colthesdic);
+                UserData.shelfDict.Add(4, clothesdic);
                 UserData.shelfDict.Add(5, hairdic);
                 UserData.shelfDict.Add(6, otherdic);
             }
@@ -692,11 +692,11 @@ public partial class RegisteredPanel : MonoBehaviour
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (json.code == 1)
             {
-                Character[] tempcharacter = JsonConvert.DeserializeObject<Character[]>(json.info.ToString());
+                Character[] characters = JsonConvert.DeserializeObject<Character[]>(json.info.ToString());
                 List<Character> boycharacter = new List<Character>();
                 List<Character> girlcharacter = new List<Character>();
                 List<Character> petcharacter = new List<Character>();
-                foreach (Character character in tempcharacter)
+                foreach (Character character in characters)
                 {
                     switch (character.CharacterType)
                     {
