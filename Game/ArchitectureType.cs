@@ -4,7 +4,6 @@ public enum ArchitectureType
     Public = 0,
     /// <summary>商场（店铺）</summary>
     Building = 1,
-    Store = Building,
     /// <summary>加工中心</summary>
     Processing = 2
 }

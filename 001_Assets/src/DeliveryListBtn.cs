@@ -63,7 +63,7 @@ public class DeliveryListBtn : MonoBehaviour
         else
         {
             JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonresult.code == (long)ECode.Success)
+            if (jsonresult.code == (int)StatusType.success)
             {
                 IO.panelManager.ClearPanel(PanelType.DeliveryListPanel);
                 UserCharacter userCharacter = JsonConvert.DeserializeObject<UserCharacter>(jsonresult.info.ToString());

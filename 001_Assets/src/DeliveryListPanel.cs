@@ -53,7 +53,7 @@ public class DeliveryListPanel : MonoBehaviour
         else
         {
             JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonresult.code == (long)ECode.Success)
+            if (jsonresult.code == (int)StatusType.success)
             {
                 UserCharacter userCharacterobj = JsonConvert.DeserializeObject<UserCharacter>(jsonresult.info.ToString());
                 userCharacterobj.Character = JsonConvert.DeserializeObject<Character>(userCharacterobj.Character.ToString());
@@ -88,7 +88,7 @@ public class DeliveryListPanel : MonoBehaviour
         else
         {
             JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonresult.code == (long)ECode.Success)
+            if (jsonresult.code == (int)StatusType.success)
             {
                 Delivery[] deliveries = JsonConvert.DeserializeObject<Delivery[]>(jsonresult.info.ToString());
                 foreach (var it in deliveries)

@@ -128,7 +128,7 @@ public class FloorPanel : MonoBehaviour
         else
         {
             JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonresult.code == (long)ECode.Success)
+            if (jsonresult.code == (int)StatusType.success)
             {
                 List<StoreModel> storeModelList=new List<StoreModel>();
                 Store[] stores = JsonConvert.DeserializeObject<Store[]>(jsonresult.info.ToString());

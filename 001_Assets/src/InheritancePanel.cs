@@ -38,7 +38,7 @@ public partial class InheritancePanel : MonoBehaviour
     public void OnOperatingBtn()
     {
         LoadData.loadid = 2;
-        LoadData.open.Add(PanelType.MyItemPanel);
+        LoadData.open.Add(PanelType.MapPanel);
         LoadData.clear.Add(PanelType.InheritancePanel);
         LoadData.bloadpanel = true;
         IO.panelManager.OpenPanel(PanelType.LoadPanel);

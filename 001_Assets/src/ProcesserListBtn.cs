@@ -73,8 +73,8 @@ public partial class ProcesserListBtn : MonoBehaviour
                 {
                     IO.playercharacterManager.CreateProcesserCharacter(data, new Coordinate(data.FromX, data.FromY), new Coordinate(data.ToX, data.ToY));
                 }
-                IO.panelManager.ClearPanel(PanelType.ArchitectureInfo);
-                IO.panelManager.ClearPanel(PanelType.ProcesserList);
+                IO.panelManager.ClearPanel(PanelType.BuildingPanel);
+                IO.panelManager.ClearPanel(PanelType.ProcesserListPanel);
             }
         }
     }

@@ -57,7 +57,7 @@ public partial class RankingPanel : MonoBehaviour
 
     public void OnHidePanel()
     {
-        Hotfix.IO.panelManager.ClearPanel(PanelType.Ranking);
+        Hotfix.IO.panelManager.ClearPanel(PanelType.RankingPanel);
     }
 
 }

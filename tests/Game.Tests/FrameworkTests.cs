@@ -58,7 +58,7 @@ namespace Game.Tests
             bool acted = false;
             LoadData.loadid = 2;
             LoadData.open.Add(PanelType.TaskPanel);
-            LoadData.clear.Add(PanelType.Login);
+            LoadData.clear.Add(PanelType.LoginPanel);
             LoadData.action = () => acted = IO.panelManager.IsOpenPanel(PanelType.TaskPanel);
             LoadData.bloadpanel = true;
             IO.panelManager.OpenPanel(PanelType.TopPanel);

@@ -216,10 +216,10 @@ public partial class MainPanel:MonoBehaviour
         Hotfix.IO.shelfcontainerManager.ClearAllShelfContainer();
         Hotfix.IO.gamedataManager.SaveUserData( "user");
         LoadData.loadid = 2;
-        LoadData.open.Add(PanelType.HallPanel);
+        LoadData.open.Add(PanelType.MapPanel);
         LoadData.clear.Add(PanelType.MainPanel);
         LoadData.bloadpanel = true;
-        Hotfix.IO.panelManager.OpenPanel(PanelType.MaskPanel);
+        Hotfix.IO.panelManager.OpenPanel(PanelType.LoadPanel);
         return;
     }
 

@@ -104,7 +104,7 @@ namespace Hotfix
         }
         public IEnumerator Sale()
         {
-            TradeTablePanel panel = GameUtil.GetComponent<TradeTablePanel>(IO.panelManager.GetPanelInfo(PanelType.TradeTable).container);
+            TradeTablePanel panel = GameUtil.GetComponent<TradeTablePanel>(IO.panelManager.GetPanelInfo(PanelType.TradeTablePanel).container);
             string url = Util.game + "/onTradeTable?userItemId=" + data.Id + "&tradeTableId=" + panel.data.Id + "&amount=" + (int)amountslider.value + "&price=" + (int)priceslider.value+"&storeId="+UserData.store.Id;
             url = System.Uri.EscapeUriString(url);
             UnityWebRequest webrequest = UnityWebRequest.Get(url);

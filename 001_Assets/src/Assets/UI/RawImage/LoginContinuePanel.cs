@@ -43,7 +43,7 @@ public class LoginContinuePanel : MonoBehaviour
         UserData.account = string.Empty;
         UserData.password = string.Empty;
         Hotfix.IO.gamedataManager.SaveUserData("user");
-        Hotfix.IO.panelManager.OpenPanel(PanelType.Login);
+        Hotfix.IO.panelManager.OpenPanel(PanelType.LoginPanel);
     }
 
     /// <summary>
@@ -85,10 +85,10 @@ public class LoginContinuePanel : MonoBehaviour
                 //解析json数据
                 UserData.user = JsonConvert.DeserializeObject<User>(result.info.ToString());
                 LoadData.loadid = 2;
-                LoadData.open.Add(PanelType.GameLoadPanel);
-                LoadData.clear.Add(PanelType.LoginContinue);
+                LoadData.open.Add(PanelType.MapPanel);
+                LoadData.clear.Add(PanelType.LoginContinuePanel);
                 LoadData.bloadpanel = true;
-                Hotfix.IO.panelManager.OpenPanel(PanelType.Load);
+                Hotfix.IO.panelManager.OpenPanel(PanelType.LoadPanel);
             }
             else
             {
@@ -662,6 +662,6 @@ public class LoginContinuePanel : MonoBehaviour
 
     public void OnHidePanel()
     {
-        Hotfix.IO.panelManager.ClearPanel(PanelType.LoginContinue);
+        Hotfix.IO.panelManager.ClearPanel(PanelType.LoginContinuePanel);
     }
 }

@@ -64,7 +64,7 @@ public partial class ProcesserCharacter : CharacterBase
 	                    process.data.UnLock=true;
 	                    process.InitRefresh();
 	                }
-	                if(userdata.ToType==ArchitectureType.Store)
+	                if(userdata.ToType==ArchitectureType.Building)
 	                {
 	                    BuildingModel building=(BuildingModel)Hotfix.IO.buildingManager.GetBuilding(userdata.ToId);
 	                    Debug.Log(building.data.SelfBuilding);

@@ -50,6 +50,6 @@ public class ShopItemBtn : MonoBehaviour
 
 	public void OnAddBtn()
 	{
-		Hotfix.IO.panelManager.GetPanelInfo(PanelType.ShopHomePanel).container.GetComponent<ShopPanel>().deliveryList.Add(new DeliveryItem(data, 100));
+		Hotfix.IO.panelManager.GetPanelInfo(PanelType.ShopPanel).container.GetComponent<ShopPanel>().deliveryList.Add(new DeliveryItem(data, 100));
 	}
 }

@@ -113,7 +113,7 @@ namespace Hotfix
                     UserData.user.Gender = false;
                     IO.gamedataManager.SaveUserData("user");
                     OnHidePanel();
-                    IO.panelManager.OpenPanel(PanelType.BuyStoreFloorPanel);
+                    IO.panelManager.OpenPanel(PanelType.StartAnimatorPanel);
                 }
                 else
                 {

@@ -70,6 +70,6 @@ public class SlowGoodsPanel : MonoBehaviour
 
     public void OnHidePanel()
     {
-        IO.panelManager.ClearPanel(PanelType.DeadStockPanel);
+        IO.panelManager.ClearPanel(PanelType.SlowGoodsPanel);
     }
 }

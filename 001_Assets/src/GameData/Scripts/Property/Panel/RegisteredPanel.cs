@@ -53,17 +53,17 @@ public partial class RegisteredPanel : MonoBehaviour
                 UserData.user = JsonConvert.DeserializeObject<User>(json.info.ToString());
                 if (string.IsNullOrEmpty(UserData.user.Nick))
                 {
-                    Hotfix.IO.panelManager.OpenPanel(PanelType.CreateName);
+                    Hotfix.IO.panelManager.OpenPanel(PanelType.CreateUserPanel);
                     OnHidePanel();
                 }
                 else
                 {
                     Hotfix.IO.gamedataManager.SaveUserData("user");
                     LoadData.loadid = 2;
-                    LoadData.open.Add(PanelType.CouponGet);
-                    LoadData.clear.Add(PanelType.Registered);
+                    LoadData.open.Add(PanelType.MapPanel);
+                    LoadData.clear.Add(PanelType.RegisteredPanel);
                     LoadData.bloadpanel = true;
-                    Hotfix.IO.panelManager.OpenPanel(PanelType.Loading);
+                    Hotfix.IO.panelManager.OpenPanel(PanelType.LoadPanel);
                 }
             }
             else
@@ -774,6 +774,6 @@ public partial class RegisteredPanel : MonoBehaviour
 
     public void OnHidePanel()
     {
-        Hotfix.IO.panelManager.ClearPanel(PanelType.Registered);
+        Hotfix.IO.panelManager.ClearPanel(PanelType.RegisteredPanel);
     }
 }

@@ -96,7 +96,7 @@ public class StartAnimatorPanel : MonoBehaviour
     {
         if (isExecute == false)
         {
-            if (IO.panelManager.IsOpenPanel(PanelType.StartBusinessPanel) || IO.panelManager.IsOpenPanel(PanelType.LinePanel) || IO.panelManager.IsOpenPanel(PanelType.ChatPanel))
+            if (IO.panelManager.IsOpenPanel(PanelType.StartBusinessPanel) || IO.panelManager.IsOpenPanel(PanelType.LinePanel))
             {
                 return;
             }
@@ -146,7 +146,7 @@ public class StartAnimatorPanel : MonoBehaviour
                                             p2[6].rectTransform.DOScale(1f, 1.3f).OnComplete(()=> {
                                                 text.gameObject.SetActive(true);
                                                 isExecute = false;
-                                                IO.panelManager.OpenPanel(PanelType.ChatPanel);
+                                                IO.panelManager.OpenPanel(PanelType.StartBusinessPanel);
                                             });
                                         });
                                     });
@@ -270,8 +270,8 @@ public class StartAnimatorPanel : MonoBehaviour
         if (isComplete && Input.GetMouseButtonDown(0))
         {
             LoadData.loadid = 2;
-            LoadData.open.Add(PanelType.NewPanel);
-            LoadData.clear.Add(PanelType.StartPanel);
+            LoadData.open.Add(PanelType.MapPanel);
+            LoadData.clear.Add(PanelType.StartAnimatorPanel);
             LoadData.bloadpanel = true;
             IO.panelManager.OpenPanel(PanelType.LoadPanel);
         }

@@ -22,12 +22,12 @@ public class StartBusinessPanel : MonoBehaviour
     }
     public void OnBtn1()
     {
-        IO.panelManager.GetPanelInfo(PanelType.StartPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = true;
+        IO.panelManager.GetPanelInfo(PanelType.StartAnimatorPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = true;
         IO.panelManager.ClearPanel(PanelType.StartBusinessPanel);
     }
     public void OnBtn2()
     {
-        IO.panelManager.GetPanelInfo(PanelType.StartPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = false;
+        IO.panelManager.GetPanelInfo(PanelType.StartAnimatorPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = false;
         IO.panelManager.ClearPanel(PanelType.StartBusinessPanel);
     }
 }
