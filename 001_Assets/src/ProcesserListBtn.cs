@@ -44,7 +44,7 @@ public partial class ProcesserListBtn : MonoBehaviour
         else
         {
             JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if(jsonresult.code == 1)
+            if(jsonresult.code == (int)StatusType.success)
             {
                 UserCharacter usercharacter = JsonConvert.DeserializeObject<UserCharacter>(jsonresult.info.ToString());
                 usercharacter.Character = JsonConvert.DeserializeObject<Character>(usercharacter.Character.ToString());

@@ -41,7 +41,7 @@ public partial class RankingPanel : MonoBehaviour
         else
         {
             var result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var ranking = JsonConvert.DeserializeObject<GoldRank[]>(result.info.ToString());
                 for (int i = 0; i < ranking.Length; i++)

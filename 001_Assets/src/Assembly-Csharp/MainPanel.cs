@@ -401,7 +401,7 @@ public partial class MainPanel:MonoBehaviour
         {
             JsonResult jsonResult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (jsonResult.code == 1)
+            if (jsonResult.code == (int)StatusType.success)
             {
                 List<StoreModel> storeModelList = new List<StoreModel>();
                 Store[] stores = JsonConvert.DeserializeObject<Store[]>(jsonResult.info.ToString());
@@ -510,7 +510,7 @@ public partial class MainPanel:MonoBehaviour
             {
                 JsonResult jsonResult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-                if (jsonResult.code != 1)
+                if (jsonResult.code != (int)StatusType.success)
                 {
                     Model.IO.tipswindowManager.CreateTipsWindow("提示", jsonResult.info.ToString(), "确认", "取消", null);
                 }
@@ -542,7 +542,7 @@ public partial class MainPanel:MonoBehaviour
             {
                 JsonResult jsonResult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-                if (jsonResult.code == 1)
+                if (jsonResult.code == (int)StatusType.success)
                 {
                     int earn = int.Parse(jsonResult.info.ToString());
 

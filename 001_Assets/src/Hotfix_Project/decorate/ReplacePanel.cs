@@ -63,7 +63,7 @@ public class ReplacePanel : MonoBehaviour {
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if(json.code == 1){
+            if(json.code == (int)StatusType.success){
             	UserData.store.UseLevel = json.info.ToString();
             	foreach(var b in btn.decorateItemBtnDict[type]){
             		b.InitRefresh();

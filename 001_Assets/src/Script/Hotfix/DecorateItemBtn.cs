@@ -149,7 +149,7 @@ namespace Hotfix
             else
             {
                 JsonResult jsonResult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (jsonResult.code == 1)
+                if (jsonResult.code == (int)StatusType.success)
                 {
                     UserData.store.UseLevel = jsonResult.info.ToString();
                     foreach (var item in btn.decorateItemBtnDict[type])

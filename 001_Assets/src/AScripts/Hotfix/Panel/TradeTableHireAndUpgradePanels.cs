@@ -84,7 +84,7 @@ public class TradeTableItemBtn : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 Item item = data.Item;
                 bool flag = false;
@@ -150,7 +150,7 @@ public class TradeTableItemBtn : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 bool flag = false;
                 foreach (UserItem info in UserData.userItemDict.Values)
@@ -373,7 +373,7 @@ public class TradeTableListPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 var tradeTableUserItems = JsonConvert.DeserializeObject<TradeTableUserItem[]>(json.info.ToString());
                 foreach (TradeTableUserItem info in tradeTableUserItems)
@@ -470,7 +470,7 @@ public class PayCharacterPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 UserData.user.Gold -= UserData.characterDict[type][level - 1].Salary;
                 GameObject MainUI = Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container;
@@ -549,7 +549,7 @@ public class UPCharacterPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 UserData.store.UseCharacterLevel = json.info.ToString();
                 btn.InitRefresh();
@@ -602,7 +602,7 @@ public class UPStorePanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 UserData.store.Level += 1;
                 if (UserData.customerDict.TryGetValue(UserData.store.Level, out var customer))

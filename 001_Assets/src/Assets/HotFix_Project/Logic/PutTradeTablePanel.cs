@@ -116,7 +116,7 @@ namespace Hotfix
             else
             {
                 var jsonresult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (jsonresult.code == 1)
+                if (jsonresult.code == (int)StatusType.success)
                 {
                     data.Amount -= (int)amountslider.value;
                     Debug.Log(data.Amount);

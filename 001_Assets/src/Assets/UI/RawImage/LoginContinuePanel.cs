@@ -70,7 +70,7 @@ public class LoginContinuePanel : MonoBehaviour
         {
             //返回用户信息
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 yield return StartCoroutine(Items());
                 yield return StartCoroutine(Shelfs());
@@ -113,7 +113,7 @@ public class LoginContinuePanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Item[] items = JsonConvert.DeserializeObject<Item[]>(result.info.ToString());
                 Dictionary<int, List<Item>> dict1 = new Dictionary<int, List<Item>>();
@@ -350,7 +350,7 @@ public class LoginContinuePanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Shelf[] shelfs = JsonConvert.DeserializeObject<Shelf[]>(result.info.ToString());
                 Dictionary<int, List<Shelf>> dict1 = new Dictionary<int, List<Shelf>>();
@@ -587,7 +587,7 @@ public class LoginContinuePanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Character[] characters = JsonConvert.DeserializeObject<Character[]>(result.info.ToString());
                 List<Character> characterList1 = new List<Character>();
@@ -629,7 +629,7 @@ public class LoginContinuePanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Customer[] customers = JsonConvert.DeserializeObject<Customer[]>(result.info.ToString());
                 foreach (var customer in customers)
@@ -652,7 +652,7 @@ public class LoginContinuePanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Explist[] explist = JsonConvert.DeserializeObject<Explist[]>(result.info.ToString());
                 UserData.explistList.AddRange(explist);

@@ -55,7 +55,7 @@ public partial class ProcesserCharacter : CharacterBase
 	        else
 	        {
 	            JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult> (webrequest.downloadHandler.text);
-	            if(jsonresult.code==1)
+	            if(jsonresult.code==(int)StatusType.success)
 	            {
 	                userdata.State=CharacterState.fly;
 					if(userdata.ToType==ArchitectureType.Processing)
@@ -89,7 +89,7 @@ public partial class ProcesserCharacter : CharacterBase
 	        else
 	        {
 	            JsonResult jsonresult = JsonConvert.DeserializeObject<JsonResult> (webrequest.downloadHandler.text);
-	            if(jsonresult.code == 1)
+	            if(jsonresult.code == (int)StatusType.success)
 	            {
 	                UserCharacter getCharacter=JsonConvert.DeserializeObject<UserCharacter>(jsonresult.info.ToString());
 	                

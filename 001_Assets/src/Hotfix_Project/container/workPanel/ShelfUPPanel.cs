@@ -73,7 +73,7 @@ public class ShelfUPPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if(json.code == 1){
+            if(json.code == (int)StatusType.success){
             	UserData.containers[containerId].Level ++;
             	UserData.user.Gold -= int.Parse(json.info.ToString());
             	Hotfix.IO.shelfcontainerManager.GetShelfContainer(containerId).InitRefresh();

@@ -74,7 +74,7 @@ public class SellingPanel : MonoBehaviour {
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if(json.code == 1){
+            if(json.code == (int)StatusType.success){
             	UserData.store.UseItemLevel = json.info.ToString();
             	foreach(var b in btn.backpackItemBtnDict[type]){
             		b.InitRefresh();

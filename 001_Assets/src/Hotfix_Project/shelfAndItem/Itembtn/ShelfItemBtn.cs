@@ -72,7 +72,7 @@ public class ShelfItemBtn : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if(json.code == 1){
+            if(json.code == (int)StatusType.success){
             	Item item = data.Item;
             	bool found = false;
             	foreach(var d in UserData.userItemDict.Values){

@@ -110,7 +110,7 @@ namespace Hotfix
             else
             {
                 JsonResult jsonResult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (jsonResult.code == 1)
+                if (jsonResult.code == (int)StatusType.success)
                 {
                     ShopResult shopResult = JsonConvert.DeserializeObject<ShopResult>(jsonResult.info.ToString());
                     if (shopResult.ShopItems == null)
@@ -136,7 +136,7 @@ namespace Hotfix
             {
                 Debug.Log(webrequest.error);
             }
-            else if (JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text).code == 1)
+            else if (JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text).code == (int)StatusType.success)
             {
                 UserData.store.LastRefreshShopSeedTime = DateTime.Now.ToString();
                 RefreshItem(0);

@@ -121,7 +121,7 @@ namespace Hotfix
             else
             {
                 JsonResult jsonResult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (jsonResult.code == 1)
+                if (jsonResult.code == (int)StatusType.success)
                 {
                     MainPanel panel = IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>();
                     panel.Down.gameObject.SetActive(true);

@@ -106,7 +106,7 @@ namespace Hotfix
             else
             {
                 JsonResult jsonResult = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (jsonResult.code == 1)
+                if (jsonResult.code == (int)StatusType.success)
                 {
                     UserData.nick = nameinput.text;
                     UserData.user.Nick = nameinput.text;

@@ -42,7 +42,7 @@ public partial class UnLockItemPanel : MonoBehaviour
         {
             JsonResult jr = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (jr.code == 1)
+            if (jr.code == (int)StatusType.success)
             {
                 UserData.user.Gold -= UserData.itemDict[UserData.store.BigType][type][level - 1].UnlockPrice;
                 Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();

@@ -41,7 +41,7 @@ public partial class UnLockPanel : MonoBehaviour
         {
             JsonResult jr = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (jr.code == 1)
+            if (jr.code == (int)StatusType.success)
             {
                 UserData.user.Gold -= UserData.shelfDict[UserData.store.BigType][type][level - 1].Price;
                 Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
@@ -78,7 +78,7 @@ public partial class UnLockPanel : MonoBehaviour
         {
             JsonResult jr = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (jr.code == 1)
+            if (jr.code == (int)StatusType.success)
             {
                 UserData.store.UseLevel = jr.info.ToString();
                 foreach (var item in btn.btn.decorateItemBtnDict[type])

@@ -197,7 +197,7 @@ public class ShopPanel : MonoBehaviour
         else
         {
             JsonResult jsonResult = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonResult.code == 1)
+            if (jsonResult.code == (int)StatusType.success)
             {
                 ShopResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<ShopResult>(jsonResult.info.ToString());
                 if (result.StoreRules != null)
@@ -232,7 +232,7 @@ public class ShopPanel : MonoBehaviour
         else
         {
             JsonResult jsonResult = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonResult.code == 1)
+            if (jsonResult.code == (int)StatusType.success)
             {
                 UserData.store.LastRefreshRulesTime = DateTime.Now.ToString();
                 foreach(var item in UserData.storerules)
@@ -260,7 +260,7 @@ public class ShopPanel : MonoBehaviour
         else
         {
             JsonResult jsonResult = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonResult.code == 1)
+            if (jsonResult.code == (int)StatusType.success)
             {
                 foreach(var item in deliveryList)
                 {

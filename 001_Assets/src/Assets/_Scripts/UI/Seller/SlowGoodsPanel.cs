@@ -41,7 +41,7 @@ public class SlowGoodsPanel : MonoBehaviour
         else
         {
             JsonResult jsonResult = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (jsonResult.code == 1)
+            if (jsonResult.code == (int)StatusType.success)
             {
                 switch (int.Parse(jsonResult.info.ToString()))
                 {

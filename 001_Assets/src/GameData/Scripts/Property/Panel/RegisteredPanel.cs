@@ -36,7 +36,7 @@ public partial class RegisteredPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 yield return StartCoroutine(Items());
                 yield return StartCoroutine(Shelfs());
@@ -90,7 +90,7 @@ public partial class RegisteredPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 Item[] items = JsonConvert.DeserializeObject<Item[]>(json.info.ToString());
                 Dictionary<int, List<Item>> breaddic = new Dictionary<int, List<Item>>();
@@ -390,7 +390,7 @@ public partial class RegisteredPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 Shelf[] shelfs = JsonConvert.DeserializeObject<Shelf[]>(json.info.ToString());
                 Dictionary<int, List<Shelf>> breaddic = new Dictionary<int, List<Shelf>>();
@@ -690,7 +690,7 @@ public partial class RegisteredPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 Character[] characters = JsonConvert.DeserializeObject<Character[]>(json.info.ToString());
                 List<Character> boycharacter = new List<Character>();
@@ -735,7 +735,7 @@ public partial class RegisteredPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 Customer[] customers = JsonConvert.DeserializeObject<Customer[]>(json.info.ToString());
                 foreach (Customer customer in customers)
@@ -763,7 +763,7 @@ public partial class RegisteredPanel : MonoBehaviour
         else
         {
             JsonResult json = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (json.code == 1)
+            if (json.code == (int)StatusType.success)
             {
                 Explist[] explist = JsonConvert.DeserializeObject<Explist[]>(json.info.ToString());
                 UserData.explistList.AddRange(explist);
