@@ -5,12 +5,8 @@ public enum DeliveryState
     Initial = 0,
     /// <summary>已接单</summary>
     Accepted = 1,
-    CHANGING = Accepted,
     /// <summary>已取货</summary>
     TakedGoods = 2,
-    NOTPICK = TakedGoods,
     /// <summary>配送中</summary>
     Sent = 3,
-    DELIVERING = Sent,
-    Delivering = Sent
 }

@@ -45,7 +45,7 @@ public class ArrivalTimeBtn : MonoBehaviour
             case DeliveryState.Initial:
                 info2text.text = "状态:" + "等待派送";
                 break;
-            case DeliveryState.Delivering:
+            case DeliveryState.Sent:
                 info2text.text = "状态:" + "运输中";
                 break;
             default:
@@ -73,7 +73,7 @@ public class ArrivalTimeBtn : MonoBehaviour
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (result.code == 1)
             {
-                var panel1 = GameUtil.GetComponent<ArrivalTimePanel>(IO.panelManager.GetPanelInfo(PanelType.arrivallist).container);
+                var panel1 = GameUtil.GetComponent<ArrivalTimePanel>(IO.panelManager.GetPanelInfo(PanelType.ArrivalTimePanel).container);
                 panel1.InitRefresh();
             }
         }

@@ -84,6 +84,6 @@ public class ArrivalTimePanel : MonoBehaviour
 
     public void OnHidePanel()
     {
-        IO.panelManager.ClearPanel(PanelType.arrivallist);
+        IO.panelManager.ClearPanel(PanelType.ArrivalTimePanel);
     }
 }

@@ -107,7 +107,7 @@ public partial class BackpackItemBtn : MonoBehaviour
         string[] Level2 = store.UseItemLevel.Split(',');
         if (int.Parse(Level2[type]) == level)
         {
-            var panel = GameUtil.GetComponent<BuyPanel>(IO.panelManager.OpenPanel(PanelType.BuyBackpack).container);
+            var panel = GameUtil.GetComponent<BuyPanel>(IO.panelManager.OpenPanel(PanelType.BuyPanel).container);
             panel.InitPanel(type,level,btn);
         }
         else
@@ -120,7 +120,7 @@ public partial class BackpackItemBtn : MonoBehaviour
             }
             else
             {
-                var panel = GameUtil.GetComponent<UnLockItemPanel>(IO.panelManager.OpenPanel(PanelType.UnlockBackpack).container);
+                var panel = GameUtil.GetComponent<UnLockItemPanel>(IO.panelManager.OpenPanel(PanelType.UnLockItemPanel).container);
                 panel.InitPanel(type, level, this);
             }
         }

@@ -49,7 +49,7 @@ public class BuildingPanel : MonoBehaviour
         IO.processingManager.ClearAllProcessing();
         IO.buildingManager.ClearAllBuilding();
         IO.panelManager.ClearPanel(PanelType.BuildingPanel);
-        IO.panelManager.ClearPanel(PanelType.CityPanel);
+        IO.panelManager.ClearPanel(PanelType.MapPanel);
         var panel = GameUtil.GetComponent<FloorPanel>(IO.panelManager.OpenPanel(PanelType.FloorPanel).container);
 
         panel.InitPanel(buildingData.data);
@@ -58,18 +58,18 @@ public class BuildingPanel : MonoBehaviour
     {
         if (buildingData != null)
         {
-            var panel = GameUtil.GetComponent<ProcesserListPanel>(IO.panelManager.OpenPanel(PanelType.ProcessServiceListPanel).container);
+            var panel = GameUtil.GetComponent<ProcesserListPanel>(IO.panelManager.OpenPanel(PanelType.ProcesserListPanel).container);
             panel.InitPanel(buildingData);
         }
         if (ProcessingData != null)
         {
-            var panel = GameUtil.GetComponent<ProcesserListPanel>(IO.panelManager.OpenPanel(PanelType.ProcessServiceListPanel).container);
+            var panel = GameUtil.GetComponent<ProcesserListPanel>(IO.panelManager.OpenPanel(PanelType.ProcesserListPanel).container);
             panel.InitPanel(ProcessingData);
         }
     }
     public void OnBuy()
     {
-        var panel = GameUtil.GetComponent<ProcessingStoreListPanel>(IO.panelManager.OpenPanel(PanelType.processingstorePanel).container);
+        var panel = GameUtil.GetComponent<ProcessingStoreListPanel>(IO.panelManager.OpenPanel(PanelType.ProcessingStoreListPanel).container);
         panel.ProcessingData = ProcessingData;
     }
     private void OnHidePanel()

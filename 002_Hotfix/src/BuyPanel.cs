@@ -62,7 +62,7 @@ public partial class BuyPanel : MonoBehaviour
     }
     public void OnHidePanel()
     {
-        IO.panelManager.ClearPanel(PanelType.BuyBackpack);
+        IO.panelManager.ClearPanel(PanelType.BuyPanel);
     }
 
     public System.Collections.IEnumerator Buy()

@@ -17,6 +17,6 @@ public partial class CharacterPanel : MonoBehaviour
   
     public void OnHidePanel()
     {   
-        IO.panelManager.ClearPanel(PanelType.BuyCharacter);
+        IO.panelManager.ClearPanel(PanelType.CharacterPanel);
     }
 }

@@ -35,7 +35,7 @@ public partial class FollowBuildingPanel : MonoBehaviour
         Hotfix.IO.buildingManager.ClearAllBuilding();
         LoadData.loadid = 4;
         LoadData.open.Add(PanelType.MainPanel);
-        LoadData.clear.Add(PanelType.MyItemPanel);
+        LoadData.clear.Add(PanelType.MapPanel);
         LoadData.bloadpanel = true;
         Building data = building.data;
         LoadData.action = delegate

@@ -61,7 +61,7 @@ namespace Game.Tests
             LoadData.clear.Add(PanelType.LoginPanel);
             LoadData.action = () => acted = IO.panelManager.IsOpenPanel(PanelType.TaskPanel);
             LoadData.bloadpanel = true;
-            IO.panelManager.OpenPanel(PanelType.TopPanel);
+            IO.panelManager.OpenPanel(PanelType.LoadPanel);
             run.Do("wait 0.2");
 
             Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);

@@ -42,7 +42,7 @@ namespace Game.Tests
         public void ServiceRatingClosesItselfAfterThreeSecondsAndTaskAndOrderPanelsCloseByBackBtn()
         {
             using var run = new GameRun();
-            IO.panelManager.OpenPanel(PanelType.ServiceRating);
+            IO.panelManager.OpenPanel(PanelType.ServiceRatingPanel);
             run.Do("wait 2.9");
             Assert.True(IO.panelManager.IsOpenPanel(PanelType.ServiceRatingPanel));
             run.Do("wait 0.2");

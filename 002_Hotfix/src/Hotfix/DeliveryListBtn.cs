@@ -26,15 +26,15 @@ namespace Hotfix
         public void InitBtn(Delivery data)
         {
             this.data = data;
-            if (data.State == DeliveryState.CHANGING)
+            if (data.State == DeliveryState.Accepted)
             {
                 deliverBtn.gameObject.SetActive(false);
             }
-            if (data.State == DeliveryState.NOTPICK)
+            if (data.State == DeliveryState.TakedGoods)
             {
                 deliverBtn.gameObject.SetActive(false);
             }
-            if (data.State == DeliveryState.DELIVERING)
+            if (data.State == DeliveryState.Sent)
             {
                 deliverBtn.gameObject.SetActive(false);
             }

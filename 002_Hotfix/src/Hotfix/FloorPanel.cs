@@ -66,7 +66,7 @@ namespace Hotfix
 
         public void OnShowRankingPanel()
         {
-            IO.panelManager.OpenPanel(PanelType.RankListPanel, false, null);
+            IO.panelManager.OpenPanel(PanelType.RankingPanel, false, null);
         }
 
         public void OnShowStoreListPanel()

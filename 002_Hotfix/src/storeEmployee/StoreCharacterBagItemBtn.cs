@@ -77,7 +77,7 @@ public class StoreCharacterBagItemBtn : MonoBehaviour
 				if (result.code == 1)
 				{
 					UserData.userItemDict.Add(data.Id,data); 
-					IO.panelManager.GetPanelInfo(PanelType.shelfpanel).container.GetComponent<ShelfPanel>().InitRefresh();
+					IO.panelManager.GetPanelInfo(PanelType.ShelfPanel).container.GetComponent<ShelfPanel>().InitRefresh();
 					Destroy(this.gameObject);
 				}
 			}

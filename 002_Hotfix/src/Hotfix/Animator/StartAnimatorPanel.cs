@@ -106,7 +106,7 @@ namespace Hotfix
         {
             if (!isExecute)
             {
-                if (IO.panelManager.IsOpenPanel(PanelType.StartWater) || IO.panelManager.IsOpenPanel(PanelType.StartFood) || IO.panelManager.IsOpenPanel(PanelType.StartBusiness))
+                if (IO.panelManager.IsOpenPanel(PanelType.StartBusinessPanel) || IO.panelManager.IsOpenPanel(PanelType.StartFood))
                 {
                     return;
                 }
@@ -164,7 +164,7 @@ namespace Hotfix
 
                                                     text.gameObject.SetActive(true);
                                                     isExecute = false;
-                                                    IO.panelManager.OpenPanel(PanelType.StartBusiness);
+                                                    IO.panelManager.OpenPanel(PanelType.StartBusinessPanel);
                                                 });
                                             });
                                         });
@@ -313,8 +313,8 @@ namespace Hotfix
                 if (Input.GetMouseButtonDown(0))
                 {
                     LoadData.loadid = 2;
-                    LoadData.open.Add(PanelType.End);
-                    LoadData.clear.Add(PanelType.StartAnimator);
+                    LoadData.open.Add(PanelType.MapPanel);
+                    LoadData.clear.Add(PanelType.StartAnimatorPanel);
                     LoadData.bloadpanel = true;
                     IO.panelManager.OpenPanel(PanelType.LoadPanel);
                 }

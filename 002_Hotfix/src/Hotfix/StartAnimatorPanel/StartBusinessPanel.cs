@@ -26,13 +26,13 @@ namespace Hotfix
 
         public void OnBtn1()
         {
-            IO.panelManager.GetPanelInfo(PanelType.StartAnimator).container.GetComponent<StartAnimatorPanel>().isStartBusiness = true;
-            IO.panelManager.ClearPanel(PanelType.StartWater);
+            IO.panelManager.GetPanelInfo(PanelType.StartAnimatorPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = true;
+            IO.panelManager.ClearPanel(PanelType.StartBusinessPanel);
         }
         public void OnBtn2()
         {
-            IO.panelManager.GetPanelInfo(PanelType.StartAnimator).container.GetComponent<StartAnimatorPanel>().isStartBusiness = false;
-            IO.panelManager.ClearPanel(PanelType.StartWater);
+            IO.panelManager.GetPanelInfo(PanelType.StartAnimatorPanel).container.GetComponent<StartAnimatorPanel>().isStartBusiness = false;
+            IO.panelManager.ClearPanel(PanelType.StartBusinessPanel);
         }
     }
 }

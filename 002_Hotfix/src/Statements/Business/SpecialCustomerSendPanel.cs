@@ -74,7 +74,7 @@ namespace Unity.Hotfix
         /// </summary>
         public void OnHidePanel()
         {
-            IO.panelManager.ClearPanel(PanelType.SpecialCustomerSend);
+            IO.panelManager.ClearPanel(PanelType.SpecialCustomerSendPanel);
         }
     }
 }

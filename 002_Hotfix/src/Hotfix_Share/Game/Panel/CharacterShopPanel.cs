@@ -156,6 +156,6 @@ using UnityEngine.UI;
 
         public void OnHidePanel()
         {
-            Hotfix.IO.panelManager.ClearPanel(PanelType.CharacterShop);
+            Hotfix.IO.panelManager.ClearPanel(PanelType.CharacterShopPanel);
         }
     }

@@ -209,6 +209,6 @@ using UnityEngine.UI;
         void OnHidePanel()
         {
             GameUtil.GetComponent<CameraMove>(Camera.main.gameObject).isMove = true;
-            Hotfix.IO.panelManager.ClearPanel(PanelType.CreateStore);
+            Hotfix.IO.panelManager.ClearPanel(PanelType.CreateStorePanel);
         }
     }

@@ -111,7 +111,7 @@ using UnityEngine.UI;
                 UserData.user.Gender = false;
                 Hotfix.IO.gamedataManager.SaveUserData("user");
                 OnHidePanel();
-                Hotfix.IO.panelManager.OpenPanel(PanelType.GetGold);
+                Hotfix.IO.panelManager.OpenPanel(PanelType.StartAnimatorPanel);
             }
             else
             {
@@ -121,7 +121,7 @@ using UnityEngine.UI;
         }
         public void  OnHidePanel()
         {
-            Hotfix.IO.panelManager.ClearPanel(PanelType.CreateUser);
+            Hotfix.IO.panelManager.ClearPanel(PanelType.CreateUserPanel);
         }
 
     }

@@ -111,7 +111,7 @@ using IO = Model.IO;
                 OnReplaceBtn();
                 return;
             }
-            var unLock = ((Info)Hotfix.IO.panelManager.OpenPanel(PanelType.UnLock)).container.GetComponent<UnLockPanel>();
+            var unLock = ((Info)Hotfix.IO.panelManager.OpenPanel(PanelType.UnLockPanel)).container.GetComponent<UnLockPanel>();
             unLock.InitPanel(type, level,this);
         }
 

@@ -66,7 +66,7 @@ public class ShopEmployeeCharacter : CharacterBase
         followShopBtn = GameUtil.AddComponent<FollowShopBtn>(IO.assetManager.LoadGameObject("FollowShopBtn", true, IO.gui.transform, true, AssetType.UI, AssetType.Image));
         followShopBtn.InitBtn(this);
         transform.position = start;
-        panel = IO.panelManager.GetPanelInfo(PanelType.Main).container.GetComponent<MainPanel>();
+        panel = IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>();
         Work();
     }
     public void Work()
@@ -122,7 +122,7 @@ public class ShopEmployeeCharacter : CharacterBase
                 IO.tips2Manager.CreateTips2("等级提升了");
             }
             IO.tipsManager.CreateTips("+"+ userItem.Item.EXP);
-            IO.panelManager.GetPanelInfo(PanelType.Main).container.GetComponent<MainPanel>().InitRefresh();
+            IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
         }
         isWork = false;
         isEx = false;

@@ -113,7 +113,7 @@ public class SpecialCharacter : CharacterBase
                 UserData.containers[kp.Key].UserItems = x.ToArray();
             }
             follow.InitRefresh();
-            MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.Main).container);
+            MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container);
             mainPanel.InitRefresh();
             GameObject go = IO.assetManager.LoadGameObject("Gold", true, true, AssetType.Prefab);
             go.transform.localPosition = transform.position;
@@ -149,15 +149,15 @@ public class SpecialCharacter : CharacterBase
                 UserData.containers[kp.Key].UserItems = x.ToArray();
             }
             follow.InitRefresh();
-            MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.Main).container);
+            MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container);
             mainPanel.InitRefresh();
             GameObject go = IO.assetManager.LoadGameObject("Gold", true, true, AssetType.Prefab);
             go.transform.localPosition = transform.position;
         }
 
-        if (IO.panelManager.IsOpenPanel(PanelType.Shelf))
+        if (IO.panelManager.IsOpenPanel(PanelType.ShelfPanel))
         {
-            ShelfPanel shelfPanel = GameUtil.GetComponent<ShelfPanel>(IO.panelManager.GetPanelInfo(PanelType.Shelf).container);
+            ShelfPanel shelfPanel = GameUtil.GetComponent<ShelfPanel>(IO.panelManager.GetPanelInfo(PanelType.ShelfPanel).container);
             shelfPanel.InitRefresh();
         }
     }

@@ -35,7 +35,7 @@ namespace Hotfix {
             UserData.account = string.Empty;
             UserData.password = string.Empty;
             IO.gamedataManager.SaveUserData("user");
-            IO.panelManager.OpenPanel(PanelType.login);
+            IO.panelManager.OpenPanel(PanelType.LoginPanel);
         }
         public IEnumerator Login() {
             WWWForm form = new WWWForm();
@@ -62,10 +62,10 @@ namespace Hotfix {
                     User user = Newtonsoft.Json.JsonConvert.DeserializeObject<User>(result.info.ToString());
                     UserData.user = user;
                     LoadData.loadid = 2;
-                    LoadData.open.Add(PanelType.loading);
-                    LoadData.clear.Add(PanelType.loginContinue);
+                    LoadData.open.Add(PanelType.MapPanel);
+                    LoadData.clear.Add(PanelType.LoginContinuePanel);
                     LoadData.bloadpanel = true;
-                    IO.panelManager.OpenPanel(PanelType.menu);
+                    IO.panelManager.OpenPanel(PanelType.LoadPanel);
                 } else if (result.info != null) {
                     global::Model.IO.tipswindowManager.CreateTipsWindow("登录失败", result.info.ToString(), "确认", "取消", null);
                 }
@@ -714,7 +714,7 @@ namespace Hotfix {
             }
         }
         public void OnHidePanel() {
-            IO.panelManager.ClearPanel(PanelType.loginContinue);
+            IO.panelManager.ClearPanel(PanelType.LoginContinuePanel);
         }
     }
 }

@@ -111,7 +111,7 @@ public class ProcessingGoodsPanel : MonoBehaviour
                 }
                 if (Hotfix.IO.panelManager.IsOpenPanel(PanelType.MainPanel)) Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
                 list.Clear();
-                Hotfix.IO.panelManager.ClearPanel(PanelType.ProcesserListBtn);
+                Hotfix.IO.panelManager.ClearPanel(PanelType.BuildingPanel);
                 Hotfix.IO.panelManager.ClearPanel(PanelType.ProcessingStoreListPanel);
 
                 OnHidePanel();

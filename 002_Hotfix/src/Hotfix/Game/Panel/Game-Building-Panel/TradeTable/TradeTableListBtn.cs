@@ -50,7 +50,7 @@ namespace Hotfix
             LoadData.loadid = 4;
             LoadData.open.Add(PanelType.MainPanel);
             LoadData.clear.Add(PanelType.TradeTableListPanel);
-            LoadData.clear.Add(PanelType.LoadingPanel);
+            LoadData.clear.Add(PanelType.LoadPanel);
             LoadData.bloadpanel = true;
             IO.panelManager.OpenPanel(PanelType.LoadPanel);
         }

@@ -47,7 +47,7 @@ namespace Hotfix
         }
         public void OnShowPutShelfPanel()
         {
-            var info=IO.panelManager.OpenPanel(PanelType.PutShelf);
+            var info=IO.panelManager.OpenPanel(PanelType.PutShelfPanel);
             var panel=GameUtil.GetComponent<PutShelfPanel>(info.container);
             panel.InitPanel(data);
         }

@@ -29,7 +29,7 @@ namespace Hotfix
         }
         public void InitPanel(Container data)
         {
-            IO.panelManager.OpenPanel(PanelType.StoreCharacterPanel).container.GetComponent<StoreCharacterBagPanel>().InitPanel(true);
+            IO.panelManager.OpenPanel(PanelType.StoreCharacterBagPanel).container.GetComponent<StoreCharacterBagPanel>().InitPanel(true);
             Camera.main.gameObject.GetComponent<CameraMove>().isMove = false;
             this.data = data;
             Debug.Log(data.Name);
@@ -107,7 +107,7 @@ namespace Hotfix
         {
             Camera.main.gameObject.GetComponent<CameraMove>().isMove = true;
             IO.panelManager.ClearPanel(PanelType.ShelfPanel);
-            IO.panelManager.ClearPanel(PanelType.StoreCharacterPanel);
+            IO.panelManager.ClearPanel(PanelType.StoreCharacterBagPanel);
         }
     }
 }

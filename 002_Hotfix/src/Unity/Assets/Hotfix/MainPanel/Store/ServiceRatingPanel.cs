@@ -22,7 +22,7 @@ namespace Hotfix
 
         public void Destroy()
         {
-            IO.panelManager.ClearPanel(PanelType.ServiceRating);
+            IO.panelManager.ClearPanel(PanelType.ServiceRatingPanel);
         }
 
     }

@@ -182,7 +182,7 @@ public partial class UserPanel : MonoBehaviour
                 shelfcontainerManager.ClearAllShelfContainer();
                 commandManager.ClearCommands();
                 panelManager.ClearAllPanels();
-                panelManager.OpenPanel(PanelType.JumpPanel);
+                panelManager.OpenPanel(PanelType.LoginPanel);
             }
         }
     }

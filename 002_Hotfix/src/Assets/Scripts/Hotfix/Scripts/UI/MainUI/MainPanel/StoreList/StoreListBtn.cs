@@ -106,10 +106,10 @@ public class StoreListBtn : MonoBehaviour
         LoadData.loadid = 4;
         LoadData.open.Add(PanelType.MainPanel);
         LoadData.clear.Add(PanelType.StoreListPanel);
-        LoadData.clear.Add(PanelType.homepanel);
-        LoadData.action = () => GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container).InitPanel(GameUtil.GetComponent<FloorPanel>(IO.panelManager.GetPanelInfo(PanelType.homepanel).container).data, data.Layer);
+        LoadData.clear.Add(PanelType.FloorPanel);
+        LoadData.action = () => GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container).InitPanel(GameUtil.GetComponent<FloorPanel>(IO.panelManager.GetPanelInfo(PanelType.FloorPanel).container).data, data.Layer);
         LoadData.bloadpanel = true;
-        IO.panelManager.OpenPanel(PanelType.load);
+        IO.panelManager.OpenPanel(PanelType.LoadPanel);
 
 
     }

@@ -119,7 +119,7 @@ public partial class MainPanel : MonoBehaviour
         else if (UserData.guideId == 3)//修改妆容之后
         {
             mask.gameObject.SetActive(false);
-            panelManager.ClearPanel(PanelType.MainClothesPanel);
+            panelManager.ClearPanel(PanelType.DecoratePanel);
             commandManager.AddCommands(UniversalData.universaldata[3]);//妆容之后嘱咐员工停止工作
         }
         else if (UserData.guideId == 4)//嘱咐完员工之后出现仓库按钮高亮
@@ -131,7 +131,7 @@ public partial class MainPanel : MonoBehaviour
         {
             mask.gameObject.SetActive(false);
             panelManager.ClearPanel(PanelType.BackpackPanel);
-            panelManager.ClearPanel(PanelType.BackpackSalePanel);
+            panelManager.ClearPanel(PanelType.BuyPanel);
             commandManager.AddCommands(UniversalData.universaldata[4]);//开始引导顾客十字架传单
         }
         else if (UserData.guideId == 7)//升级时
@@ -413,7 +413,7 @@ public partial class MainPanel : MonoBehaviour
                                         if (storeModel.data.User == null) return;
                                         if (storeModel.data.User.Id == UserData.user.Id)
                                         {
-                                            panelManager.OpenPanel(PanelType.StaffPanel);
+                                            panelManager.OpenPanel(PanelType.UPStorePanel);
                                         }
                                     }
                                 }
@@ -607,7 +607,7 @@ public partial class MainPanel : MonoBehaviour
                                 if (storeModel.data.User == null) return;
                                 if (storeModel.data.User.Id == UserData.user.Id)
                                 {
-                                    panelManager.OpenPanel(PanelType.StaffPanel);
+                                    panelManager.OpenPanel(PanelType.UPStorePanel);
                                 }
                             }
                         }
@@ -642,7 +642,7 @@ public partial class MainPanel : MonoBehaviour
                 UserData.store.UseCharacterLevel = ((object)result.info).ToString();
                 InitRefresh();
                 playercharacterManager.RemoveShopEmployeeCharacter(UserData.userCharacterDict[UserData.characterDict[type][level - 1].CharacterType].Id);
-                panelManager.ClearPanel(PanelType.H5WebPanel);
+                panelManager.ClearPanel(PanelType.WorkCharacterPanel);
             }
             else
             {
@@ -881,7 +881,7 @@ public partial class MainPanel : MonoBehaviour
     }
     public void OnDecorateBtn()
     {
-        panelManager.OpenPanel(PanelType.MainClothesPanel);
+        panelManager.OpenPanel(PanelType.DecoratePanel);
     }
     public void OnBackpackBtn()
     {
@@ -893,7 +893,7 @@ public partial class MainPanel : MonoBehaviour
     }
     public void OnUPBtn()
     {
-        panelManager.OpenPanel(PanelType.StaffPanel);
+        panelManager.OpenPanel(PanelType.UPStorePanel);
     }
     public void InitStoreRefresh()
     {

@@ -31,7 +31,7 @@ public partial class LoadPanel : MonoBehaviour
         image.rectTransform.DORotate(new Vector3(0, 0, 360), 10).SetEase(Ease.InOutBack);
         if (LoadData.bloadpanel == false)
         {
-            IO.panelManager.ClearPanel(PanelType.TopPanel);
+            IO.panelManager.ClearPanel(PanelType.LoadPanel);
         }
         SceneManager.LoadScene(1);
         IO.loadsceneManager.StartLoadScene();

@@ -155,10 +155,10 @@ public class LoginPanel : MonoBehaviour
                 {
                     IO.gamedataManager.SaveUserData("user");
                     LoadData.loadid = 2;
-                    LoadData.open.Add(PanelType.LobbyPanel);
+                    LoadData.open.Add(PanelType.MapPanel);
                     LoadData.clear.Add(PanelType.LoginPanel);
                     LoadData.bloadpanel = true;
-                    IO.panelManager.OpenPanel(PanelType.TopPanel);
+                    IO.panelManager.OpenPanel(PanelType.LoadPanel);
                 };
             }
             else

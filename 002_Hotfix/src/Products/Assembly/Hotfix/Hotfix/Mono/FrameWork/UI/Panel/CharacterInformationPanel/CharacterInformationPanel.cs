@@ -285,6 +285,6 @@ public class CharacterInformationPanel : MonoBehaviour
     //隐藏当前页面
     public void OnHidePanel()
     {
-        panelManager.ClearPanel(PanelType.店员信息界面);
+        panelManager.ClearPanel(PanelType.CharacterInformationPanel);
     }
 }

@@ -40,14 +40,14 @@ public class CharacterSendBtn : MonoBehaviour
         InitRefresh();
         if (type == 1)
         {
-            CharacterSendPanel charactersendpanel = GameUtil.GetComponent<CharacterSendPanel>(panelManager.GetPanelInfo(PanelType.店员派遣界面).container);
+            CharacterSendPanel charactersendpanel = GameUtil.GetComponent<CharacterSendPanel>(panelManager.GetPanelInfo(PanelType.CharacterSendPanel).container);
             container = charactersendpanel.data;
             sendbtn.onClick.AddListener(OnGoContainer);
         }
         else
         {
             //贵宾派遣面板
-            SpecialCustomerSendPanel specialCustomerSendPanel=GameUtil.GetComponent<SpecialCustomerSendPanel>(panelManager.GetPanelInfo(PanelType.贵宾派遣界面).container);
+            SpecialCustomerSendPanel specialCustomerSendPanel=GameUtil.GetComponent<SpecialCustomerSendPanel>(panelManager.GetPanelInfo(PanelType.SpecialCustomerSendPanel).container);
             specialcustomer = specialCustomerSendPanel.data;
             sendbtn.onClick.AddListener(OnGoSpecialGuest);
         }

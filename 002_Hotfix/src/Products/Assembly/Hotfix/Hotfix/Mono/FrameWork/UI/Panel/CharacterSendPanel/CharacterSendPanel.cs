@@ -123,7 +123,7 @@ public class CharacterSendPanel : MonoBehaviour
     //隐藏当前页面
     public void OnHidePanel()
     {
-        panelManager.ClearPanel(PanelType.店员派遣界面);
+        panelManager.ClearPanel(PanelType.CharacterSendPanel);
     }
 
     

@@ -80,9 +80,9 @@ public class CharacterShopItemBtn : MonoBehaviour
             {
                 UserData.user.Gold -= this.data.Price;
                 //刷新主界面和商店界面
-                MainPanel mainpanel=panelManager.GetPanelInfo(PanelType.主界面).container.GetComponent<MainPanel>();
+                MainPanel mainpanel=panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>();
                 mainpanel.InitRefresh();
-                CharacterShopPanel charactershoppanel=panelManager.GetPanelInfo(PanelType.店员商店界面).container.GetComponent<CharacterShopPanel>();
+                CharacterShopPanel charactershoppanel=panelManager.GetPanelInfo(PanelType.CharacterShopPanel).container.GetComponent<CharacterShopPanel>();
                 charactershoppanel.InitRefresh();
                 charactershoppanel.charactershopitems.Remove(this);
                 GameUtil.SafeDestroy(this.gameObject);
