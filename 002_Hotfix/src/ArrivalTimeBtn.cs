@@ -71,7 +71,7 @@ public class ArrivalTimeBtn : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var panel1 = GameUtil.GetComponent<ArrivalTimePanel>(IO.panelManager.GetPanelInfo(PanelType.ArrivalTimePanel).container);
                 panel1.InitRefresh();

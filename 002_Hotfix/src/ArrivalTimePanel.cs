@@ -58,7 +58,7 @@ public class ArrivalTimePanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
 
                 Delivery[] deliveries = JsonConvert.DeserializeObject<Delivery[]>(result.info.ToString());

@@ -83,7 +83,7 @@ public partial class BuyPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var userItem = JsonConvert.DeserializeObject<UserItem>(result.info.ToString());
                 userItem.Item = JsonConvert.DeserializeObject<Item>(userItem.Item.ToString());

@@ -108,7 +108,7 @@ public class FloorInfoPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Store[] stores = JsonConvert.DeserializeObject<Store[]>(result.info.ToString());
                 switch (data.Sharp)
@@ -181,7 +181,7 @@ public class FloorInfoPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 StoreModel model = Hotfix.IO.storeManager.GetStore(slot);
                 model.data.Id = int.Parse(result.info.ToString());

@@ -31,7 +31,7 @@ namespace Model
                 yield break;
             }
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code != 1)
+            if (result.code != (int)StatusType.success)
             {
                 Debug.Log(result.info);
                 yield break;

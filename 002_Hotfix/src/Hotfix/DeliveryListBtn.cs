@@ -58,7 +58,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     IO.panelManager.ClearPanel(PanelType.DeliveryListPanel);
                     UserCharacter userCharacter = JsonConvert.DeserializeObject<UserCharacter>(result.info.ToString());

@@ -49,7 +49,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     UserCharacter userCharacter = JsonConvert.DeserializeObject<UserCharacter>(result.info.ToString());
                     userCharacter.Character = JsonConvert.DeserializeObject<Character>(userCharacter.Character.ToString());
@@ -88,7 +88,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     Delivery[] deliveries = JsonConvert.DeserializeObject<Delivery[]>(result.info.ToString());
                     foreach (Delivery delivery in deliveries)

@@ -121,7 +121,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     List<StoreModel> storeModelList = new List<StoreModel>();
                     Store[] stores = JsonConvert.DeserializeObject<Store[]>(result.info.ToString());

@@ -74,7 +74,7 @@ public class StoreCharacterBagItemBtn : MonoBehaviour
 			{
 				string json = webrequest.downloadHandler.text;
 				var result = JsonConvert.DeserializeObject<JsonResult>(json);
-				if (result.code == 1)
+				if (result.code == (int)StatusType.success)
 				{
 					UserData.userItemDict.Add(data.Id,data); 
 					IO.panelManager.GetPanelInfo(PanelType.ShelfPanel).container.GetComponent<ShelfPanel>().InitRefresh();

@@ -69,7 +69,7 @@ public class StoreCharacterBagPanel : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var data = JsonConvert.DeserializeObject<ViewBag[]>(result.info.ToString());
 				foreach(var item in data)

@@ -66,7 +66,7 @@ public class StoreLevelUPPanel : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var panel = IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>();
                 yield return StartCoroutine(Util.GetStoreById<StoreLevelUPPanel>(this, IO.storeManager.curmodel.data.Id));

@@ -298,7 +298,7 @@ namespace Unity.Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     ShopResult shopresult = JsonConvert.DeserializeObject<ShopResult>(result.info.ToString());
                     if (shopresult.StoreRules != null)
@@ -335,7 +335,7 @@ namespace Unity.Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     UserData.store.LastRefreshRulesTime = DateTime.Now.ToString();
                     foreach (KeyValuePair<int, StoreRule> keyvalue in UserData.storerules)
@@ -362,7 +362,7 @@ namespace Unity.Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     foreach (DeliveryItem item in deliveryList)
                     {

@@ -65,7 +65,7 @@ namespace Unity.Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     switch (int.Parse(result.info.ToString()))
                     {

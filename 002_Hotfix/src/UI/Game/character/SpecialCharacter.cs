@@ -174,7 +174,7 @@ public class SpecialCharacter : CharacterBase
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 CharacterPickItem();
             }

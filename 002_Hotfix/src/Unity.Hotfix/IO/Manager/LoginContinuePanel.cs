@@ -48,7 +48,7 @@ namespace Hotfix {
                 Debug.Log(webrequest.error);
             } else {
                 JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1) {
+                if (result.code == (int)StatusType.success) {
                     yield return StartCoroutine(Items());
                     yield return StartCoroutine(Shelfs());
                     yield return StartCoroutine(Characters());
@@ -82,7 +82,7 @@ namespace Hotfix {
                 Debug.Log(webrequest.error);
             } else {
                 JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1) {
+                if (result.code == (int)StatusType.success) {
                     Item[] items = Newtonsoft.Json.JsonConvert.DeserializeObject<Item[]>(result.info.ToString());
                     Dictionary<int, List<Item>> itemDict1 = new Dictionary<int, List<Item>>();
                     itemDict1.Add(0, new List<Item>());
@@ -368,7 +368,7 @@ namespace Hotfix {
                 Debug.Log(webrequest.error);
             } else {
                 JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1) {
+                if (result.code == (int)StatusType.success) {
                     Shelf[] items = Newtonsoft.Json.JsonConvert.DeserializeObject<Shelf[]>(result.info.ToString());
                     Dictionary<int, List<Shelf>> itemDict1 = new Dictionary<int, List<Shelf>>();
                     itemDict1.Add(0, new List<Shelf>());
@@ -654,7 +654,7 @@ namespace Hotfix {
                 Debug.Log(webrequest.error);
             } else {
                 JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1) {
+                if (result.code == (int)StatusType.success) {
                     Character[] characters = Newtonsoft.Json.JsonConvert.DeserializeObject<Character[]>(result.info.ToString());
                     List<Character> characterList1 = new List<Character>();
                     List<Character> characterList2 = new List<Character>();
@@ -691,7 +691,7 @@ namespace Hotfix {
                 Debug.Log(webrequest.error);
             } else {
                 JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1) {
+                if (result.code == (int)StatusType.success) {
                     Customer[] customers = Newtonsoft.Json.JsonConvert.DeserializeObject<Customer[]>(result.info.ToString());
                     foreach (Customer item in customers) {
                         UserData.customerDict.Add(item.UnLockLevel, item);
@@ -707,7 +707,7 @@ namespace Hotfix {
                 Debug.Log(webrequest.error);
             } else {
                 JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1) {
+                if (result.code == (int)StatusType.success) {
                     Explist[] explists = Newtonsoft.Json.JsonConvert.DeserializeObject<Explist[]>(result.info.ToString());
                     UserData.explistList.AddRange(explists);
                 }

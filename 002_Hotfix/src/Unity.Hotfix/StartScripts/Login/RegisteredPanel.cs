@@ -65,7 +65,7 @@ public partial class RegisteredPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 UserData.account = username;
                 UserData.password = password;

@@ -130,7 +130,7 @@ public class PutTradeTablePanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 data.Amount -= (int)amountslider.value;
                 Debug.Log(data.Amount);

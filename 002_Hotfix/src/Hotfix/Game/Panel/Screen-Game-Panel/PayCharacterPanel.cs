@@ -97,7 +97,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     UserData.user.Gold -= UserData.characterDict[type][level - 1].Salary;
                     IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>()

@@ -73,7 +73,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     UserData.store.UseCharacterLevel = result.info.ToString();
                     btn.InitRefresh();

@@ -57,7 +57,7 @@ namespace Hotfix
             {
                 //反序列化结果
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     UserData.store.Level++;
                     if (UserData.customerDict.TryGetValue(UserData.store.Level, out var customer))

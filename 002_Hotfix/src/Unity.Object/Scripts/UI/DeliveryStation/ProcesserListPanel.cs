@@ -71,7 +71,7 @@ public class ProcesserListPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                   UserCharacter[] datas=JsonConvert.DeserializeObject<UserCharacter[]>(result.info.ToString());
                   for(int i=0;i< datas.Length;i++)

@@ -70,7 +70,7 @@ public class ProcessingGoodsPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 if (result.info == null) yield break;
                 Item[] items= JsonConvert.DeserializeObject<Item[]>(result.info.ToString());
@@ -101,7 +101,7 @@ public class ProcessingGoodsPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
 
                 foreach (DeliveryItem data in list)

@@ -55,7 +55,7 @@ public class ProcessingPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 if (result.info == null) yield break;
                 Processing[] processings = JsonConvert.DeserializeObject<Processing[]>(result.info.ToString());

@@ -53,7 +53,7 @@ public class ProcessingStoreListPanel:MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Store[] stores= JsonConvert.DeserializeObject<Store[]>(result.info.ToString());
                 foreach(Store data in stores)

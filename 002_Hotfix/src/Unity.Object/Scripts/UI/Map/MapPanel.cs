@@ -76,7 +76,7 @@ public class MapPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 if (result.info == null) yield break;
                 Building building = JsonConvert.DeserializeObject<Building>(result.info.ToString());

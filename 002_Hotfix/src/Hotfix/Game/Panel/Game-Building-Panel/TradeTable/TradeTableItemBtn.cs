@@ -96,7 +96,7 @@ namespace Hotfix
             {
                 //反序列化结果
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     Item item = data.Item;
                     bool bitem = false;
@@ -187,7 +187,7 @@ namespace Hotfix
             {
                 //反序列化结果
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     Item item = data.Item;
                     bool bitem = false;

@@ -51,7 +51,7 @@ namespace Hotfix
             {
                 //反序列化结果
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if (result.code == 1)
+                if (result.code == (int)StatusType.success)
                 {
                     TradeTableUserItem[] tradeTableUserItems =
                         JsonConvert.DeserializeObject<TradeTableUserItem[]>(result.info.ToString());

@@ -63,7 +63,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if(result.code==1)
+                if(result.code==(int)StatusType.success)
                 {
                     UserData.store.UseLevel =result.info.ToString();
                     foreach (DecorateItemBtn item in btn.decorateItemBtnDict[type])

@@ -76,7 +76,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if(result.code==1)
+                if(result.code==(int)StatusType.success)
                 {
                     UserData.store.UseItemLevel = result.info.ToString();
                     foreach (BackpackItemBtn item in btn.backpackItemBtnDict[type])

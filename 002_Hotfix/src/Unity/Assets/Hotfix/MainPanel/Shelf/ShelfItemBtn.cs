@@ -68,7 +68,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if(result.code==1)
+                if(result.code==(int)StatusType.success)
                 {
                     Item item2 = data.Item;
                     bool bitem = false;

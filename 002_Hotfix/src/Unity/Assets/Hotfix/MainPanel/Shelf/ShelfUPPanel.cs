@@ -65,7 +65,7 @@ namespace Hotfix
             else
             {
                 JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-                if(result.code==1)
+                if(result.code==(int)StatusType.success)
                 {
                     UserData.containers[containerId].Level ++;
                     UserData.user.Gold -= int.Parse(result.info.ToString());

@@ -64,7 +64,7 @@ public class UnLockCharacterPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 UserData.user.Gold -= UserData.characterDict[type][0].Price;
                 panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();

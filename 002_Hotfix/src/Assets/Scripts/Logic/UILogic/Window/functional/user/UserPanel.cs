@@ -134,7 +134,7 @@ public partial class UserPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 SpecialGuestAskAnswer[] data = JsonConvert.DeserializeObject<SpecialGuestAskAnswer[]>(result.info.ToString());
                 foreach (var item in data)
@@ -160,7 +160,7 @@ public partial class UserPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 UserData.account = string.Empty;
                 UserData.password = string.Empty;

@@ -133,7 +133,7 @@ public class StoreListBtn : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 IO.panelManager.ClearPanel(PanelType.StoreListPanel);
                 IO.storeManager.RemoveStore(data.Slot);

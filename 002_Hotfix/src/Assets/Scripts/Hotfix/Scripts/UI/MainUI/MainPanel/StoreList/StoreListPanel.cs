@@ -56,7 +56,7 @@ public class StoreListPanel : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var stores = JsonConvert.DeserializeObject<Store[]>(result.info.ToString());
                 foreach (Store item in stores)
@@ -82,7 +82,7 @@ public class StoreListPanel : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var stores = JsonConvert.DeserializeObject<Store[]>(result.info.ToString());
                 foreach (Store item in stores)

@@ -109,7 +109,7 @@ public class StatisticsPanel : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 var data = JsonConvert.DeserializeObject<Statistics>(result.info.ToString());
                 toalearntext.text = "总交易额" + data.ToalEarn.ToString();

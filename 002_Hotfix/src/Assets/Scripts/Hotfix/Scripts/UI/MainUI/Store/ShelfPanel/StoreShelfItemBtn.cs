@@ -93,7 +93,7 @@ public class StoreShelfItemBtn : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
 				var isRefresh = false;
 				foreach(StoreCharacterBagItemBtn item in panel1.storeCharacterBagItemBtnList)

@@ -89,7 +89,7 @@ public class StoreShelfItemPanel : MonoBehaviour
         {
             string json = webrequest.downloadHandler.text;
             var result = JsonConvert.DeserializeObject<JsonResult>(json);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 foreach (UserItem i in data.UserItems) UserData.user.Gold -= i.Price * i.Amount;
                 IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();

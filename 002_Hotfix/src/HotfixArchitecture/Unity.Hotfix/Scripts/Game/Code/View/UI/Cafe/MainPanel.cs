@@ -637,7 +637,7 @@ public partial class MainPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 UserData.store.UseCharacterLevel = ((object)result.info).ToString();
                 InitRefresh();
@@ -783,7 +783,7 @@ public partial class MainPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Report[] reports = JsonConvert.DeserializeObject<Report[]>(((object)result.info).ToString());
                 reportList.AddRange(reports);

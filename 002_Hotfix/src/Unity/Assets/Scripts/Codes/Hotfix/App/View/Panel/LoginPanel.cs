@@ -106,7 +106,7 @@ public class LoginPanel : MonoBehaviour
 
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
             }
 };
@@ -129,7 +129,7 @@ public class LoginPanel : MonoBehaviour
 
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if(result.code == 1)
+            if(result.code == (int)StatusType.success)
             {
                 yield return StartCoroutine(Items());
                 yield return StartCoroutine(Shelfs());
@@ -180,7 +180,7 @@ public class LoginPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Item[] items = JsonConvert.DeserializeObject<Item[]>(result.info.ToString());
                 Dictionary<int, List<Item>> itemDict1 = new Dictionary<int, List<Item>>();
@@ -468,7 +468,7 @@ public class LoginPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Shelf[] items = JsonConvert.DeserializeObject<Shelf[]>(result.info.ToString());
                 Dictionary<int, List<Shelf>> itemDict1 = new Dictionary<int, List<Shelf>>();
@@ -758,7 +758,7 @@ public class LoginPanel : MonoBehaviour
 
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Character[] characters = JsonConvert.DeserializeObject<Character[]>(result.info.ToString());
                 List<Character> characterList1 = new List<Character>();
@@ -800,7 +800,7 @@ public class LoginPanel : MonoBehaviour
 
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Customer[] customers = JsonConvert.DeserializeObject<Customer[]>(result.info.ToString());
                 foreach (var item in customers)
@@ -825,7 +825,7 @@ public class LoginPanel : MonoBehaviour
 
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
 
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 Explist[] explists = JsonConvert.DeserializeObject<Explist[]>(result.info.ToString());
                 UserData.explistList.AddRange(explists);

@@ -155,7 +155,7 @@ public class CharacterInformationPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 //设置之前将旧店長移除
                 if (UserData.store.Manager != null)
@@ -188,7 +188,7 @@ public class CharacterInformationPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 //设置之前将旧门卫移除
                 if (UserData.store.DoorKeeper != null)
@@ -219,7 +219,7 @@ public class CharacterInformationPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 //设置之前将旧店员移除
                 if (UserData.containers.Values.ToList()[0].UserCharacter != null)
@@ -250,7 +250,7 @@ public class CharacterInformationPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 //设置数据
                 data.State = CharacterState.待命;
@@ -272,7 +272,7 @@ public class CharacterInformationPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 //设置数据
                 data.SubType = CharacterSubType.加工店员;

@@ -108,7 +108,7 @@ public class CharacterSendPanel : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 //解绑用户角色
                 data.UserCharacter.State = CharacterState.待命;

@@ -76,7 +76,7 @@ public class CharacterShopItemBtn : MonoBehaviour
         else
         {
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
-            if (result.code == 1)
+            if (result.code == (int)StatusType.success)
             {
                 UserData.user.Gold -= this.data.Price;
                 //刷新主界面和商店界面
