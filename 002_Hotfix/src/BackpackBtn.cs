@@ -19,7 +19,7 @@ public class BackpackBtn : MonoBehaviour
     public void InitBtn(UserItem data)
     {
         this.data = data;
-        Item item = (Item)data.Item;
+        Item item = data.Item;
         GameUtil.SetBackground(item.Img.ToString(), iconImage, AssetType.AssetBundle, AssetType.GameData);
         nameText.text = item.Name.ToString();
         amountText.text = data.Amount.ToString();

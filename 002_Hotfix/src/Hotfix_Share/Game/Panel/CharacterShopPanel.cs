@@ -44,7 +44,7 @@ using UnityEngine.UI;
             charactershopitems = new List<CharacterShopItemBtn>();
             characteritems = new List<CharacterItemBtn>();
 
-            mainpanel = Hotfix.GameUtil.GetComponent<MainPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container);
+            mainpanel = Hotfix.GameUtil.GetComponent<MainPanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container);
             marketbtn = Hotfix.GameUtil.GetChildComponent<Button>(gameObject, "BG", "MarketBtn");
             characterbtn = Hotfix.GameUtil.GetChildComponent<Button>(gameObject, "BG", "CharacterBtn");
             backbtn = Hotfix.GameUtil.GetChildComponent<Button>(gameObject, "BG", "BackBtn");

@@ -40,7 +40,7 @@ using UnityEngine.UI;
         public void OnAddBtn()
         {
 
-            CommodityPanel panel = Hotfix.GameUtil.GetComponent<CommodityPanel>(((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.CommodityPanel)).container);
+            CommodityPanel panel = Hotfix.GameUtil.GetComponent<CommodityPanel>(Hotfix.IO.panelManager.GetPanelInfo(PanelType.CommodityPanel).container);
             panel.shoppingCartPanelList.Add(data);
             panel.info.text = "当前购物车\n" + panel.shoppingCartPanelList.Count + "件物品";
         }

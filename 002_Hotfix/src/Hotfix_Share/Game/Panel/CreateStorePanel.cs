@@ -128,7 +128,7 @@ using UnityEngine.UI;
             JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (result.code == (int)StatusType.success)
             {
-                MainPanel panel = ((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>();
+                MainPanel panel = Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>();
                 panel.Down.gameObject.SetActive(true);
 
                 panel.actionSlider.gameObject.SetActive(true);
@@ -196,8 +196,8 @@ using UnityEngine.UI;
                 OnHidePanel();
                 IO.tips2Manager.CreateTips2("开店成功！顾客马上就来啦~");
                 UserData.guideId = 1;
-                ((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>().StartGuide();
-                ((Info)Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>().StartHeart();
+                Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().StartGuide();
+                Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().StartHeart();
             }
             else
             {

@@ -111,7 +111,7 @@ using IO = Model.IO;
                 OnReplaceBtn();
                 return;
             }
-            var unLock = ((Info)Hotfix.IO.panelManager.OpenPanel(PanelType.UnLockPanel)).container.GetComponent<UnLockPanel>();
+            var unLock = Hotfix.IO.panelManager.OpenPanel(PanelType.UnLockPanel).container.GetComponent<UnLockPanel>();
             unLock.InitPanel(type, level,this);
         }
 
@@ -146,7 +146,7 @@ using IO = Model.IO;
                 {
                     item.InitRefresh();
                 }
-                ((Info)Hotfix.IO.panelManager.OpenPanel(PanelType.MainPanel)).container.GetComponent<MainPanel>().InitStoreRefresh();
+                Hotfix.IO.panelManager.OpenPanel(PanelType.MainPanel).container.GetComponent<MainPanel>().InitStoreRefresh();
                 IO.tips2Manager.CreateTips2("使用成功");
             }
             else

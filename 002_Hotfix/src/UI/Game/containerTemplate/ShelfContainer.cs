@@ -25,7 +25,7 @@ public class ShelfContainer : ContainerBase
         pos = transform.Find("Pos").position;
         if (data.UserCharacter != null)
         {
-            UserCharacter characterData = (UserCharacter)data.UserCharacter;
+            UserCharacter characterData = data.UserCharacter;
             IO.playercharacterManager.CreateShopEmployeeCharacter(characterData, pos);
         }
     }

@@ -176,7 +176,7 @@ public partial class MainPanel : MonoBehaviour
                                     StoreModel storeModel = cols[0].gameObject.GetComponent<StoreModel>();
                                     if (storeModel.data.User == null)
                                     {
-                                        CreateStorePanel panel = GameUtil.GetComponent<CreateStorePanel>(((Info)panelManager.OpenPanel(PanelType.CreateStorePanel)).container);
+                                        CreateStorePanel panel = GameUtil.GetComponent<CreateStorePanel>(panelManager.OpenPanel(PanelType.CreateStorePanel).container);
                                         panel.InitPanel(buildingId, layer, storeModel.data.Slot);
                                     }
                                 }
@@ -197,7 +197,7 @@ public partial class MainPanel : MonoBehaviour
                             StoreModel storeModel = cols[0].gameObject.GetComponent<StoreModel>();
                             if (storeModel.data.User == null)
                             {
-                                CreateStorePanel panel = GameUtil.GetComponent<CreateStorePanel>(((Info)panelManager.OpenPanel(PanelType.CreateStorePanel)).container);
+                                CreateStorePanel panel = GameUtil.GetComponent<CreateStorePanel>(panelManager.OpenPanel(PanelType.CreateStorePanel).container);
                                 panel.InitPanel(buildingId, layer, storeModel.data.Slot);
                             }
                         }
@@ -209,11 +209,11 @@ public partial class MainPanel : MonoBehaviour
         if (UserData.store == null) return;
         foreach (UserCharacter userCharacter in UserData.userCharacterDict.Values)
         {
-            if (userCharacter.WorkTimer >= ((Character)userCharacter.Character).WorkTime)
+            if (userCharacter.WorkTimer >= userCharacter.Character.WorkTime)
             {
                 userCharacter.WorkTimer = 0;
                 userCharacter.Working = false;
-                StartCoroutine(UseCharactered(((Character)userCharacter.Character).CharacterType, ((Character)userCharacter.Character).Level));
+                StartCoroutine(UseCharactered(userCharacter.Character.CharacterType, userCharacter.Character.Level));
             }
         }
 
@@ -239,7 +239,7 @@ public partial class MainPanel : MonoBehaviour
                                     if (item.tag == "Gold")
                                     {
                                         Umeng.Analytics.Event("gainGold");
-                                        GameObject temp = assetManager.LoadGameObject("GoldBtn", true, ((Info)panelManager.GetPanelInfo(PanelType.MainPanel)).container.transform, true, AssetType.Prefab, AssetType.Cafe);
+                                        GameObject temp = assetManager.LoadGameObject("GoldBtn", true, panelManager.GetPanelInfo(PanelType.MainPanel).container.transform, true, AssetType.Prefab, AssetType.Cafe);
                                         Gold gold = item.gameObject.GetComponent<Gold>();
                                         Vector2 pos = Vector2.zero;
                                         RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, Camera.main.WorldToScreenPoint(cols[0].transform.localPosition), null, out pos);
@@ -326,13 +326,13 @@ public partial class MainPanel : MonoBehaviour
                                                         gold.gold = goldValue;
                                                         
                                                         UserData.user.Exp += userItem.Item.EXP;
-                                                        ((Info)panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>().ShowReport("交易了一位顾客");
+                                                        panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().ShowReport("交易了一位顾客");
                                                         if (UserData.user.Level < UserData.explistList.Count && UserData.user.Exp >= UserData.explistList[UserData.user.Level - 1].Exp)
                                                         {
                                                             UserData.user.Level++;
                                                             UserData.user.Exp = 0;
                                                             tips2Manager.CreateTips2("等级提升了", null);
-                                                            ((Info)panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>().ShowReport("等级提升了");
+                                                            panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().ShowReport("等级提升了");
                                                             if (UserData.user.Level == 2)
                                                             {
                                                                 UserData.guideId = 7;
@@ -379,7 +379,7 @@ public partial class MainPanel : MonoBehaviour
                                             UserData.user.Leaflets--;
                                             leafletsText.text = UserData.user.Leaflets + " / " + leafletsMax;
 
-                                            ((Info)panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>().ShowReport("发了一张传单出去");
+                                            panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().ShowReport("发了一张传单出去");
                                             if (UserData.user.Leaflets == leafletsMax - 1)
                                             {
                                                 if (coroutine != null)
@@ -436,7 +436,7 @@ public partial class MainPanel : MonoBehaviour
                             if (item.tag == "Gold")
                             {
                                 Umeng.Analytics.Event("gainGold");
-                                GameObject temp = assetManager.LoadGameObject("GoldBtn", true, ((Info)panelManager.GetPanelInfo(PanelType.MainPanel)).container.transform, true, AssetType.Prefab, AssetType.Cafe);
+                                GameObject temp = assetManager.LoadGameObject("GoldBtn", true, panelManager.GetPanelInfo(PanelType.MainPanel).container.transform, true, AssetType.Prefab, AssetType.Cafe);
                                 Gold gold = item.gameObject.GetComponent<Gold>();
                                 Vector2 pos = Vector2.zero;
                                 RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, Camera.main.WorldToScreenPoint(cols[0].transform.localPosition), null, out pos);
@@ -573,7 +573,7 @@ public partial class MainPanel : MonoBehaviour
                                     UserData.user.Leaflets--;
                                     leafletsText.text = UserData.user.Leaflets + " / " + leafletsMax;
 
-                                    ((Info)panelManager.GetPanelInfo(PanelType.MainPanel)).container.GetComponent<MainPanel>().ShowReport("发了一张传单出去");
+                                    panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().ShowReport("发了一张传单出去");
                                     if (UserData.user.Leaflets == leafletsMax - 1)
                                     {
                                         if (coroutine != null)
@@ -639,14 +639,14 @@ public partial class MainPanel : MonoBehaviour
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (result.code == (int)StatusType.success)
             {
-                UserData.store.UseCharacterLevel = ((object)result.info).ToString();
+                UserData.store.UseCharacterLevel = result.info.ToString();
                 InitRefresh();
                 playercharacterManager.RemoveShopEmployeeCharacter(UserData.userCharacterDict[UserData.characterDict[type][level - 1].CharacterType].Id);
                 panelManager.ClearPanel(PanelType.WorkCharacterPanel);
             }
             else
             {
-                tipswindowManager.CreateTipsWindow("提示", ((object)result.info).ToString(), "确认", "取消");
+                tipswindowManager.CreateTipsWindow("提示", result.info.ToString(), "确认", "取消");
             }
         }
     }
@@ -785,12 +785,12 @@ public partial class MainPanel : MonoBehaviour
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (result.code == (int)StatusType.success)
             {
-                Report[] reports = JsonConvert.DeserializeObject<Report[]>(((object)result.info).ToString());
+                Report[] reports = JsonConvert.DeserializeObject<Report[]>(result.info.ToString());
                 reportList.AddRange(reports);
             }
             else
             {
-                Debug.Log(((object)result.info).ToString());
+                Debug.Log(result.info.ToString());
             }
         }
     }
