@@ -62,13 +62,13 @@ public class ArrivalTimePanel : MonoBehaviour
             {
 
                 Delivery[] deliveries = JsonConvert.DeserializeObject<Delivery[]>(result.info.ToString());
-                foreach (var item in deliveries)
+                foreach (var delivery in deliveries)
                 {
-                    item.DeliveryItems = JsonConvert.DeserializeObject<DeliveryItem[]>(item.DeliveryItems.ToString());
-                    foreach (var item1 in item.DeliveryItems)
+                    delivery.DeliveryItems = JsonConvert.DeserializeObject<DeliveryItem[]>(delivery.DeliveryItems.ToString());
+                    foreach (var deliveryItem in delivery.DeliveryItems)
                     {
-                        item1.Delivery = JsonConvert.DeserializeObject<Delivery>(item1.Delivery.ToString());
-                        item1.Item = JsonConvert.DeserializeObject<Item>(item1.Item.ToString());
+                        deliveryItem.Delivery = JsonConvert.DeserializeObject<Delivery>(deliveryItem.Delivery.ToString());
+                        deliveryItem.Item = JsonConvert.DeserializeObject<Item>(deliveryItem.Item.ToString());
                     }
                 }
 

@@ -58,8 +58,8 @@ public partial class BackpackItemBtn : MonoBehaviour
     public void InitRefresh()
     {
         var store = UserData.store;
-        string[] Level1 = store.UnlockItemLevel.Split(',');
-        if (int.Parse(Level1[type]) >= level)
+        string[] unlockLevels = store.UnlockItemLevel.Split(',');
+        if (int.Parse(unlockLevels[type]) >= level)
         {
             GetComponent<Image>().color = Color.white;
             panel1.SetActive(true);
@@ -78,8 +78,8 @@ public partial class BackpackItemBtn : MonoBehaviour
             stateImage.gameObject.SetActive(false);
             panel2Text.alignment = TextAnchor.MiddleCenter;
         }
-        string[] Level2 = store.UseItemLevel.Split(',');
-        if (int.Parse(Level2[type]) == level)
+        string[] useLevels = store.UseItemLevel.Split(',');
+        if (int.Parse(useLevels[type]) == level)
         {
             panel1.SetActive(true);
             panel2.SetActive(false);
@@ -104,16 +104,16 @@ public partial class BackpackItemBtn : MonoBehaviour
     public void OnUnlock()
     {
         var store = UserData.store;
-        string[] Level2 = store.UseItemLevel.Split(',');
-        if (int.Parse(Level2[type]) == level)
+        string[] useLevels = store.UseItemLevel.Split(',');
+        if (int.Parse(useLevels[type]) == level)
         {
             var panel = GameUtil.GetComponent<BuyPanel>(IO.panelManager.OpenPanel(PanelType.BuyPanel).container);
             panel.InitPanel(type,level,btn);
         }
         else
         {
-            string[] Level1 = store.UnlockItemLevel.Split(',');
-            if (int.Parse(Level1[type]) >= level)
+            string[] unlockLevels = store.UnlockItemLevel.Split(',');
+            if (int.Parse(unlockLevels[type]) >= level)
             {
                 var panel = GameUtil.GetComponent<SellingPanel>(IO.panelManager.OpenPanel(PanelType.SellingPanel).container);
                 panel.InitPanel(type, level, btn);

@@ -30,26 +30,26 @@ public class FloorInfoPanel : MonoBehaviour
         {
             Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             int mask = LayerMask.GetMask("Clickable");
-            Collider2D[] cc = Physics2D.OverlapPointAll(mousePos, mask);
-            if (cc.Length != 0)
+            Collider2D[] hits = Physics2D.OverlapPointAll(mousePos, mask);
+            if (hits.Length != 0)
             {
-                if (cc[0].tag == "Store")
+                if (hits[0].tag == "Store")
                 {
-                    StoreModel obj = Hotfix.GameUtil.GetComponent<StoreModel>(cc[0].gameObject);
-                    if (obj.data.User == null)
+                    StoreModel storeModel = Hotfix.GameUtil.GetComponent<StoreModel>(hits[0].gameObject);
+                    if (storeModel.data.User == null)
                     {
-                        Slot = obj.data.Slot;
+                        Slot = storeModel.data.Slot;
                         showinputpanel.SetActive(true);
                     }
                     else
                     {
-                        if (obj.data.User.Id == UserData.user.Id)
+                        if (storeModel.data.User.Id == UserData.user.Id)
                         {
-                            StartCoroutine(OnEnterMain(obj.data.Id));
+                            StartCoroutine(OnEnterMain(storeModel.data.Id));
                         }
                         else
                         {
-                            StartCoroutine(OnEnterMain(obj.data.Id));
+                            StartCoroutine(OnEnterMain(storeModel.data.Id));
                             Model.IO.tipswindowManager.CreateTipsWindow("提示", "进入别人的店铺了", "确认", "取消");
                         }
                     }
@@ -154,11 +154,11 @@ public class FloorInfoPanel : MonoBehaviour
                         }
                         break;
                 }
-                foreach (Store obj in stores)
+                foreach (Store store in stores)
                 {
-                    StoreModel model = Hotfix.IO.storeManager.GetStore(obj.Slot);
-                    model.data = obj;
-                    model.data.User = JsonConvert.DeserializeObject<User>(obj.User.ToString());
+                    StoreModel model = Hotfix.IO.storeManager.GetStore(store.Slot);
+                    model.data = store;
+                    model.data.User = JsonConvert.DeserializeObject<User>(store.User.ToString());
                     model.InitRefresh();
                 }
             }

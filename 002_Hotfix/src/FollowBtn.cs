@@ -15,7 +15,7 @@ public partial class FollowBtn : MonoBehaviour
     public Text buyInfoText;
     public Image buyIconImage;
     public Text dialogInfoText;
-    public Image diaglogAngry;
+    public Image dialogAngry;
     public Image dialogHappy;
     public Slider progressAngerSlider;
     public Image endAngry;
@@ -35,7 +35,7 @@ public partial class FollowBtn : MonoBehaviour
         buyInfoText = Hotfix.GameUtil.GetChildComponent<Text>(gameObject, "Buy", "Info");
         buyIconImage = Hotfix.GameUtil.GetChildComponent<Image>(gameObject, "Buy", "Icon");
         dialogInfoText = Hotfix.GameUtil.GetChildComponent<Text>(gameObject, "Dialog", "Info");
-        diaglogAngry = Hotfix.GameUtil.GetChildComponent<Image>(gameObject, "Dialog", "Angry");
+        dialogAngry = Hotfix.GameUtil.GetChildComponent<Image>(gameObject, "Dialog", "Angry");
         dialogHappy = Hotfix.GameUtil.GetChildComponent<Image>(gameObject, "Dialog", "Happy");
         progressAngerSlider = Hotfix.GameUtil.GetChildComponent<Slider>(gameObject, "Progress", "AngerSlider");
         endAngry = Hotfix.GameUtil.GetChildComponent<Image>(gameObject, "End", "Angry");
@@ -80,7 +80,7 @@ public partial class FollowBtn : MonoBehaviour
         }
     }
 
-    public void ShowDiaglog(string dialogStr,bool isHappy)
+    public void ShowDialog(string dialogStr,bool isHappy)
     {
         buy.SetActive(false);
         dialog.SetActive(false);
@@ -90,12 +90,12 @@ public partial class FollowBtn : MonoBehaviour
         dialogInfoText.text = dialogStr;
         if (isHappy)
         {
-            diaglogAngry.gameObject.SetActive(false);
+            dialogAngry.gameObject.SetActive(false);
             dialogHappy.gameObject.SetActive(true);
         }
         else
         {
-            diaglogAngry.gameObject.SetActive(true);
+            dialogAngry.gameObject.SetActive(true);
             dialogHappy.gameObject.SetActive(false);
         }
     }

@@ -178,16 +178,16 @@ public partial class MainPanel:MonoBehaviour
         leafletsText.transform.parent.parent.gameObject.SetActive(true);
         report.gameObject.SetActive(true);
         Hotfix.IO.astarManager.InitManager(0.25f, LayerMask.GetMask("Wall"), true, true, map, 1);
-        if (coroutine1 != null)
+        if (startGenerateReportCoroutine != null)
         {
-            StopCoroutine(coroutine1);
+            StopCoroutine(startGenerateReportCoroutine);
         }
-        if (coroutine2 != null)
+        if (generateReportCoroutine != null)
         {
-            StopCoroutine(coroutine2);
+            StopCoroutine(generateReportCoroutine);
         }
-        coroutine1 = StartCoroutine(StartGenerateReport());
-        coroutine2 = StartCoroutine(GenerateReport());
+        startGenerateReportCoroutine = StartCoroutine(StartGenerateReport());
+        generateReportCoroutine = StartCoroutine(GenerateReport());
         isInit = true;
         InitRefresh();
         foreach (var item in UserData.containers.Values)
@@ -264,7 +264,7 @@ public partial class MainPanel:MonoBehaviour
     {
         StartCoroutine(Report());
         yield return new WaitForSeconds(61);
-        coroutine1 = StartCoroutine(StartGenerateReport());
+        startGenerateReportCoroutine = StartCoroutine(StartGenerateReport());
     }
 
     /// <summary>
@@ -286,7 +286,7 @@ public partial class MainPanel:MonoBehaviour
             reportList.RemoveAt(0);
         }
         yield return new WaitForSeconds(1);
-        coroutine2 = StartCoroutine(GenerateReport());
+        generateReportCoroutine = StartCoroutine(GenerateReport());
     }
     /// <summary>
     /// 1层

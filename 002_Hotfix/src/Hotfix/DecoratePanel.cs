@@ -39,9 +39,9 @@ namespace Hotfix
                 decorateListBtnList = new List<DecorateListBtn>();
                 for (int i = 0; i < 9; i++)
                 {
-                    DecorateListBtn commodityListBtn = GameUtil.AddComponent<DecorateListBtn>(IO.assetManager.LoadGameObject("DecorateListBtn", false, Content.transform));
-                    commodityListBtn.InitBtn(i);
-                    decorateListBtnList.Add(commodityListBtn);
+                    DecorateListBtn decorateListBtn = GameUtil.AddComponent<DecorateListBtn>(IO.assetManager.LoadGameObject("DecorateListBtn", false, Content.transform));
+                    decorateListBtn.InitBtn(i);
+                    decorateListBtnList.Add(decorateListBtn);
                 }
             }
 
@@ -88,11 +88,11 @@ namespace Hotfix
                     }
                     if (upDir)
                     {
-                        Vector3 out1;
-                        RectTransformUtility.ScreenPointToWorldPointInRectangle(this.GetComponentInChildren<ScrollRect>().transform.Find("Viewport/Content").parent.GetComponent<RectTransform>(), Input.mousePosition, null, out out1);
-                        out1.x = contentX;
-                        out1.y += offPos.y;
-                        this.GetComponentInChildren<ScrollRect>().transform.Find("Viewport/Content").position = out1;
+                        Vector3 worldpos;
+                        RectTransformUtility.ScreenPointToWorldPointInRectangle(this.GetComponentInChildren<ScrollRect>().transform.Find("Viewport/Content").parent.GetComponent<RectTransform>(), Input.mousePosition, null, out worldpos);
+                        worldpos.x = contentX;
+                        worldpos.y += offPos.y;
+                        this.GetComponentInChildren<ScrollRect>().transform.Find("Viewport/Content").position = worldpos;
                     }
                 }
             }

@@ -138,9 +138,9 @@ namespace Hotfix
                                     container.UserItems = JsonConvert.DeserializeObject<UserItem[]>(container.UserItems.ToString());
                                     if(container.UserItems.Length!=0)
                                     {
-                                        foreach(UserItem UserItem in container.UserItems)
+                                        foreach(UserItem userItem in container.UserItems)
                                         {
-                                            UserItem.Item = JsonConvert.DeserializeObject<Item>(UserItem.Item.ToString());
+                                            userItem.Item = JsonConvert.DeserializeObject<Item>(userItem.Item.ToString());
                                         }
                                     } 
                                 }

@@ -20,7 +20,7 @@ public class StoreCharacterBagTitleBtn : MonoBehaviour
     private void Awake()
     {
         nameText = GameUtil.GetChildComponent<Text>(gameObject, "Text");
-        gameObject.GetComponent<Button>().onClick.AddListener(Btn);
+        gameObject.GetComponent<Button>().onClick.AddListener(OnShowUserItem);
     }
 
     /// <summary>
@@ -35,7 +35,7 @@ public class StoreCharacterBagTitleBtn : MonoBehaviour
     /// <summary>
     /// 按钮
     /// </summary>
-    public void Btn()
+    public void OnShowUserItem()
     {
         var panel = IO.panelManager.GetPanelInfo(PanelType.StoreCharacterBagPanel).container.GetComponent<StoreCharacterBagPanel>();
         panel.ShowUserItem(this);

@@ -173,9 +173,9 @@ namespace Unity.Hotfix
                 btn.InitBtn(UserData.shoptypes.Values.ToList()[i]);
                 shoptypes.Add(btn);
 
-                TypeBtn btn1 = GameUtil.AddComponent<TypeBtn>(Model.IO.assetManager.LoadGameObject("TypeBtn", true, Type1Content.transform, true, AssetType.Prefab, AssetType.UI));
-                btn1.InitBtn(UserData.shoptypes.Values.ToList()[i]);
-                types.Add(btn1);
+                TypeBtn typeBtn = GameUtil.AddComponent<TypeBtn>(Model.IO.assetManager.LoadGameObject("TypeBtn", true, Type1Content.transform, true, AssetType.Prefab, AssetType.UI));
+                typeBtn.InitBtn(UserData.shoptypes.Values.ToList()[i]);
+                types.Add(typeBtn);
             }
             shopitemcoroutine = StartCoroutine(GetShopItem(0));
 

@@ -176,16 +176,16 @@ namespace Hotfix
 
                         IO.astarManager.InitManager(0.25f,LayerMask.GetMask("Wall"),true,true,panel.map,1);
 
-                        if (panel.coroutine1 != null)
+                        if (panel.startGenerateReportCoroutine != null)
                         {
-                            panel.StopCoroutine(panel.coroutine1);
+                            panel.StopCoroutine(panel.startGenerateReportCoroutine);
                         }
-                        if (panel.coroutine2 != null)
+                        if (panel.generateReportCoroutine != null)
                         {
-                            panel.StopCoroutine(panel.coroutine2);
+                            panel.StopCoroutine(panel.generateReportCoroutine);
                         }
-                        panel.coroutine1 = panel.StartCoroutine(panel.StartGenerateReport());
-                        panel.coroutine2 = panel.StartCoroutine(panel.GenerateReport());
+                        panel.startGenerateReportCoroutine = panel.StartCoroutine(panel.StartGenerateReport());
+                        panel.generateReportCoroutine = panel.StartCoroutine(panel.GenerateReport());
                      
                         panel.isInit = true;
                     }

@@ -24,7 +24,7 @@ public partial class BuildingModel : BuildingBase
         followBuildingPanel.gameObject.SetActive(false);
     }
     //初始化信息
-    public void InitStore(Building data,Coordinate coordinate)
+    public void InitBuilding(Building data,Coordinate coordinate)
     {
         this.data = data;
         this.coordinate = coordinate;
@@ -60,12 +60,12 @@ public partial class BuildingModel : BuildingBase
     /// <summary>
     /// 初始化
     /// </summary>
-    /// <param name="salceValue"></param>
-    public void InitScale(int salceValue)
+    /// <param name="scaleValue"></param>
+    public void InitScale(int scaleValue)
     {
         transform.localPosition  = Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(coordinate);
 
-        transform.localScale = new Vector3(salceValue * 2, salceValue * 2, salceValue * 2);
+        transform.localScale = new Vector3(scaleValue * 2, scaleValue * 2, scaleValue * 2);
 
         Vector2 pos = Camera.main.WorldToScreenPoint(gameObject.transform.position);
         bool isRect = RectTransformUtility.ScreenPointToLocalPointInRectangle(Model.IO.gui.transform as RectTransform, pos, null, out pos);

@@ -99,12 +99,12 @@ public class CustomerCharacter : CharacterBase
                     {
                         if (isBuy)
                         {
-                            PlayeAudio("成功");
+                            PlayAudio("成功");
                             Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().ShowReport("顾客很开心");
                         }
                         else
                         {
-                            PlayeAudio("生气");
+                            PlayAudio("生气");
                             Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().ShowReport("顾客很生气");
                         }
 
@@ -158,7 +158,7 @@ public class CustomerCharacter : CharacterBase
 
 
     }
-    public void PlayeAudio(string name)
+    public void PlayAudio(string name)
     {
         Hotfix.IO.audioManager.PlayAudio(name, true,GetComponent<AudioSource>());
 
@@ -199,7 +199,7 @@ public class CustomerCharacter : CharacterBase
     }
     public void ShowDialog(string str, bool isHappy)
     {
-        follow.ShowDiaglog(str, isHappy);
+        follow.ShowDialog(str, isHappy);
     }
     //进入自己的店铺
     public void EnterMyStore()

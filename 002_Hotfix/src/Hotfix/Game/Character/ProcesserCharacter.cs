@@ -64,12 +64,12 @@ public partial class ProcesserCharacter : CharacterBase
     /// <summary>
     /// 初始化
     /// </summary>
-    /// <param name="salceValue"></param>
-    public void InitScale(int salceValue)
+    /// <param name="scaleValue"></param>
+    public void InitScale(int scaleValue)
     {
         transform.localPosition = Model.IO.mapcontrollerManager.ConvertCoordinateToWorld(curcoordinate);
 
-        transform.localScale = new Vector3(salceValue * 2, salceValue * 2, salceValue * 2);
+        transform.localScale = new Vector3(scaleValue * 2, scaleValue * 2, scaleValue * 2);
 
         Vector2 pos = Camera.main.WorldToScreenPoint(gameObject.transform.position);
         bool isRect = RectTransformUtility.ScreenPointToLocalPointInRectangle(Model.IO.gui.transform as RectTransform, pos, null, out pos);

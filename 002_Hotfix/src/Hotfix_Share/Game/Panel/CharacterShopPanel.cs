@@ -124,9 +124,8 @@ using UnityEngine.UI;
                 Character[] characters = Newtonsoft.Json.JsonConvert.DeserializeObject<Character[]>(shopresult.ShopItems.ToString());
                 foreach (var item in characters)
                 {
-                    GameObject go = ItemContent;
-                    GameObject gos = Model.IO.assetManager.LoadGameObject("CharacterShopItemBtn", true, go.transform, true, AssetType.AB, AssetType.UI预制体);
-                    CharacterShopItemBtn btn = gos.AddComponent<CharacterShopItemBtn>();
+                    GameObject btnObject = Model.IO.assetManager.LoadGameObject("CharacterShopItemBtn", true, ItemContent.transform, true, AssetType.AB, AssetType.UI预制体);
+                    CharacterShopItemBtn btn = btnObject.AddComponent<CharacterShopItemBtn>();
                     btn.InitBtn(item);
                     charactershopitems.Add(btn);
                 }

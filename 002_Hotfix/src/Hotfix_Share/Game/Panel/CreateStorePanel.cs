@@ -135,8 +135,8 @@ using UnityEngine.UI;
                 panel.leafletsTimerImageBg.transform.parent.gameObject.SetActive(true);
                 panel.report.gameObject.SetActive(true);
 
-                StoreModel m1 = Hotfix.IO.storeManager.GetStore(slot);
-                Vector3 pos = m1.transform.position;
+                StoreModel oldModel = Hotfix.IO.storeManager.GetStore(slot);
+                Vector3 pos = oldModel.transform.position;
                 Hotfix.IO.storeManager.DestroyStore(slot);
                 yield return StartCoroutine(Util.GetStoreById<CreateStorePanel>(this, int.Parse(result.info.ToString())));
                 StoreModel model = Hotfix.IO.storeManager.CreateStore(UserData.store, pos);
@@ -175,16 +175,16 @@ using UnityEngine.UI;
                 if (panel.isInit==false)
                 {
                     Hotfix.IO.astarManager.InitManager(0.25f, LayerMask.GetMask("Wall"), true, true, panel.map, 1f);
-                    if (panel.coroutine1 != null)
+                    if (panel.startGenerateReportCoroutine != null)
                     {
-                        panel.StopCoroutine(panel.coroutine1);
+                        panel.StopCoroutine(panel.startGenerateReportCoroutine);
                     }
-                    if (panel.coroutine2 != null)
+                    if (panel.generateReportCoroutine != null)
                     {
-                        panel.StopCoroutine(panel.coroutine2);
+                        panel.StopCoroutine(panel.generateReportCoroutine);
                     }
-                    panel.coroutine1 = panel.StartCoroutine(panel.StartGenerateReport());
-                    panel.coroutine2 = panel.StartCoroutine(panel.GenerateReport());
+                    panel.startGenerateReportCoroutine = panel.StartCoroutine(panel.StartGenerateReport());
+                    panel.generateReportCoroutine = panel.StartCoroutine(panel.GenerateReport());
                     panel.isInit = true;
                 }
                 else

@@ -64,8 +64,8 @@ using IO = Model.IO;
 
         public void InitRefresh()
         {
-            var useLevel = UserData.store.UnlockLevel.Split(',');
-            if (int.Parse(useLevel[type]) >= level)
+            var unLockLevel = UserData.store.UnlockLevel.Split(',');
+            if (int.Parse(unLockLevel[type]) >= level)
             {
                 GetComponent<Image>().color = Color.white;
                 panel1.SetActive(false);
@@ -82,8 +82,8 @@ using IO = Model.IO;
             }
 
 
-            var useLevel1 = UserData.store.UseLevel.Split(',');
-            if (int.Parse(useLevel1[type]) == level)
+            var useLevel = UserData.store.UseLevel.Split(',');
+            if (int.Parse(useLevel[type]) == level)
             {
                 GetComponent<Image>().color = Color.white;
                 panel1.SetActive(true);

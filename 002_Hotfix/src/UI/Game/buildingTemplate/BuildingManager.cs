@@ -33,7 +33,7 @@ public class BuildingManager : MonoBehaviour
 
         Vector3 pos = IO.mapcontrollerManager.ConvertCoordinateToWorld(coordinate);
         BuildingModel buildingTemplate = GameUtil.AddComponent<BuildingModel>(IO.assetManager.LoadGameObject("Building", true, true, AssetType.Prefab));
-        buildingTemplate.InitStore(data, coordinate);
+        buildingTemplate.InitBuilding(data, coordinate);
         buildingTemplate.transform.position = pos;
         buildings.Add(data.Id, buildingTemplate);
     }
@@ -47,8 +47,8 @@ public class BuildingManager : MonoBehaviour
 
     public void RemoveBuilding(int id)
     {
-        BuildingBase newTable = buildings[id] as BuildingBase;
-        GameUtil.SafeDestroy(newTable.gameObject);
+        BuildingBase building = buildings[id] as BuildingBase;
+        GameUtil.SafeDestroy(building.gameObject);
         buildings.Remove(id);
     }
 
@@ -57,8 +57,8 @@ public class BuildingManager : MonoBehaviour
 
         foreach (var key in buildings.Keys)
         {
-            BuildingModel newTable = buildings[key] as BuildingModel;
-            GameUtil.SafeDestroy(newTable.gameObject);
+            BuildingModel building = buildings[key] as BuildingModel;
+            GameUtil.SafeDestroy(building.gameObject);
         }
         buildings.Clear();
     }

@@ -34,7 +34,7 @@ public class ProcessingManager : MonoBehaviour
         Vector3 pos = IO.mapcontrollerManager.ConvertCoordinateToWorld(coordinate);
       
         ProcessingModel processingTemplate = GameUtil.AddComponent<ProcessingModel>(IO.assetManager.LoadGameObject("Processing", true, true, AssetType.Prefab));
-        processingTemplate.InitStore(data, coordinate);
+        processingTemplate.InitProcessing(data, coordinate);
         processingTemplate.transform.position = pos;
         processings.Add(data.Id, processingTemplate);
     }
@@ -48,8 +48,8 @@ public class ProcessingManager : MonoBehaviour
 
     public void RemoveProcessing(int id)
     {
-        ProcessingBase newTable = processings[id] as ProcessingBase;
-        GameUtil.SafeDestroy(newTable.gameObject);
+        ProcessingBase processing = processings[id] as ProcessingBase;
+        GameUtil.SafeDestroy(processing.gameObject);
         processings.Remove(id);
     }
 
@@ -58,8 +58,8 @@ public class ProcessingManager : MonoBehaviour
 
         foreach (var key in processings.Keys)
         {
-            ProcessingModel newTable = processings[key] as ProcessingModel;
-            GameUtil.SafeDestroy(newTable.gameObject);
+            ProcessingModel processing = processings[key] as ProcessingModel;
+            GameUtil.SafeDestroy(processing.gameObject);
         }
         processings.Clear();
     }

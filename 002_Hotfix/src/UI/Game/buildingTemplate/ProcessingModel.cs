@@ -22,7 +22,7 @@ public class ProcessingModel : ProcessingBase
         followBuildingPanel = GameUtil.AddComponent<FollowBuildingPanel>(IO.assetManager.LoadGameObject("FollowBuildingPanel", false, IO.gui.transform,true,AssetType.UI));
         followBuildingPanel.gameObject.SetActive(false);
     }
-    public void InitStore(Processing data,Coordinate coordinate)
+    public void InitProcessing(Processing data,Coordinate coordinate)
     {
         this.data = data;
         this.coordinate = coordinate;
@@ -47,15 +47,15 @@ public class ProcessingModel : ProcessingBase
         }
     }
 
-    public void InitScale(int salceValue)
+    public void InitScale(int scaleValue)
     {
         transform.localPosition = IO.mapcontrollerManager.ConvertCoordinateToWorld(coordinate);
-        transform.localScale = new Vector3(salceValue, salceValue, salceValue);
-        Vector2 ss = Camera.main.WorldToScreenPoint(gameObject.transform.position);
-        bool screenPos = RectTransformUtility.ScreenPointToLocalPointInRectangle(IO.gui.transform as RectTransform, ss, null, out ss);
-        if (screenPos == true)
+        transform.localScale = new Vector3(scaleValue, scaleValue, scaleValue);
+        Vector2 pos = Camera.main.WorldToScreenPoint(gameObject.transform.position);
+        bool isRect = RectTransformUtility.ScreenPointToLocalPointInRectangle(IO.gui.transform as RectTransform, pos, null, out pos);
+        if (isRect)
         {
-            ss.y += 300;
+            pos.y += 300;
         }
     }
 }

@@ -29,9 +29,9 @@ public class ShopEmployeeCharacter : CharacterBase
     {
         if (nodes.Count > 0)
         {
-            AStarNode temp = nodes[0];
-            transform.position = Vector3.MoveTowards(transform.position, temp.pos, 3 * Time.deltaTime);
-            if (transform.position.x > temp.pos.x)
+            AStarNode node = nodes[0];
+            transform.position = Vector3.MoveTowards(transform.position, node.pos, 3 * Time.deltaTime);
+            if (transform.position.x > node.pos.x)
             {
                 transform.transform.localScale = new Vector3(-1, 1, 1);
             }
@@ -39,7 +39,7 @@ public class ShopEmployeeCharacter : CharacterBase
             {
                 transform.transform.localScale = new Vector3(1, 1, 1);
             }
-            if (Vector3.Distance(transform.position, temp.pos) < 0.1f)
+            if (Vector3.Distance(transform.position, node.pos) < 0.1f)
             {
                 nodes.RemoveAt(0);
             }
@@ -90,13 +90,13 @@ public class ShopEmployeeCharacter : CharacterBase
             Text customerText = createText();
             customerText.text = "交易成功~";
             customerText.transform.SetParent(IO.gui.transform);
-            Vector2 ss = Camera.main.WorldToScreenPoint(transform.position);
-            bool screenPos = RectTransformUtility.ScreenPointToLocalPointInRectangle(IO.gui.transform as RectTransform, ss, null, out ss);
-            if (screenPos == true)
+            Vector2 pos = Camera.main.WorldToScreenPoint(transform.position);
+            bool isRect = RectTransformUtility.ScreenPointToLocalPointInRectangle(IO.gui.transform as RectTransform, pos, null, out pos);
+            if (isRect)
             {
-                ss.x += 100;
-                ss.y += 100;
-                customerText.rectTransform.localPosition = ss;
+                pos.x += 100;
+                pos.y += 100;
+                customerText.rectTransform.localPosition = pos;
             }
             DOTween.To(() => customerText.rectTransform.anchoredPosition, x => customerText.rectTransform.anchoredPosition = x, new Vector2(customerText.rectTransform.anchoredPosition.x, customerText.rectTransform.anchoredPosition.y + 100), 1).SetEase(Ease.OutQuart).OnComplete(() =>
             {
@@ -110,9 +110,9 @@ public class ShopEmployeeCharacter : CharacterBase
             }
             target.BuyItem();
             //奖励EXP
-            GameObject goddd = IO.assetManager.LoadGameObject("Gold", false, true, AssetType.Prefab);
-            goddd.transform.position = target.transform.position;
-            Gold gold = goddd.AddComponent<Gold>();
+            GameObject goldObject = IO.assetManager.LoadGameObject("Gold", false, true, AssetType.Prefab);
+            goldObject.transform.position = target.transform.position;
+            Gold gold = goldObject.AddComponent<Gold>();
             gold.gold = userItem.Item.SalePrice;
             UserData.user.Exp += userItem.Item.EXP;
             if (UserData.user.Level < UserData.explistList.Count && UserData.user.Exp >= UserData.explistList[UserData.user.Level-1].Exp)

@@ -17,7 +17,7 @@ public class SpecialCharacter : CharacterBase
     public List<AStarNode> nodes;
     public bool bremove;
     public bool brubbish;
-    public bool att;
+    public bool isEnd;
     public Vector3 start;
     public Vector3 target;
     public Vector3 end;
@@ -34,9 +34,9 @@ public class SpecialCharacter : CharacterBase
     {
         if (nodes.Count > 0)
         {
-            AStarNode temp = nodes[0];
-            transform.position = Vector3.MoveTowards(transform.position, temp.pos, 5 * Time.deltaTime);
-            if (transform.position.x < temp.pos.x)
+            AStarNode node = nodes[0];
+            transform.position = Vector3.MoveTowards(transform.position, node.pos, 5 * Time.deltaTime);
+            if (transform.position.x < node.pos.x)
             {
                 transform.transform.localScale = new Vector3(1, 1, 1);
             }
@@ -44,7 +44,7 @@ public class SpecialCharacter : CharacterBase
             {
                 transform.transform.localScale = new Vector3(-1, 1, 1);
             }
-            if (Vector3.Distance(transform.position, temp.pos) < 0.1f)
+            if (Vector3.Distance(transform.position, node.pos) < 0.1f)
             {
                 nodes.RemoveAt(0);
             }
@@ -64,7 +64,7 @@ public class SpecialCharacter : CharacterBase
     {
         try
         {
-            if (att == true)
+            if (isEnd == true)
             {
                 nodes.AddRange(IO.astarManager.AStarFindPath(transform.position, end));
             }
@@ -108,9 +108,9 @@ public class SpecialCharacter : CharacterBase
             }
             foreach (var kp in dictionaryNew)
             {
-                List<UserItem> x = new List<UserItem>(UserData.containers[kp.Key].UserItems);
-                x.Remove(kp.Value);
-                UserData.containers[kp.Key].UserItems = x.ToArray();
+                List<UserItem> userItems = new List<UserItem>(UserData.containers[kp.Key].UserItems);
+                userItems.Remove(kp.Value);
+                UserData.containers[kp.Key].UserItems = userItems.ToArray();
             }
             follow.InitRefresh();
             MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container);
@@ -144,9 +144,9 @@ public class SpecialCharacter : CharacterBase
             }
             foreach (var kp in dictionaryNew)
             {
-                List<UserItem> x = new List<UserItem>(UserData.containers[kp.Key].UserItems);
-                x.Remove(kp.Value);
-                UserData.containers[kp.Key].UserItems = x.ToArray();
+                List<UserItem> userItems = new List<UserItem>(UserData.containers[kp.Key].UserItems);
+                userItems.Remove(kp.Value);
+                UserData.containers[kp.Key].UserItems = userItems.ToArray();
             }
             follow.InitRefresh();
             MainPanel mainPanel = GameUtil.GetComponent<MainPanel>(IO.panelManager.GetPanelInfo(PanelType.MainPanel).container);

@@ -33,6 +33,6 @@ public class RubbishModel:RubbishBase
         GameObject go = IO.assetManager.LoadGameObject("Rubbished", true, true, AssetType.Prefab);
         go.transform.localPosition = transform.localPosition + new Vector3(0, 0.5f, 0);
         GameUtil.SafeDestroy(gameObject);
-        go.AddComponent<RubbishedModel>().PlayeAudio("扫地");
+        go.AddComponent<RubbishedModel>().PlayAudio("扫地");
     }
 }

@@ -10,7 +10,7 @@ using Hotfix;
 
 public class RubbishedModel : MonoBehaviour
 {
-    public void PlayeAudio(string name)
+    public void PlayAudio(string name)
     {
         IO.audioManager.PlayAudio(name, true, GetComponent<AudioSource>());
     }

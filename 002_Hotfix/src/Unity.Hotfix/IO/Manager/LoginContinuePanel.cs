@@ -369,7 +369,7 @@ namespace Hotfix {
             } else {
                 JsonResult result = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
                 if (result.code == (int)StatusType.success) {
-                    Shelf[] items = Newtonsoft.Json.JsonConvert.DeserializeObject<Shelf[]>(result.info.ToString());
+                    Shelf[] shelfs = Newtonsoft.Json.JsonConvert.DeserializeObject<Shelf[]>(result.info.ToString());
                     Dictionary<int, List<Shelf>> itemDict1 = new Dictionary<int, List<Shelf>>();
                     itemDict1.Add(0, new List<Shelf>());
                     itemDict1.Add(1, new List<Shelf>());
@@ -430,7 +430,7 @@ namespace Hotfix {
                     itemDict6.Add(6, new List<Shelf>());
                     itemDict6.Add(7, new List<Shelf>());
                     itemDict6.Add(8, new List<Shelf>());
-                    foreach (Shelf item in items) {
+                    foreach (Shelf item in shelfs) {
                         switch (item.BigType) {
                             case 1:
                                 switch (item.MainType) {

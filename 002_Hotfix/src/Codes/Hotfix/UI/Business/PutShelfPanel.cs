@@ -142,13 +142,13 @@ public class PutShelfPanel : MonoBehaviour
                 bool bitem = false;
                 if (panel.data.UserItems != null)
                 {
-                    foreach (var item1 in panel.data.UserItems)
+                    foreach (var shelfItem in panel.data.UserItems)
                     {
-                        if (item1.Item.Id == data.Item.Id)
+                        if (shelfItem.Item.Id == data.Item.Id)
                         {
                             bitem = true;
-                            item1.Amount += (int)amountslider.value;
-                            item1.Price = (int)priceslider.value;
+                            shelfItem.Amount += (int)amountslider.value;
+                            shelfItem.Price = (int)priceslider.value;
                         }
                     }
                 }

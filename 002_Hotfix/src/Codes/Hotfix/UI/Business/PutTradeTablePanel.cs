@@ -142,13 +142,13 @@ public class PutTradeTablePanel : MonoBehaviour
                 bool bitem = false;
                 if (panel.data.UserItems != null)
                 {
-                    foreach (var item1 in panel.data.UserItems)
+                    foreach (var tableItem in panel.data.UserItems)
                     {
-                        if (item1.Item.Id == data.Item.Id)
+                        if (tableItem.Item.Id == data.Item.Id)
                         {
                             bitem = true;
-                            item1.Amount += (int)amountslider.value;
-                            item1.Price = (int)priceslider.value;
+                            tableItem.Amount += (int)amountslider.value;
+                            tableItem.Price = (int)priceslider.value;
                         }
                     }
                 }

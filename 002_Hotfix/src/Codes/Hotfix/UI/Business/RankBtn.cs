@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class RankBtn : MonoBehaviour
 {
     public GoldRank data;
-    public int i;
+    public int index;
 
     public Text nametext;
     public Text goldtext;
@@ -52,7 +52,7 @@ public class RankBtn : MonoBehaviour
     public void InitBtn(GoldRank data , int i)
     {
         this.data = data;
-        this.i = i;
+        this.index = i;
         nametext.text = data.Nick;
         goldtext.text = data.Gold.ToString();
         numbertext.text = "No." + (i + 1);

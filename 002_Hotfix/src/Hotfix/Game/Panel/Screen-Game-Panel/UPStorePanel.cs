@@ -15,7 +15,7 @@ namespace Hotfix
         public Button upBtn;
 
 
-        public Text Gold;
+        public Text goldText;
 
         private void Awake()
         {
@@ -27,9 +27,9 @@ namespace Hotfix
 
             upBtn.onClick.AddListener(OnUPBtn);
 
-            Gold = gameObject.GetChildComponent<Text>("BG", "UPBtn", "Text");
+            goldText = gameObject.GetChildComponent<Text>("BG", "UPBtn", "Text");
 
-            Gold.text = "升级 " + ((UserData.store.Level + 1) * 100).ToString();
+            goldText.text = "升级 " + ((UserData.store.Level + 1) * 100).ToString();
         }
 
         private void Update()

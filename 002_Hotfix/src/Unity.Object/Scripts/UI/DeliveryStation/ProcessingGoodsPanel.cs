@@ -104,10 +104,10 @@ public class ProcessingGoodsPanel : MonoBehaviour
             if (result.code == (int)StatusType.success)
             {
 
-                foreach (DeliveryItem data in list)
+                foreach (DeliveryItem item in list)
                 {
-                    UserData.user.Gold -= data.Item.Price * data.Amount;
-                    data.Amount = 0;
+                    UserData.user.Gold -= item.Item.Price * item.Amount;
+                    item.Amount = 0;
                 }
                 if (Hotfix.IO.panelManager.IsOpenPanel(PanelType.MainPanel)) Hotfix.IO.panelManager.GetPanelInfo(PanelType.MainPanel).container.GetComponent<MainPanel>().InitRefresh();
                 list.Clear();

@@ -25,7 +25,7 @@ public class MapPanel : MonoBehaviour
 
         nameText.text = UserData.user.Nick;
         goldText.text = UserData.user.Gold.ToString();
-        StartCoroutine(Viwe());
+        StartCoroutine(View());
     }
     private void Update()
     {
@@ -63,7 +63,7 @@ public class MapPanel : MonoBehaviour
         slider.value += Time.deltaTime * 10;
     }
 
-    public IEnumerator Viwe()
+    public IEnumerator View()
     {
         //Uri.EscapeUriString方法 不会转义保留字符，因此当Uri需要指明保留字符和非法字符时，要使用开一个Uri重载
         string url = Uri.EscapeUriString(Util.game + "/viwe?x=39.898193&y=116.586023");

@@ -100,11 +100,11 @@ namespace Hotfix
                 {
                     Item item = data.Item;
                     bool bitem = false;
-                    foreach (var up in UserData.userItemDict.Values)
+                    foreach (var stockItem in UserData.userItemDict.Values)
                     {
-                        if (up.Item.Id == data.Item.Id)
+                        if (stockItem.Item.Id == data.Item.Id)
                         {
-                            up.Amount += data.Amount;
+                            stockItem.Amount += data.Amount;
                             bitem = true;
                         }
                     }
@@ -191,11 +191,11 @@ namespace Hotfix
                 {
                     Item item = data.Item;
                     bool bitem = false;
-                    foreach (var up in UserData.userItemDict.Values)
+                    foreach (var stockItem in UserData.userItemDict.Values)
                     {
-                        if (up.Item.Id == data.Item.Id)
+                        if (stockItem.Item.Id == data.Item.Id)
                         {
-                            up.Amount += data.Amount;
+                            stockItem.Amount += data.Amount;
                             bitem = true;
                         }
                     }

@@ -69,16 +69,16 @@ namespace Hotfix
 
         public void InitRefresh()
         {
-            foreach (Transform xx in Content2.transform)
+            foreach (Transform child in Content2.transform)
             {
-                xx.gameObject.SafeDestroy();
+                child.gameObject.SafeDestroy();
             }
 
             if (data.UserItems != null)
             {
-                foreach (Transform xx in Content1.transform)
+                foreach (Transform child in Content1.transform)
                 {
-                    xx.gameObject.SafeDestroy();
+                    child.gameObject.SafeDestroy();
                 }
 
                 int num = 0;

@@ -38,8 +38,8 @@ namespace Hotfix
         }
         public void OnAddBtn()
         {
-            ShopPanel a = IO.panelManager.GetPanelInfo(PanelType.ShopPanel).container.GetComponent<ShopPanel>();
-            a.deliveryList.Add(new DeliveryItem(data, 100));
+            ShopPanel panel = IO.panelManager.GetPanelInfo(PanelType.ShopPanel).container.GetComponent<ShopPanel>();
+            panel.deliveryList.Add(new DeliveryItem(data, 100));
         }
     }
 }

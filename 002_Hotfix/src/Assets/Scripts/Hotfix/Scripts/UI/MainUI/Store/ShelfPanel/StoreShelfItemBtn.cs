@@ -73,11 +73,11 @@ public class StoreShelfItemBtn : MonoBehaviour
     public IEnumerator UserBuy()
     {
 		var panel = IO.panelManager.GetPanelInfo(PanelType.StoreShelfItemPanel).container.GetComponent<StoreShelfItemPanel>();
-        var panel1 = IO.panelManager.GetPanelInfo(PanelType.StoreCharacterBagPanel).container.GetComponent<StoreCharacterBagPanel>();
+        var bagPanel = IO.panelManager.GetPanelInfo(PanelType.StoreCharacterBagPanel).container.GetComponent<StoreCharacterBagPanel>();
         var url = Util.game + "/userBuy" + "?" +
             "storeId=" + panel.storeData.Id + "&" +
-            "tarId=" + panel1.curBtn.data.Id + "&" +
-            "tarType=" + panel1.curBtn.data.Type +"&" +
+            "tarId=" + bagPanel.curBtn.data.Id + "&" +
+            "tarType=" + bagPanel.curBtn.data.Type +"&" +
             "deliveryItems=" + Uri.EscapeDataString(JsonConvert.SerializeObject(new List<DeliveryItem>
             {
                 deliveryItem
@@ -96,7 +96,7 @@ public class StoreShelfItemBtn : MonoBehaviour
             if (result.code == (int)StatusType.success)
             {
 				var isRefresh = false;
-				foreach(StoreCharacterBagItemBtn item in panel1.storeCharacterBagItemBtnList)
+				foreach(StoreCharacterBagItemBtn item in bagPanel.storeCharacterBagItemBtnList)
 				{
 					if(item.data.Item.Id == data.Item.Id)
 					{
@@ -109,14 +109,14 @@ public class StoreShelfItemBtn : MonoBehaviour
 				{
 					var itemData = data.Item;
 					var useritem = new UserItem(int.Parse(result.info.ToString()), new Item(itemData.Id, itemData.Name, itemData.BigType, itemData.MainType, itemData.Price, itemData.Img, itemData.Des), data.Amount, data.Price);
-					var btn1 = Model.IO.assetManager.LoadGameObject("StoreCharacterBagItemBtn",false,panel1.Content2.transform,true,AssetType.Prefab,AssetType.GameObject).AddComponent<StoreCharacterBagItemBtn>();
-					btn1.InitBtn(useritem, false);
-					panel1.storeCharacterBagItemBtnList.Add(btn1);
-					List<UserItem> userItemList = new List<UserItem>(panel1.curBtn.data.UserItems);
+					var bagItemBtn = Model.IO.assetManager.LoadGameObject("StoreCharacterBagItemBtn",false,bagPanel.Content2.transform,true,AssetType.Prefab,AssetType.GameObject).AddComponent<StoreCharacterBagItemBtn>();
+					bagItemBtn.InitBtn(useritem, false);
+					bagPanel.storeCharacterBagItemBtnList.Add(bagItemBtn);
+					List<UserItem> userItemList = new List<UserItem>(bagPanel.curBtn.data.UserItems);
 					userItemList.Add(useritem);
-					panel1.curBtn.data.UserItems = userItemList.ToArray();
+					bagPanel.curBtn.data.UserItems = userItemList.ToArray();
 				}
-				if(panel1.curBtn.data.Type && panel1.curBtn.data.Id == UserData.store.Id)
+				if(bagPanel.curBtn.data.Type && bagPanel.curBtn.data.Id == UserData.store.Id)
 				{
 					var id = int.Parse(result.info.ToString());
 					if(UserData.userItemDict.ContainsKey(id)) UserData.userItemDict[id].Amount += data.Amount;

@@ -48,8 +48,8 @@ public class StoreShelfItemPanel : MonoBehaviour
     }
     private void Start()
     {
-        var container = IO.panelManager.OpenPanel(PanelType.StoreCharacterBagPanel).container.GetComponent<StoreCharacterBagPanel>();
-        container.InitPanel(false);
+        var bagPanel = IO.panelManager.OpenPanel(PanelType.StoreCharacterBagPanel).container.GetComponent<StoreCharacterBagPanel>();
+        bagPanel.InitPanel(false);
     }
 
     public void InitPanel(Store storeData, Container data)

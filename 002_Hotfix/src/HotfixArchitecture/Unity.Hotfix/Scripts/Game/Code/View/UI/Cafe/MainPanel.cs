@@ -36,8 +36,8 @@ public partial class MainPanel : MonoBehaviour
     public List<StoreModel> storeModelList;
 
     public Vector2 pos;
-    public Coroutine coroutine1;
-    public Coroutine coroutine2;
+    public Coroutine startGenerateReportCoroutine;
+    public Coroutine generateReportCoroutine;
     public Coroutine heart;
     public Text nameText;
     public Text levelText;
@@ -239,19 +239,19 @@ public partial class MainPanel : MonoBehaviour
                                     if (item.tag == "Gold")
                                     {
                                         Umeng.Analytics.Event("gainGold");
-                                        GameObject temp = assetManager.LoadGameObject("GoldBtn", true, panelManager.GetPanelInfo(PanelType.MainPanel).container.transform, true, AssetType.Prefab, AssetType.Cafe);
+                                        GameObject goldBtn = assetManager.LoadGameObject("GoldBtn", true, panelManager.GetPanelInfo(PanelType.MainPanel).container.transform, true, AssetType.Prefab, AssetType.Cafe);
                                         Gold gold = item.gameObject.GetComponent<Gold>();
-                                        Vector2 pos = Vector2.zero;
-                                        RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, Camera.main.WorldToScreenPoint(cols[0].transform.localPosition), null, out pos);
-                                        temp.transform.localPosition = pos;
-                                        temp.transform.DOMove(goldimage.transform.position, 0.5f).SetEase(Ease.OutQuart).OnComplete(() =>
+                                        Vector2 localPos = Vector2.zero;
+                                        RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, Camera.main.WorldToScreenPoint(cols[0].transform.localPosition), null, out localPos);
+                                        goldBtn.transform.localPosition = localPos;
+                                        goldBtn.transform.DOMove(goldimage.transform.position, 0.5f).SetEase(Ease.OutQuart).OnComplete(() =>
                                         {
                                             goldText2.color = new Color(1, 1, 1, 1);
                                             goldText2.rectTransform.anchoredPosition = goldText2OriPos;
                                             goldText2.text = "+" + gold.gold;
                                             goldText2.DOColor(new Color(1, 1, 1, 0), 3f).SetEase(Ease.OutQuart);
                                             goldText2.rectTransform.DOAnchorPos(new Vector2(goldText2.rectTransform.anchoredPosition.x, goldText2.rectTransform.anchoredPosition.y + 50), 3f).SetEase(Ease.OutQuart);
-                                            GameUtil.SafeDestroy(temp);
+                                            GameUtil.SafeDestroy(goldBtn);
                                         });
                                         GameUtil.SafeDestroy(item.gameObject);
                                         UserData.user.Gold += gold.gold;
@@ -276,7 +276,7 @@ public partial class MainPanel : MonoBehaviour
                                     if (item.tag == "Customer")
                                     {
                                         CustomerCharacter customer = item.gameObject.GetComponentInParent<CustomerCharacter>();
-                                        customer.PlayeAudio("点击提示音");
+                                        customer.PlayAudio("点击提示音");
 
                                         if (customer.isEnterStore)
                                         {
@@ -300,16 +300,16 @@ public partial class MainPanel : MonoBehaviour
                                                         actionSliderText.text = "体力值: " + actionValue + "/" + actionMaxValue;
                                                         customer.BuyItem();
 
-                                                        GameObject obj = assetManager.LoadGameObject("Gold", default, true, AssetType.Model);
-                                                        obj.transform.position = customer.transform.position;
-                                                        Gold gold = obj.gameObject.AddComponent<Gold>();
+                                                        GameObject goldObject = assetManager.LoadGameObject("Gold", default, true, AssetType.Model);
+                                                        goldObject.transform.position = customer.transform.position;
+                                                        Gold gold = goldObject.AddComponent<Gold>();
                                                         int goldValue = userItem.Item.SalePrice;
                                                         bool isLow = UserData.userItemDict.Values.Count <= 5;
                                                         if (UserData.userItemDict.Values.Count <= 5)
                                                         {
-                                                            foreach (UserItem item1 in UserData.userItemDict.Values)
+                                                            foreach (UserItem stockItem in UserData.userItemDict.Values)
                                                             {
-                                                                if (item1.Amount >= 5)
+                                                                if (stockItem.Amount >= 5)
                                                                 {
                                                                     isLow = false;
                                                                 }
@@ -436,19 +436,19 @@ public partial class MainPanel : MonoBehaviour
                             if (item.tag == "Gold")
                             {
                                 Umeng.Analytics.Event("gainGold");
-                                GameObject temp = assetManager.LoadGameObject("GoldBtn", true, panelManager.GetPanelInfo(PanelType.MainPanel).container.transform, true, AssetType.Prefab, AssetType.Cafe);
+                                GameObject goldBtn = assetManager.LoadGameObject("GoldBtn", true, panelManager.GetPanelInfo(PanelType.MainPanel).container.transform, true, AssetType.Prefab, AssetType.Cafe);
                                 Gold gold = item.gameObject.GetComponent<Gold>();
-                                Vector2 pos = Vector2.zero;
-                                RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, Camera.main.WorldToScreenPoint(cols[0].transform.localPosition), null, out pos);
-                                temp.transform.localPosition = pos;
-                                temp.transform.DOMove(goldimage.transform.position, 0.5f).SetEase(Ease.OutQuart).OnComplete(() =>
+                                Vector2 localPos = Vector2.zero;
+                                RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, Camera.main.WorldToScreenPoint(cols[0].transform.localPosition), null, out localPos);
+                                goldBtn.transform.localPosition = localPos;
+                                goldBtn.transform.DOMove(goldimage.transform.position, 0.5f).SetEase(Ease.OutQuart).OnComplete(() =>
                                 {
                                     goldText2.color = new Color(1, 1, 1, 1);
                                     goldText2.rectTransform.anchoredPosition = goldText2OriPos;
                                     goldText2.text = "+" + gold.gold;
                                     goldText2.DOColor(new Color(1, 1, 1, 0), 3f).SetEase(Ease.OutQuart);
                                     goldText2.rectTransform.DOAnchorPos(new Vector2(goldText2.rectTransform.anchoredPosition.x, goldText2.rectTransform.anchoredPosition.y + 50), 3f).SetEase(Ease.OutQuart);
-                                    GameUtil.SafeDestroy(temp);
+                                    GameUtil.SafeDestroy(goldBtn);
                                 });
                                 GameUtil.SafeDestroy(item.gameObject);
                                 UserData.user.Gold += gold.gold;
@@ -473,7 +473,7 @@ public partial class MainPanel : MonoBehaviour
                             if (item.tag == "Customer")
                             {
                                 CustomerCharacter customer = item.gameObject.GetComponentInParent<CustomerCharacter>();
-                                customer.PlayeAudio("点击提示音");
+                                customer.PlayAudio("点击提示音");
 
                                 if (customer.isEnterStore)
                                 {
@@ -497,16 +497,16 @@ public partial class MainPanel : MonoBehaviour
                                                 actionSliderText.text = "体力值: " + actionValue + "/" + actionMaxValue;
                                                 customer.BuyItem();
 
-                                                GameObject obj = assetManager.LoadGameObject("Gold", default, true, AssetType.Model);
-                                                obj.transform.position = customer.transform.position;
-                                                Gold gold = obj.gameObject.AddComponent<Gold>();
+                                                GameObject goldObject = assetManager.LoadGameObject("Gold", default, true, AssetType.Model);
+                                                goldObject.transform.position = customer.transform.position;
+                                                Gold gold = goldObject.AddComponent<Gold>();
                                                 int goldValue = userItem.Item.SalePrice;
                                                 bool isLow = UserData.userItemDict.Values.Count <= 5;
                                                 if (UserData.userItemDict.Values.Count <= 5)
                                                 {
-                                                    foreach (UserItem item1 in UserData.userItemDict.Values)
+                                                    foreach (UserItem stockItem in UserData.userItemDict.Values)
                                                     {
-                                                        if (item1.Amount >= 5)
+                                                        if (stockItem.Amount >= 5)
                                                         {
                                                             isLow = false;
                                                         }

@@ -470,7 +470,7 @@ public class LoginPanel : MonoBehaviour
             JsonResult result = JsonConvert.DeserializeObject<JsonResult>(webrequest.downloadHandler.text);
             if (result.code == (int)StatusType.success)
             {
-                Shelf[] items = JsonConvert.DeserializeObject<Shelf[]>(result.info.ToString());
+                Shelf[] shelfs = JsonConvert.DeserializeObject<Shelf[]>(result.info.ToString());
                 Dictionary<int, List<Shelf>> itemDict1 = new Dictionary<int, List<Shelf>>();
                 itemDict1.Add(0, new List<Shelf>());
                 itemDict1.Add(1, new List<Shelf>());
@@ -536,7 +536,7 @@ public class LoginPanel : MonoBehaviour
                 itemDict6.Add(6, new List<Shelf>());
                 itemDict6.Add(7, new List<Shelf>());
                 itemDict6.Add(8, new List<Shelf>());
-                foreach (Shelf item in items)
+                foreach (Shelf item in shelfs)
                 {
                     switch (item.BigType)
                     {

@@ -61,7 +61,7 @@ public class CharacterInformationPanel : MonoBehaviour
         //注册响应函数
         backbtn.onClick.AddListener(OnHidePanel);
         setshopmanagerbtn.onClick.AddListener(OnSetShopManagerBtn);
-        setDoorKeeperBtn.onClick.AddListener(OnSetSetDoorKeeperBtn);
+        setDoorKeeperBtn.onClick.AddListener(OnSetDoorKeeperBtn);
         goContainerBtn.onClick.AddListener(OnGoContainerBtn);
         dismissal.onClick.AddListener(OnDismissal);
         processerBtn.onClick.AddListener(OnProcesserBtn);
@@ -90,7 +90,7 @@ public class CharacterInformationPanel : MonoBehaviour
     }
 
     //设置为门卫
-    public void OnSetSetDoorKeeperBtn()
+    public void OnSetDoorKeeperBtn()
     {
         if (data.State == CharacterState.待命)
         {
