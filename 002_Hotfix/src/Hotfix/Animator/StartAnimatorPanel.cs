@@ -22,7 +22,7 @@ namespace Hotfix
         void Start()
         {
             IO.audioManager.PlayAudio("新手引导", true, Model.IO.audioSource);
-            text = text = GameUtil.GetChildComponent<Text>(gameObject, "Text");
+            text = GameUtil.GetChildComponent<Text>(gameObject, "Text");
             p = new GameObject[3];
             p1 = new Image[5];
             p2 = new Image[7];

@@ -26,11 +26,11 @@ public class AICharacter : CharacterBase
             transform.position = Vector3.MoveTowards(transform.position, node.pos, 1.5f * Time.deltaTime);
             if (transform.position.x < node.pos.x)
             {
-                transform.transform.localScale = new Vector3(5f, 5f, 5f);
+                transform.localScale = new Vector3(5f, 5f, 5f);
             }
             else
             {
-                transform.transform.localScale = new Vector3(-5f, 5f, 5f);
+                transform.localScale = new Vector3(-5f, 5f, 5f);
             }
             if (Vector3.Distance(transform.position, node.pos) < 0.1f)
             {

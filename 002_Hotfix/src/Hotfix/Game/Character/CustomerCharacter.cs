@@ -63,11 +63,11 @@ public class CustomerCharacter : CharacterBase
             transform.position = Vector3.MoveTowards(transform.position, node.pos, 3.5f * Time.deltaTime);
             if (transform.position.x < node.pos.x)
             {
-                transform.transform.localScale = new Vector3(1f, 1f, 1f);
+                transform.localScale = new Vector3(1f, 1f, 1f);
             }
             else
             {
-                transform.transform.localScale = new Vector3(-1f, 1f, 1f);
+                transform.localScale = new Vector3(-1f, 1f, 1f);
             }
             if (Vector3.Distance(transform.position, node.pos) < 0.1f)
             {

@@ -155,16 +155,14 @@ using UnityEngine.UI;
                             {
                                 foreach (var item in useritems)
                                 {
-                                    Item it = JsonConvert.DeserializeObject<Item>(item.Item.ToString());
-                                    item.Item = it;
+                                    item.Item = JsonConvert.DeserializeObject<Item>(item.Item.ToString());
                                 }
                             }
                         }
                         if (c.UserCharacter != null)
                         {
                             UserCharacter uc = Newtonsoft.Json.JsonConvert.DeserializeObject<UserCharacter>(c.UserCharacter.ToString());
-                            Character uchardtl = Newtonsoft.Json.JsonConvert.DeserializeObject<Character>(uc.Character.ToString());
-                            uc.Character = uchardtl;
+                            uc.Character = Newtonsoft.Json.JsonConvert.DeserializeObject<Character>(uc.Character.ToString());
                             c.UserCharacter = uc;
                         }
                     }

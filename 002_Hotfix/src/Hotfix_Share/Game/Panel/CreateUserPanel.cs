@@ -79,14 +79,12 @@ using UnityEngine.UI;
         private static string createBigAbc()
         {
             int intVal = UnityEngine.Random.Range(65, 91);
-            string kk = Convert.ToChar(intVal).ToString();
-            return kk;
+            return Convert.ToChar(intVal).ToString();
         }
         private static string createSmallAbc()
         {
             int intVal = UnityEngine.Random.Range(97, 123);
-            string kk = Convert.ToChar(intVal).ToString();
-            return kk;
+            return Convert.ToChar(intVal).ToString();
         }
 
         public IEnumerator SetNick()

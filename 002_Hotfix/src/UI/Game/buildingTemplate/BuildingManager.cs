@@ -40,8 +40,7 @@ public class BuildingManager : MonoBehaviour
 
     public BuildingBase GetBuilding(int id)
     {
-        BuildingBase newTable = buildings[id] as BuildingBase;
-        return newTable;
+        return buildings[id] as BuildingBase;
 
     }
 

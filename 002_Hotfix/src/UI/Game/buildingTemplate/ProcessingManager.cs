@@ -41,8 +41,7 @@ public class ProcessingManager : MonoBehaviour
 
     public ProcessingBase GetProcessing(int id)
     {
-        ProcessingBase newTable = processings[id] as ProcessingBase;
-        return newTable;
+        return processings[id] as ProcessingBase;
 
     }
 

@@ -33,11 +33,11 @@ public class ShopEmployeeCharacter : CharacterBase
             transform.position = Vector3.MoveTowards(transform.position, node.pos, 3 * Time.deltaTime);
             if (transform.position.x > node.pos.x)
             {
-                transform.transform.localScale = new Vector3(-1, 1, 1);
+                transform.localScale = new Vector3(-1, 1, 1);
             }
             else
             {
-                transform.transform.localScale = new Vector3(1, 1, 1);
+                transform.localScale = new Vector3(1, 1, 1);
             }
             if (Vector3.Distance(transform.position, node.pos) < 0.1f)
             {

@@ -38,11 +38,11 @@ public class SpecialCharacter : CharacterBase
             transform.position = Vector3.MoveTowards(transform.position, node.pos, 5 * Time.deltaTime);
             if (transform.position.x < node.pos.x)
             {
-                transform.transform.localScale = new Vector3(1, 1, 1);
+                transform.localScale = new Vector3(1, 1, 1);
             }
             else
             {
-                transform.transform.localScale = new Vector3(-1, 1, 1);
+                transform.localScale = new Vector3(-1, 1, 1);
             }
             if (Vector3.Distance(transform.position, node.pos) < 0.1f)
             {
@@ -98,7 +98,6 @@ public class SpecialCharacter : CharacterBase
                 }
             }
 
-            int a = 0;
             Dictionary<int, UserItem> dictionaryNew = new Dictionary<int, UserItem>();
             foreach (KeyValuePair<int, UserItem> kp in dictionary)
             {
@@ -134,7 +133,6 @@ public class SpecialCharacter : CharacterBase
                     }
                 }
             }
-            int a = 0;
             Dictionary<int, UserItem> dictionaryNew = new Dictionary<int, UserItem>();
             foreach (KeyValuePair<int, UserItem> kp in dictionary)
             {

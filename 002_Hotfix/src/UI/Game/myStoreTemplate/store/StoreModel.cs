@@ -58,7 +58,7 @@ public partial class StoreModel : StoreBase, IStore
             }
             foreach (GameObject go in ShelfItem)
             {
-                go.gameObject.SetActive(false);
+                go.SetActive(false);
             }
         }
     }

@@ -10,7 +10,7 @@ public class ReportBtn : MonoBehaviour
 
     void Awake()
     {
-        text = text = GameUtil.GetChildComponent<Text>(this.gameObject, "Text");
+        text = GameUtil.GetChildComponent<Text>(this.gameObject, "Text");
 
         GetComponent<Button>().onClick.AddListener(OnBtn);
     }

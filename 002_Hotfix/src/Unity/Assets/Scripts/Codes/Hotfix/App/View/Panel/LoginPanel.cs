@@ -109,7 +109,7 @@ public class LoginPanel : MonoBehaviour
             if (result.code == (int)StatusType.success)
             {
             }
-};
+        }
     }
 
     public IEnumerator Login(string username,string password)
@@ -159,13 +159,13 @@ public class LoginPanel : MonoBehaviour
                     LoadData.clear.Add(PanelType.LoginPanel);
                     LoadData.bloadpanel = true;
                     IO.panelManager.OpenPanel(PanelType.LoadPanel);
-                };
+                }
             }
             else
             {
                 Model.IO.tipswindowManager.CreateTipsWindow("登录失败", result.info.ToString(), "确认", "取消", null);
             }
-        };
+        }
     }
 
     public IEnumerator Items()
@@ -453,7 +453,7 @@ public class LoginPanel : MonoBehaviour
                 UserData.itemDict.Add(5, itemDict5);
                 UserData.itemDict.Add(6, itemDict6);
             }
-        };
+        }
     }
 
     public IEnumerator Shelfs()
@@ -741,7 +741,7 @@ public class LoginPanel : MonoBehaviour
                 UserData.shelfDict.Add(5, itemDict5);
                 UserData.shelfDict.Add(6, itemDict6);
             }
-        };
+        }
     }
 
     public IEnumerator Characters()
@@ -783,7 +783,7 @@ public class LoginPanel : MonoBehaviour
                 UserData.characterDict.Add(1, characterList2.ToArray());
                 UserData.characterDict.Add(2, characterList3.ToArray());
             }
-        };
+        }
     }
 
     public IEnumerator Customers()
@@ -808,7 +808,7 @@ public class LoginPanel : MonoBehaviour
                     UserData.customerDict.Add(item.UnLockLevel,item);
                 }
             }
-        };
+        }
     }
 
     public IEnumerator Explist()
@@ -830,7 +830,7 @@ public class LoginPanel : MonoBehaviour
                 Explist[] explists = JsonConvert.DeserializeObject<Explist[]>(result.info.ToString());
                 UserData.explistList.AddRange(explists);
             }
-        };
+        }
     }
 
     /// <summary>
