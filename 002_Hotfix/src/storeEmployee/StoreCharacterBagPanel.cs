@@ -116,9 +116,9 @@ public class StoreCharacterBagPanel : MonoBehaviour
         {
             foreach (UserItem i in btn.data.UserItems)
             {
-                var btn1 = Model.IO.assetManager.LoadGameObject("StoreCharacterBagItemBtn", false, Content2.transform, true, AssetType.Prefab, AssetType.GameObject).AddComponent<StoreCharacterBagItemBtn>();
-				btn1.InitBtn(i,myStore);
-				storeCharacterBagItemBtnList.Add(btn1);
+                var bagItemBtn = Model.IO.assetManager.LoadGameObject("StoreCharacterBagItemBtn", false, Content2.transform, true, AssetType.Prefab, AssetType.GameObject).AddComponent<StoreCharacterBagItemBtn>();
+				bagItemBtn.InitBtn(i,myStore);
+				storeCharacterBagItemBtnList.Add(bagItemBtn);
             }
             
         }
