@@ -7,7 +7,6 @@ namespace TencentMap { internal static class Namespace { } }
 namespace TencentMap.MapUI { internal static class Namespace { } }
 namespace TencentMap.MapUI.Event { internal static class Namespace { } }
 namespace TencentMap.Utils { internal static class Namespace { } }
-namespace TencentMap.Services.Tiles.Mapbox { internal static class Namespace { } }
 
 namespace TencentMap.CoordinateSystem
 {
